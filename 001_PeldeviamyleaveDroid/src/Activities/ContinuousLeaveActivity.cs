@@ -1,0 +1,23 @@
+using Android.App;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace Peldevia.myleave.Droid.Activities
+{
+    [Activity(
+        Label = "ContinuousLeaveActivity"
+    )]
+
+
+    public class ContinuousLeaveActivity : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+    }
+
+
+}
