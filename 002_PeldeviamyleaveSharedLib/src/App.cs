@@ -1,5 +1,6 @@
 using System.Net;
 using Akavache;
+using MvvmCross;
 using MvvmCross.IoC;
 using MvvmCross.Plugin.Validation;
 using MvvmCross.ViewModels;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Net;
 using Peldevia.myleave.SharedLib.ViewModels;
 using Peldevia.myleave.SharedLib.Models;
@@ -41,6 +42,19 @@ namespace Peldevia.myleave.SharedLib
         /// this value.
         /// </summary>
         public static DateTime? EnteringBackgroundDateTime;
+
+        /// <summary>
+        /// Every request the app makes goes through here: when the environment variable MYLEAVE_API
+        /// holds a base address (such as http://127.0.0.1:5080/), the URL keeps its path and query
+        /// and goes to that base; unset, the URL stays as named.
+        /// </summary>
+        public static string ApiAddress(string url)
+        {
+            var baseUrl = Environment.GetEnvironmentVariable("MYLEAVE_API");
+            if (string.IsNullOrEmpty(baseUrl))
+                return url;
+            return new Uri(new Uri(baseUrl), new Uri(url).PathAndQuery).ToString();
+        }
 
 		public const string REGISTER_WITH_LASTNAME = "https://portal.example/api/v1/Auth/RegisterWithLastName";
 		public const string GET_CLIENT_CONFIG = "https://portal.example/api/v1/Config/GetClientConfig";
@@ -219,6 +233,7 @@ namespace Peldevia.myleave.SharedLib
         public static List<OptionItem> Categories { get; set; }
 		public static SecureUser CurrentUserInfo;
 		public static LeaveRequestItem CurrentLeaveRequest;
+		public static ObservableCollection<LeaveItem> ObjectDateSelected;
 		public static Filegrouperclient FileInfo;
         public static StaticSettings staticSettings { get; set; }
         public static DynamicSettings dynamicSettings { get; set; }

@@ -27,9 +27,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         public CheckVersionViewModel(IService HttpService, IConnectivity DeviceConnectivity, IDeviceInfo DeviceInfo, IValidator Validator, IMvxPeldeviaToastService ToastService)
             : base(HttpService, DeviceConnectivity, DeviceInfo)
         {
-            // fa and fb are set from the HTTP and toast services.
-            fa = HttpService;
-            fb = ToastService;
+            httpService = HttpService;
+            toastService = ToastService;
             validator = Validator;
             Isloading = false;
             WithoutError = true;

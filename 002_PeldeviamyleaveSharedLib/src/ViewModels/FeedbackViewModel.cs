@@ -52,8 +52,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             userFeedback.UserName = Settings.oSession.Session.UID;
 
 
-            // Sent through fa, not _httpService.
-            var feedbackTask = fa.SendFeedback(userFeedback);
+            var feedbackTask = httpService.SendFeedback(userFeedback);
             ActionresponseStates response = await feedbackTask;
 
             if (feedbackTask.IsCompleted)

@@ -109,7 +109,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     return;
                 }
 
-                var serverdata = fa.GetLeaveHistory(request);
+                var serverdata = httpService.GetLeaveHistory(request);
                 List<LeaveItem> list1 = await serverdata;
                 // The clear happens after the await, so the old claims stay visible until the new
                 // data arrives.
@@ -281,7 +281,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     return;
                 }
 
-                var serverdata = fa.GetListInbounds(request);
+                var serverdata = httpService.GetListInbounds(request);
                 List<InBoundItem> list = await serverdata;
 
                 if (serverdata.IsCompleted)
@@ -704,7 +704,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
         public void RegisterDevice(PushDevice device)
         {
-            this.fa.RegisterDevice(device);
+            this.httpService.RegisterDevice(device);
         }
 
     }

@@ -74,7 +74,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 AuthenticateAsync();
             }
             else
-                HandleDevice.DisplayMessage("Please enable Biometrics Log in feature in Settings.");
+                toastService.DisplayMessage("Please enable Biometrics Log in feature in Settings.");
         }
 
         public async void CheckIfBiometricsAvailable()
@@ -108,7 +108,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                 if (_cancel.Token.IsCancellationRequested)
                 {
-                    HandleDevice.DisplayToast("Biometrics have been canceled.");
+                    toastService.DisplayToast("Biometrics have been canceled.");
                     return;
 
 
@@ -133,7 +133,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             }
             else
             {
-                HandleDevice.DisplayToast("Authentication failed.");
+                toastService.DisplayToast("Authentication failed.");
             }
         }
 
@@ -157,7 +157,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     var ErrorUpdateApp = new List<KeyValuePair<string, string>>();
 
                     ErrorUpdateApp.Add(new KeyValuePair<string, string>("Update Message", "Please upgrade to the latest version of MyLeave APP"));
-                    HandleDevice.DisplayErrors(ErrorUpdateApp);
+                    toastService.DisplayErrors(ErrorUpdateApp);
 
 
                 }
@@ -168,12 +168,12 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     var ErrorSessionExpired = new List<KeyValuePair<string, string>>();
 
                     ErrorSessionExpired.Add(new KeyValuePair<string, string>("Session Message", "Your session token has expired"));
-                    HandleDevice.DisplayErrors(ErrorSessionExpired);
+                    toastService.DisplayErrors(ErrorSessionExpired);
                 }
 
                 if (NoAppUpdate.IsIdleTimedOut)
                 {
-                    HandleDevice.DisplayMessage("Due to inactivity, you have been securely signed out.");
+                    toastService.DisplayMessage("Due to inactivity, you have been securely signed out.");
                 }
             }
 
@@ -349,7 +349,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
             try
             {
-                oSessionLogin = await _httpService.Login(LoginPerameter);
+                oSessionLogin = await httpService.Login(LoginPerameter);
                 Settings.oSession = oSessionLogin;
 
                 LoginResult();
@@ -390,7 +390,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             var results = validator.Validate(this);
             if (!results.IsValid)
             {
-                HandleDevice.DisplayErrors(results);
+                toastService.DisplayErrors(results);
                 Isloading = false;
                 return;
 
@@ -400,7 +400,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             {
                 appSession oSessionLogin = new appSession();
 
-                oSessionLogin = await _httpService.Login(LoginPerameter);
+                oSessionLogin = await httpService.Login(LoginPerameter);
                 Settings.oSession = oSessionLogin;
 
                 // See if biometrics are in use

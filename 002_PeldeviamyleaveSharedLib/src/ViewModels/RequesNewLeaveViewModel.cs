@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Linq;
+using System.Reactive.Linq;
 using Peldevia.myleave.SharedLib.Models;
 using MvvmCross.Commands;
 using System.Windows.Input;
