@@ -19,12 +19,12 @@ namespace Peldevia.myleave.SharedLib
 		/// Checks run in order: no network, then login state, then minimum version. An offline user
 		/// always lands on login, even when already logged in.
 		/// </summary>
-		protected override Task NavigateToFirstViewModel(object hint = null)
+		protected override async Task NavigateToFirstViewModel(object hint = null)
 		{
 			if (Connectivity.NetworkAccess == NetworkAccess.None)
 			{
 				// Only IsNoConnection is raised; the other flags stay false.
-				return NavigationService.Navigate<LoginViewModel, INavigationData>(new NavigationDataUpgradeApp()
+				await NavigationService.Navigate<LoginViewModel, INavigationData>(new NavigationDataUpgradeApp()
 				{
 					destination = "",
 					originView = "",
@@ -37,11 +37,12 @@ namespace Peldevia.myleave.SharedLib
 			}
 			else if (Settings.LoggedIn)
 			{
-				return NavigationService.Navigate<RootViewModel>();
+				await NavigationService.Navigate<RootViewModel>();
 			}
 			else
 			{
 				var taskGetVersionControlINfo = HttpService.GetVersionControlInfo();
+				await taskGetVersionControlINfo;
 				if (taskGetVersionControlINfo.IsCompleted)
 				{
 					var result = taskGetVersionControlINfo.Result;
@@ -51,15 +52,14 @@ namespace Peldevia.myleave.SharedLib
 					// computed data.
 					if (navigationData.IsMinimumVersionMet)
 					{
-						return NavigationService.Navigate<LoginViewModel>();
+						await NavigationService.Navigate<LoginViewModel>();
 					}
 					else
 					{
-						return NavigationService.Navigate<CheckVersionViewModel, INavigationData>(navigationData);
+						await NavigationService.Navigate<CheckVersionViewModel, INavigationData>(navigationData);
 					}
 				}
 			}
-			return null;
 		}
 
 	}

@@ -71,7 +71,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         {
             await base.Initialize();
 
-            var _MyParameters = (NavigationData)_parameters;
+            var _MyParameters = (NavigationData)_parameters ?? new NavigationData();
             isReloaded = Convert.ToInt32(_MyParameters.IsReloaded) == 1;
             IsExtended = Convert.ToInt32(_MyParameters.IsExtended) == 1;
             isResume = Convert.ToInt32(_MyParameters.IsReloaded) == 1;
