@@ -11,12 +11,13 @@ namespace Peldevia.myleave.Droid.Activities
     )]
 
 
-    public class ContinuousLeaveActivity : Activity
+    public class ContinuousLeaveActivity : BaseActivity<SharedLib.ViewModels.ContLeaveDetailsViewModel>
     {
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
         }
+        protected override int LayoutResource => Resource.Layout.activity_continuous_leave;
     }
 
 

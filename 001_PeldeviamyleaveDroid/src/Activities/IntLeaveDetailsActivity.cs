@@ -15,11 +15,12 @@
         )]
 
 
-        public class IntLeaveDetailsActivity:Activity
+        public class IntLeaveDetailsActivity:BaseActivity<IntLeaveDetailsViewModel>
         {
             protected override void OnCreate(Bundle savedInstanceState)
             {
                 base.OnCreate(savedInstanceState);
             }
+            protected override int LayoutResource => Resource.Layout.activity_int_leave_details;
         }
     }

@@ -176,10 +176,10 @@ namespace Peldevia.myleave.Droid.Activities
             // Each binding below is two-way on text, so the view model sees edits as they are
             // typed.
             var set = this.CreateBinding(RegisterStepTwoBtn);
-            set.For(b => b.Click).To<RegisterStepTwoViewModel>(vm => vm.SaveUserCommand).Apply();
+            set.For("Click").To<RegisterStepTwoViewModel>(vm => vm.SaveUserCommand).Apply();
 
             var caseCancel = this.CreateBinding(CancelBtn);
-            caseCancel.For(b => b.Click).To<RegisterStepTwoViewModel>(vm => vm.CancelCommand).Apply();
+            caseCancel.For("Click").To<RegisterStepTwoViewModel>(vm => vm.CancelCommand).Apply();
 
             var qyery = this.CreateBinding(SecurityQuestionSelected);
             qyery.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.SecurityQuestionSelected).Apply();

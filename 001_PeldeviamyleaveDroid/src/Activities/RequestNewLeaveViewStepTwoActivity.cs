@@ -12,16 +12,16 @@ using MvvmCross.Binding.BindingContext;
 namespace Peldevia.myleave.Droid.Activities
 {	
 	/// <summary>
-	/// Plain Activity with no layout or view model, so the screen shows nothing beyond the empty
-	/// window.
+	/// Step 2 of the leave request.
 	/// </summary>
 	[Activity(Label = "RequestNewLeaveViewStepTwoActivity")]			
-	public class RequestNewLeaveViewStepTwoActivity : Activity
+	public class RequestNewLeaveViewStepTwoActivity : BaseActivity<RequestNewLeaveViewStepTwoViewModel>
 	{
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
         }
+        protected override int LayoutResource => Resource.Layout.activity_request_new_leave_in_page2;
     }
 }

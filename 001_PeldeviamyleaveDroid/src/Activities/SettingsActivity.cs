@@ -13,22 +13,22 @@ using AndroidX.CardView.Widget;
 using AndroidX.RecyclerView.Widget;
 using Peldevia.myleave.SharedLib.Services;
 using Android.Graphics.Drawables;
-using static Peldevia.myleave.Droid.Activities.NotificationsActivity;
+using static Peldevia.myleave.Droid.Activities.SettingsNotificationsActivity;
 using AndroidX.AppCompat.App;
 using MvvmCross;
 
 namespace Peldevia.myleave.Droid.Activities
 {
     /// <summary>
-    /// Holds no layout or logic; it only forwards creation to the base Activity.
+    /// The settings list; choosing an option opens its page.
     /// </summary>
     [Activity(Label = "SettingsActivity")]
-    public class SettingsActivity : Activity
+    public class SettingsActivity : BaseActivity<SharedLib.ViewModels.SettingsViewModel>
     {
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            // Without a content view this activity shows an empty window.
             base.OnCreate(savedInstanceState);            
         }
+        protected override int LayoutResource => Resource.Layout.activity_settings;
     }
 }

@@ -17,7 +17,7 @@ namespace Peldevia.myleave.Droid.Activities
     /// Intro slides with a row of page dots under a ViewPager; the loading overlay is driven by the
     /// view model's Isloading through the IsVisible property.
     /// </summary>
-    public class IntroActivity : BaseActivity<SharedLib.ViewModels.GetStartedViewModel>
+    public class GetStartedActivity : BaseActivity<SharedLib.ViewModels.GetStartedViewModel>
     {
         int[] layouts;
         LinearLayout LinearDotLayout;
@@ -146,8 +146,8 @@ namespace Peldevia.myleave.Droid.Activities
     /// </summary>
     class PageChangeListener : Java.Lang.Object, ViewPager.IOnPageChangeListener
     {
-        IntroActivity activity;
-        public PageChangeListener(IntroActivity activity)
+        dynamic activity;
+        public PageChangeListener(dynamic activity)
         {
             this.activity = activity;
         }
