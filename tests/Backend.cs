@@ -25,10 +25,8 @@ namespace Peldevia.myleave.Tests
 
         public static async Task<Backend> Start()
         {
-            var server = await StubServer.StartAsync();
-            Environment.SetEnvironmentVariable("MYLEAVE_API", server.Urls.First() + "/");
+            var server = await OnDevice.FreshProcess();
             HeadlessSetup.Start();
-            Settings.IsSessionExpired = false;
             return new Backend { Server = server, Api = Mvx.IoCProvider.Resolve<IService>() };
         }
 
