@@ -38,6 +38,7 @@ namespace Peldevia.myleave.Tests
             foreach (var field in firstSettings)
                 field.Key.SetValue(null, field.Value);
             Preferences.Clear();
+            Cheesebaron.MvxPlugins.Connectivity.MachineConnectivity.Connected = true;
             SecureStorage.RemoveAll();
             await BlobCache.Shutdown();
             var server = await StubServer.StartAsync();

@@ -442,15 +442,15 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             if (Settings.oSession == null)
             {
                 Isloading = false;
-                Error = "Server Unavailable";
                 WithoutError = false;
+                Error = "Server Unavailable";
                 return;
             }
             if (!Settings.oSession.bValidLogin)
             {   
                 Isloading = false;
-                Error = Settings.oSession.sErrMsg;
                 WithoutError = false;
+                Error = Settings.oSession.sErrMsg;
                 return;
             }
             else if (Settings.oSession.bValidLogin && Settings.oSession.bMultiEE)

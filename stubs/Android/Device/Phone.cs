@@ -110,7 +110,6 @@ namespace StandIn
         {
             Current?.Quit();
             var phone = Current = new Phone();
-            Cheesebaron.MvxPlugins.Connectivity.MachineConnectivity.Connected = true;
             phone.browserBase = phone.shownAddresses = Xamarin.Essentials.Browser.Opened.Count;
             var manifest = Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
             phone.PackageName = System.IO.File.Exists(manifest) ? (string)XDocument.Load(manifest).Root.Attribute("package") : applicationType.Namespace;
