@@ -102,7 +102,7 @@ namespace Peldevia.myleave.Droid.Activities
         private void RenderInboxItemNotAvailable()
         {
             IsVisible = true;
-            _webView.LoadUrl("https://docs-server.example/DocumentApi/api/v1/communication/NotAvailable");
+            _webView.LoadUrl(Settings.ApiAddress("https://docs-server.example/DocumentApi/api/v1/communication/NotAvailable"));
             IsVisible = false;
         }
 
@@ -111,7 +111,7 @@ namespace Peldevia.myleave.Droid.Activities
             IsVisible = true;
             // The document id and user id are appended without URL encoding, so they must already
             // be URL-safe.
-            _pdfURL = "https://docs-server.example/DocumentApi/api/v1/communication/getDocument?CQID=" + ViewModel.CurrentDoc + "&UserId=" + Settings.oSession.Session.UsersId;
+            _pdfURL = Settings.ApiAddress("https://docs-server.example/DocumentApi/api/v1/communication/getDocument?CQID=" + ViewModel.CurrentDoc + "&UserId=" + Settings.oSession.Session.UsersId);
 
             _pdfPath = _documentsPath + "/PDFView";
             _pdfFilePath = System.IO.Path.Combine(_pdfPath, _pdfFileName);
@@ -162,7 +162,7 @@ namespace Peldevia.myleave.Droid.Activities
             }
             catch (Exception)
             {
-                _webView.LoadUrl("https://docs-server.example/DocumentApi/api/v1/communication/NotAvailable");
+                _webView.LoadUrl(Settings.ApiAddress("https://docs-server.example/DocumentApi/api/v1/communication/NotAvailable"));
             }
 
             IsVisible = false;

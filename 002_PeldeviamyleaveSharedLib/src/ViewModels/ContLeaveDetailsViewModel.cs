@@ -18,7 +18,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
     public class ContLeaveDetailsViewModel : BaseViewModel
     {
         readonly IService _httpService;
-        public LeaveItem CurrentLeave;
+        public LeaveItem CurrentLeave { get; set; }
 
         public event EventHandler UpdateViewClientHandler;
 
@@ -26,6 +26,12 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             : base(HttpService, DeviceConnectivity, deviceInfo)
         {
             _httpService = HttpService;
+        }
+
+        public override void Prepare(INavigationData parameters)
+        {
+            base.Prepare(parameters);
+            CurrentLeave = ((NavigationDataLeaveItem)parameters).LeaveItem;
         }
 
         bool _isLoading;

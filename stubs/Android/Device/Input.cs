@@ -26,14 +26,20 @@ namespace StandIn
 
         partial void AnswerFile(ExternalRequest request, string path, ref Intent result);
 
-        // A view on the screen (the top dialog, else the top activity) by its id name.
+        // A view on the screen (the top dialog, else the top activity) by its id name; "list[2].id" is the view
+        // in row 2 of a list.
         public View Find(string id) => Ui.Invoke(() => FindOn(TopDialog?.Window.Decor ?? Top?.Window.Decor, id));
 
         private View FindOn(View root, string id)
         {
-            var number = Resources.Find("id", id);
+            int dot = id.LastIndexOf('.'), open = id.LastIndexOf('[', Math.Max(dot, 0));
+            if (dot > open && open > 0 && root != null)
+                root = Row(FindOn(root, id.Substring(0, open)), int.Parse(id.Substring(open + 1, dot - open - 2)));
+            var number = Resources.Find("id", id.Substring(dot + 1));
             return root == null || number == null ? null : Shown(root).FirstOrDefault(v => v.Id == number);
         }
+
+        private static View Row(View list, int row) => list is RecyclerView || list is AdapterView ? ((ViewGroup)list).Children.ElementAtOrDefault(row) : null;
 
         private View Require(string id)
         {

@@ -114,6 +114,8 @@ namespace StandIn
             phone.browserBase = phone.shownAddresses = Xamarin.Essentials.Browser.Opened.Count;
             var manifest = Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
             phone.PackageName = System.IO.File.Exists(manifest) ? (string)XDocument.Load(manifest).Root.Attribute("package") : applicationType.Namespace;
+            // The app's own files folder is its Personal (documents) folder, as on Android.
+            System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "StandIn", "data", phone.PackageName, "files")).FullName);
             phone.Ui.Invoke(() =>
             {
                 phone.App = (Application)Create(applicationType, IntPtr.Zero, JniHandleOwnership.DoNotTransfer);

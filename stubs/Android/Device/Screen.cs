@@ -84,12 +84,24 @@ namespace StandIn
                 var line = Describe(view);
                 if (line != null)
                     text.AppendLine(line);
-                var rows = Rows(view);
-                for (int i = 0; i < rows.Count; i++)
-                    text.AppendLine(Name(view.Id) + "[" + i + "] " + rows[i]);
+                RenderRows(view, "", text);
                 if (view is NavigationView nav)
                     foreach (var item in nav.Items.Where(i => i.Visible))
                         text.AppendLine(Name(item.ItemId) + " MenuItem " + Quote(item.Title) + (item.Checked ? " [x]" : ""));
+            }
+        }
+
+        // A list's rows, then the rows of the lists inside each row, as "list[0].inner[1]".
+        private static void RenderRows(View view, string prefix, StringBuilder text)
+        {
+            var rows = Rows(view);
+            for (int i = 0; i < rows.Count; i++)
+            {
+                var name = prefix + Name(view.Id) + "[" + i + "]";
+                text.AppendLine(name + " " + rows[i]);
+                if (view is RecyclerView list)
+                    foreach (var inner in Shown(list.Children[i]).Skip(1).Where(v => v is RecyclerView))
+                        RenderRows(inner, name + ".", text);
             }
         }
 
@@ -113,7 +125,8 @@ namespace StandIn
         private static string Describe(View view)
         {
             var text = (view as TextView)?.Text;
-            if (view.Id == View.NoId && string.IsNullOrEmpty(text))
+            var state = view.ScreenState;
+            if (view.Id == View.NoId && string.IsNullOrEmpty(text) && state == null)
                 return null;
             var line = Name(view.Id) + " " + view.GetType().Name;
             if (view is TextView tv)
@@ -127,6 +140,8 @@ namespace StandIn
                 line += box.Checked ? " [x]" : " [ ]";
             if (view is ViewPager pager && pager.Adapter != null)
                 line += " page " + (pager.CurrentItem + 1) + "/" + pager.Adapter.Count;
+            if (state != null)
+                line += " " + state;
             if (!view.Enabled)
                 line += " (disabled)";
             return line;

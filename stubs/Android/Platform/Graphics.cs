@@ -69,7 +69,13 @@ namespace Android.Graphics
 
         public void DrawPath(Path path, Paint paint) => Operations.Add($"path {paint.Color}");
         public void DrawRect(float left, float top, float right, float bottom, Paint paint) => Operations.Add($"rect {left},{top},{right},{bottom} {paint.Color}");
-        public void DrawText(string text, float x, float y, Paint paint) => Operations.Add($"text '{text}' {x},{y} {paint.Color}");
+        internal List<string> Texts { get; } = new List<string>();
+
+        public void DrawText(string text, float x, float y, Paint paint)
+        {
+            Operations.Add($"text '{text}' {x},{y} {paint.Color}");
+            Texts.Add(text);
+        }
     }
 
     public partial class Matrix : Java.Lang.Object

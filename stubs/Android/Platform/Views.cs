@@ -32,8 +32,17 @@ namespace Android.Views
 
         public void SetBackgroundColor(Color color) => background = new ColorDrawable(color);
 
-        // [stand-in] What the device's `show` adds after the view's id and type, for views that hold no text.
-        internal virtual string ScreenState => null;
+        // [stand-in] What the device's `show` adds after the view's id and type, for views that hold no text: by
+        // default the texts the view draws on itself.
+        internal virtual string ScreenState
+        {
+            get
+            {
+                var canvas = new Canvas();
+                OnDraw(canvas);
+                return canvas.Texts.Count == 0 ? null : string.Join(" ", canvas.Texts.Select(t => "\"" + t + "\""));
+            }
+        }
 
         protected virtual void OnDraw(Canvas canvas)
         {

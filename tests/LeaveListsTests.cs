@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Webkit;
+using Stubs.Server;
+using Xunit;
+
+namespace Peldevia.myleave.Tests
+{
+    public class LeaveListsTests
+    {
+        // Jane signed in, on Home (past the first-run intro).
+        static async Task<OnDevice> Home(Action<JsonObject> jane = null, Action<Store> arrange = null)
+        {
+            var d = await OnDevice.Start(s =>
+            {
+                jane?.Invoke(s.Employee(5001));
+                arrange?.Invoke(s);
+            });
+            d.SignIn();
+            if (d.Phone.Find("intro_btn_finish") != null)
+                d.Do("tap intro_btn_finish");
+            return d;
+        }
+
+        static string Day(int days) => DateTime.Today.AddDays(days).ToString("MM/dd/yy");
+
+        // The page the web view ends on, once loaded.
+        static WebView Page(OnDevice d)
+        {
+            var web = (WebView)d.Phone.Find("webView");
+            Assert.True(SpinWait.SpinUntil(() => web.PageLoaded != null, 10000));
+            return web;
+        }
+
+        [Fact]
+        public async Task HistoryListsClaimsWithTheirReviews()
+        {
+            await using var d = await Home();
+            var s = d.Screen;
+            Assert.Contains($"listView[0] \"Family Medical Leave - Self\" \"{Day(-60)} - {Day(-20)}\" \"Certified\"", s);
+            Assert.Contains($"listView[0].reviewList[0] \"Review #2\" \"{Day(-30)} - {Day(-20)}\" \"Intermittent\" \"Designation Pending\" \"1\"", s);
+            Assert.Contains($"listView[0].reviewList[1] \"Review #1\" \"{Day(-60)} - {Day(-54)}\" \"Continuous\" \"Certified\" \"1\"", s);
+            Assert.DoesNotContain("empty_summary_layout", s);
+            Assert.DoesNotContain("dialog", s);
+        }
+
+        [Fact]
+        public async Task AReviewOpensContinuousOrIntermittentDetails()
+        {
+            await using var d = await Home();
+            d.Do("tap listView[0].reviewList 1");
+            var s = d.Screen;
+            Assert.StartsWith("screen ContinuousLeaveActivity", s);
+            Assert.Contains("txtLeaveReview TextView \"Review #1\"", s);
+            Assert.Contains($"txtLeaveDates TextView \"{Day(-60)} - {Day(-54)}\"", s);
+            Assert.Contains("txtLeaveDuration TextView \"Continuous\"", s);
+            Assert.Contains("txtLeaveReason TextView \"Serious Health Condition\"", s);
+            d.Do("back", "tap listView[0].reviewList 0");
+            s = d.Screen;
+            Assert.StartsWith("screen IntLeaveDetailsActivity", s);
+            Assert.Contains("txtLeaveReview TextView \"Review #2\"", s);
+            Assert.Contains("txtLeaveFrequency TextView \"2 per month\"", s);
+            Assert.Contains("txtLeaveDurationText TextView \"1 day\"", s);
+        }
+
+        [Fact]
+        public async Task AReviewsDateCountOpensItsDates()
+        {
+            await using var d = await Home();
+            d.Do("tap listView[0].reviewList[1].txtReviewDateCount");
+            var s = d.Screen;
+            Assert.StartsWith("screen LeaveDatesActivity \"Leave Dates\"", s);
+            Assert.Contains($"listView[0] \"{Day(-60)} - {Day(-56)}\" \"40.00 hours\" \"Approved\"", s);
+            Assert.DoesNotContain("listView[1]", s);
+            d.Do("menu home", "tap listView[0].reviewList[0].txtReviewDateCount");
+            Assert.Contains($"listView[0] \"{Day(-25)} - {Day(-25)}\" \"4.00 hours\" \"Pending\"", d.Screen);
+        }
+
+        [Fact]
+        public async Task AwaitingReviewListsRequestsNewestFirst()
+        {
+            await using var d = await Home(e => e.A("Inbound").Add(new JsonObject
+            {
+                ["WebIntakeReviewId"] = 7002, ["AccountTypeId"] = 31, ["AccountTypeDESC"] = "Family Medical Leave", ["CertRelationDESC"] = "Spouse",
+                ["ReqBegDate"] = "0001-01-01T00:00:00", ["ReqEndDate"] = "0001-01-01T00:00:00", ["ReqDurationHours"] = 0, ["StatusDesc"] = "Pending"
+            }));
+            d.Do("tap sliding_tabs 1");
+            var s = d.Screen;
+            Assert.Contains($"listView[0] \"Personal\" \"{Day(14)} - {Day(15)}\" \"16.00 hours\" \"Pending\"", s);
+            Assert.Contains("listView[1] \"Family Medical Leave - Spouse\" \"Date Unknown\" \"Pending\"", s);
+            Assert.DoesNotContain("pbRoundCornerProgressBar", s);
+            Assert.DoesNotContain("empty_summary_layout", s);
+        }
+
+        [Fact]
+        public async Task EmptyListsShowTheirSummary()
+        {
+            await using var d = await Home(e =>
+            {
+                e.A("Claims").Clear();
+                e.A("Inbound").Clear();
+                e.A("Inbox").Clear();
+            });
+            Assert.Contains("empty_summary_layout LinearLayout\n- TextView \"No absence history\"", d.Screen);
+            d.Do("tap sliding_tabs 1");
+            Assert.Contains("- TextView \"No requests awaiting review\"", d.Screen);
+            d.Do("menu layout_Communication");
+            var s = d.Screen;
+            Assert.Contains("- TextView \"No messages\"", s);
+            Assert.DoesNotContain("listView", s);
+        }
+
+        [Fact]
+        public async Task InboxShowsADocumentOrNotAvailable()
+        {
+            await using var d = await Home();
+            d.Do("menu layout_Communication");
+            var s = d.Screen;
+            Assert.Contains($"listView[0] \"Certification Notice\" \"{DateTime.Today.AddDays(-55):d}\"", s);
+            Assert.Contains($"listView[1] \"Request for Documents\" \"{DateTime.Today.AddDays(-28):d}\"", s);
+            d.Do("tap listView 0");
+            var web = Page(d);
+            Assert.True(web.PageLoaded);
+            Assert.StartsWith("file:///android_asset/pdfviewer/index.html?file=", web.Url);
+            var sent = d.Store.Employee(5001).All("Inbox").First().S("Document");
+            Assert.Equal(sent, Encoding.Latin1.GetString(File.ReadAllBytes(web.Url.Substring(web.Url.IndexOf("file=") + 5))));
+            Assert.NotNull(d.Store.Employee(5001).All("Inbox").First()["OpenDate"]);
+            d.Do("back", "tap listView 1");
+            web = Page(d);
+            Assert.True(web.PageLoaded);
+            Assert.Equal(Environment.GetEnvironmentVariable("MYLEAVE_API") + "DocumentApi/api/v1/communication/NotAvailable", web.Url);
+        }
+
+        [Fact]
+        public async Task AccountBalanceShowsEachBenefitsBar()
+        {
+            await using var d = await Home(e => e.All("Entitlements").First()["m_COMP_AB_COL_MAXTIME"] = 100);
+            d.Do("menu layout_Accounts");
+            var s = d.Screen;
+            Assert.Contains("- TextView \"Family Medical Leave - (Rolling 12 months)\"\n- StackBarView \"44.00 hours\" \"56.00 hours\"", s);
+            Assert.Contains("- TextView \"Personal Leave - (Calendar year)\"\n- StackBarView \"16.00 hours\" \"64.00 hours\"", s);
+        }
+
+        [Theory]
+        [InlineData(1650, true)]
+        [InlineData(0, false)]
+        public async Task EmployeeInformationShowsStateHoursOnlyAboveZero(double stateHours, bool shown)
+        {
+            await using var d = await Home(e => e["HrsWorkedPastForState"] = stateHours);
+            d.Do("menu layout_Account_Info");
+            var s = d.Screen;
+            var asOf = DateTime.Today.AddDays(-7).ToString("d");
+            Assert.Contains("lbl_hireDate TextView \"" + new DateTime(2015, 3, 2).ToString("d") + "\"", s);
+            Assert.Contains("lbl_worked12months TextView \"1840.5 hours \\nas of " + asOf + "\"", s);
+            Assert.Equal(shown, s.Contains("lbl_worked6months TextView \"1650 hours \\nas of " + asOf + "\""));
+            Assert.Equal(shown, s.Contains("lbl_for_worked6months"));
+        }
+
+        [Fact]
+        public async Task DrawerHidesInboxAndEmployeeInformationWhenTheSettingsSaySo()
+        {
+            await using var d = await Home(null, s =>
+            {
+                var settings = s.Client(100)["DynamicSettings"];
+                settings["COMMUNICATION"] = "false";
+                settings["EMPLOYEE_INFO"] = false;
+            });
+            Assert.Contains("No menu item 'layout_Communication'", Assert.Throws<InvalidOperationException>(() => d.Do("menu layout_Communication")).Message);
+            Assert.Contains("No menu item 'layout_Account_Info'", Assert.Throws<InvalidOperationException>(() => d.Do("menu layout_Account_Info")).Message);
+        }
+    }
+}
