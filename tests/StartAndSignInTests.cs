@@ -85,7 +85,7 @@ namespace Peldevia.myleave.Tests
                 d.Do("tap intro_btn_finish", "menu home");
                 var screen = d.Screen;
                 Assert.Contains("sliding_tabs[0] \"Absence History\" [x]\nsliding_tabs[1] \"Awaiting Review\"", screen);
-                Assert.Contains("menu_red FloatingActionMenu\nfab1 FloatingActionButton\nfab2 FloatingActionButton", screen);
+                Assert.Contains("menu_red FloatingActionMenu closed\nfab1 FloatingActionButton\nfab2 FloatingActionButton", screen);
                 Assert.Contains("layout_Communication MenuItem \"Communication\"", screen);
                 Assert.Contains("layout_Account_Info MenuItem \"Employee Information\"", screen);
                 Assert.Contains("profileInitial TextView \"JD\"\nprofileName TextView \"Jane Doe\"\nprofileJobTitle TextView \"Benefits Analyst\"", screen);
