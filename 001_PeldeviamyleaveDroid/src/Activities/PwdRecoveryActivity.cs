@@ -131,8 +131,8 @@ namespace Peldevia.myleave.Droid.Activities
 
             SendVerificationBtn = FindViewById<Button>(Resource.Id.btnSearchRecovery);
 
-            // UserName and CancelBtn are never looked up in this class, so these bindings receive
-            // a null target.
+            UserName = FindViewById<EditText>(Resource.Id.txtRecoveryEmail);
+            CancelBtn = FindViewById<Button>(Resource.Id.btnCancelRecovery);
             this.CreateBinding(UserName).To(vm => vm.Email).Apply();
             this.CreateBinding(Answer).To(vm => vm.Answer).Apply();
             this.CreateBinding(Question).To(vm => vm.Question).Apply();
@@ -146,10 +146,8 @@ namespace Peldevia.myleave.Droid.Activities
             this.CreateBinding(FinalMsgBtn).To(vm => vm.CancelCommand).Apply();
 
             this.CreateBinding(this).For(p => p.IsVisible).To(vm => vm.Isloading).Apply();
-            // The two card properties are bound through the "Visibility" converter rather than
-            // taking the flag directly.
-            this.CreateBinding(this).For(p => p.ShowQuestion).To(vm => vm.ShowQuestion).WithConversion("Visibility").Apply();
-            this.CreateBinding(this).For(p => p.ShowFinalMessage).To(vm => vm.IsVisibleFinalMsg).WithConversion("Visibility").Apply();
+            this.CreateBinding(this).For(p => p.ShowQuestion).To(vm => vm.ShowQuestion).Apply();
+            this.CreateBinding(this).For(p => p.ShowFinalMessage).To(vm => vm.IsVisibleFinalMsg).Apply();
         }
 
         protected override int LayoutResource => Resource.Layout.PwdRecoveryLayout;

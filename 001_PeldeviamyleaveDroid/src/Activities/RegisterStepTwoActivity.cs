@@ -213,6 +213,8 @@ namespace Peldevia.myleave.Droid.Activities
             loading.Apply();
 
 
+            this.CreateBinding(this).For(v => v.IsValidUID).To<RegisterStepTwoViewModel>(vm => vm.IsValidUID).Apply();
+
             var swtBiometric = this.CreateBinding(swtEnableBiometrics).For(b => b.Checked).To<SettingsBiometricsViewModel>(vm => vm.ToggleChecked);
             swtBiometric.Apply();
 

@@ -242,7 +242,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             {
 
                 base.RaisePropertyChanged(() => Error);
-                SetProperty(ref _error, value, Error);
+                SetProperty(ref _error, value, nameof(Error));
 
                 // ShowErrorMessage runs only if WithoutError is already false when Error is
                 // assigned. Callers set Error before WithoutError, so the popup follows the state

@@ -122,6 +122,7 @@ namespace StandIn
                 line += " " + Quote(secret ? new string('*', text.Length) : text);
                 if (text.Length == 0 && tv.Hint != null)
                     line += " hint " + Quote(tv.Hint);
+                line += string.Concat((tv.CompoundDrawables ?? new int[0]).Where(i => i != 0).Select(i => " icon " + Name(i)));
             }
             if (view is CompoundButton box)
                 line += box.Checked ? " [x]" : " [ ]";
