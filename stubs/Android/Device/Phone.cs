@@ -4,6 +4,7 @@
 // file picker), holds the dialogs, toasts, notifications and broadcast receivers, and takes a person's input.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics.Tracing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -57,10 +58,7 @@ namespace StandIn
     {
         private static int httpInFlight;
 
-        static Phone()
-        {
-            System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(new HttpCounter());
-        }
+        private static readonly HttpCounter Counter = new HttpCounter();
 
         private Phone()
         {
@@ -342,28 +340,22 @@ namespace StandIn
             }
         }
 
-        private sealed class HttpCounter : IObserver<System.Diagnostics.DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        // Counts from the moment HttpClient takes a request (RequestStart, written before SendAsync returns)
+        // until its response is read (RequestStop), through the System.Net.Http event source.
+        private sealed class HttpCounter : EventListener
         {
-            public void OnNext(System.Diagnostics.DiagnosticListener listener)
+            protected override void OnEventSourceCreated(EventSource source)
             {
-                if (listener.Name == "HttpHandlerDiagnosticListener")
-                    listener.Subscribe(this, (name, a, b) => true);
+                if (source.Name == "System.Net.Http")
+                    EnableEvents(source, EventLevel.Informational);
             }
 
-            public void OnNext(KeyValuePair<string, object> e)
+            protected override void OnEventWritten(EventWrittenEventArgs e)
             {
-                if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+                if (e.EventName == "RequestStart")
                     Interlocked.Increment(ref httpInFlight);
-                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                else if (e.EventName == "RequestStop")
                     Interlocked.Decrement(ref httpInFlight);
-            }
-
-            public void OnError(Exception error)
-            {
-            }
-
-            public void OnCompleted()
-            {
             }
         }
     }
