@@ -32,7 +32,6 @@ namespace Peldevia.myleave.Tests
         {
             ["AccountInformationActivity"] = new[] { "IsLoaderVisible" }, // issue 7: no such property on the activity
             ["RequestNewLeaveStepThreeActivity"] = new[] { "IsLoaderVisible", "ShowSaveToast", "IsRequestConfirmationEmailHidden" }, // issue 8: no such property, or a private field
-            ["PwdRecoveryActivity"] = new[] { "null target" }, // issue 6: the e-mail field and Cancel are never looked up
         };
 
         /// <summary>
