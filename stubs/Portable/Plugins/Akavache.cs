@@ -1,9 +1,11 @@
 // Stand-in for Akavache: BlobCache.InMemory and BlobCache.LocalMachine, both kept in memory for the life of
-// the process, objects stored as JSON so each read gives a fresh copy.
+// the process, objects stored as JSON so each read gives a fresh copy; a read answers on the task pool, a missing
+// key as OnError (KeyNotFoundException), as Akavache's caches do.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reactive;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -29,8 +31,8 @@ namespace Akavache
         }
 
         public IObservable<string> Get(string key) => _entries.TryGetValue(key, out var json)
-            ? Observable.Return(json)
-            : Observable.Throw<string>(new KeyNotFoundException("The given key '" + key + "' was not present in the cache."));
+            ? Observable.Return(json, TaskPoolScheduler.Default)
+            : Observable.Throw<string>(new KeyNotFoundException("The given key '" + key + "' was not present in the cache."), TaskPoolScheduler.Default);
 
         public IObservable<Unit> Invalidate(string key)
         {
