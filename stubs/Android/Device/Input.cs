@@ -1,5 +1,5 @@
-// The stand-in device's input: a person's commands (tap, type, check, select, menu, back, network, finger,
-// push, file), each run on the UI thread as the phone's touch screen, keys and sensors would, and the command
+// The stand-in device's input: a person's commands (tap, type, check, select, menu, back, home, open, network,
+// finger, push, file), each run on the UI thread as the phone's touch screen, keys and sensors would, and the command
 // line the start example reads.
 using System;
 using System.Collections.Generic;
@@ -190,6 +190,25 @@ namespace StandIn
                 top.OnBackPressed();
         });
 
+        // The home key: the app's task goes to the background.
+        public void Home() => Ui.Invoke(() =>
+        {
+            InBackground = true;
+            Settle(Enumerable.Empty<Activity>());
+        });
+
+        // The app's icon on the home screen: brings its task back to the front, or launches the MainLauncher activity.
+        public void Open() => Ui.Invoke(() =>
+        {
+            if (Activities.Count == 0)
+                App.StartActivity(new Intent(App, launcher) { Action = Intent.ActionMain }.AddFlags(ActivityFlags.NewTask));
+            else if (InBackground)
+            {
+                InBackground = false;
+                Settle(Enumerable.Empty<Activity>());
+            }
+        });
+
         public void Network(bool on) => Cheesebaron.MvxPlugins.Connectivity.MachineConnectivity.Connected = on;
 
         public void Finger(string result) => CrossFingerprint.Sensor.Touch(
@@ -253,6 +272,12 @@ namespace StandIn
                         break;
                     case "wait":
                         return WaitIdle() ? "" : "still busy";
+                    case "home":
+                        Home();
+                        break;
+                    case "open":
+                        Open();
+                        break;
                     case "network":
                         Network(Arg(1) == "on");
                         break;
@@ -270,7 +295,7 @@ namespace StandIn
                         Quit();
                         break;
                     default:
-                        return "commands: show, type ID TEXT, tap ID [ROW], check ID on|off, select ID ROW, menu ID, back, wait, network on|off, finger ok|fail|cancel, push TITLE | BODY, file PATH, quit";
+                        return "commands: show, type ID TEXT, tap ID [ROW], check ID on|off, select ID ROW, menu ID, back, home, open, wait, network on|off, finger ok|fail|cancel, push TITLE | BODY, file PATH, quit";
                 }
                 return "";
             }

@@ -105,6 +105,10 @@ namespace StandIn
         internal List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> Receivers { get; } = new List<(BroadcastReceiver, IntentFilter, Context)>();
 
         private readonly Dictionary<Dialog, Activity> dialogOwners = new Dictionary<Dialog, Activity>();
+        private Type launcher;
+
+        // Platform hook: what the platform starts with the app once Application.OnCreate has run.
+        partial void AppCreated();
 
         public static Phone Start(Type applicationType)
         {
@@ -118,9 +122,10 @@ namespace StandIn
             {
                 phone.App = (Application)Create(applicationType, IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
                 phone.App.OnCreate();
-                var launcher = applicationType.Assembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>(false)?.MainLauncher == true)
+                phone.AppCreated();
+                phone.launcher = applicationType.Assembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>(false)?.MainLauncher == true)
                     ?? throw new InvalidOperationException("No activity of " + applicationType.Assembly.GetName().Name + " is MainLauncher.");
-                phone.App.StartActivity(new Intent(phone.App, launcher) { Action = Intent.ActionMain }.AddFlags(ActivityFlags.NewTask));
+                phone.Open();
             });
             return phone;
         }

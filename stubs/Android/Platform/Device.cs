@@ -1,7 +1,7 @@
 // The stand-in device's platform side: pushes (Firebase delivers `push TITLE | BODY` to the app's
 // FirebaseMessagingService while the app is not on the screen, and as the c2dm RECEIVE broadcast to its
 // receivers while it is), the file picker and camera that answer `file PATH`, the tray's channels, the
-// per-phone Firebase identity, and the phone's external storage.
+// per-phone Firebase identity made at app start, Play services' state, and the phone's external storage.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +44,12 @@ namespace StandIn
             service.BaseContext = App;
             return service;
         }
+
+        // Google Play services' state on this phone (a ConnectionResult); Success unless taken away.
+        public int PlayServices { get; set; }
+
+        // Firebase makes the app's instance id and push token when the app starts.
+        partial void AppCreated() => _ = Firebase.Iid.FirebaseInstanceId.Instance;
 
         partial void DeliverPush(string title, string body, ref bool delivered)
         {

@@ -1,7 +1,7 @@
 // Stand-in for Firebase Cloud Messaging (Firebase.Iid, Firebase.Messaging) and Google Play services'
-// availability check: the device has Play services; its instance id and token are made once per phone, the
-// token asynchronously after the app first asks for the instance, which then tells the app's
-// FirebaseInstanceIdService (OnTokenRefresh). Pushes come from the device (see Device.cs).
+// availability check (the phone's PlayServices state); the instance id and token are made once per phone, at
+// app start, the token asynchronously, which then tells the app's FirebaseInstanceIdService (OnTokenRefresh).
+// Pushes come from the device (see Device.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,8 +114,7 @@ namespace Android.Gms.Common
 
         public static GoogleApiAvailability Instance { get; } = new GoogleApiAvailability();
 
-        /// <summary>The stand-in device has current Play services.</summary>
-        public int IsGooglePlayServicesAvailable(Android.Content.Context context) => ConnectionResult.Success;
+        public int IsGooglePlayServicesAvailable(Android.Content.Context context) => Phone.Current?.PlayServices ?? ConnectionResult.Success;
 
         public bool IsUserResolvableError(int errorCode) => errorCode >= ConnectionResult.ServiceMissing && errorCode <= ConnectionResult.ServiceDisabled;
 
