@@ -127,9 +127,7 @@ namespace Peldevia.myleave.Tests
         {
             await using var b = await Backend.Start();
             var s = await b.SignIn();
-            var file = Path.Combine(Path.GetTempPath(), "sick-note.txt");
-            File.WriteAllText(file, "Doctor's note");
-            await b.Api.UploadFileServer(new[] { new FilePreview { FileName = "sick-note.txt", FilePath = file } }.ToList(), "https://api.leaveportal.example/LeaveAPI/api/v1/docs/upload?Ee_Er_xrefid=5001&clientid=100&Erid=200&UserId=1", "Documents_Upload");
+            await b.Api.UploadFileServer(new[] { new FilePreview { FileName = "sick-note.txt", FileBinary = System.Text.Encoding.UTF8.GetBytes("Doctor's note") } }.ToList(), "https://api.leaveportal.example/LeaveAPI/api/v1/docs/upload?Ee_Er_xrefid=5001&clientid=100&Erid=200&UserId=1", "Documents_Upload");
             Assert.Equal("Doctor's note", System.Text.Encoding.UTF8.GetString(Assert.Single(b.Store.Uploads[1]).Bytes));
             Assert.True(await b.Api.CheckInboxItem(new InboxDocRequest { CQID = 8001, UsersID = 1 }));
             Assert.False(await b.Api.CheckInboxItem(new InboxDocRequest { CQID = 8002, UsersID = 1 }));

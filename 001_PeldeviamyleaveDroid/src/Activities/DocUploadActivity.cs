@@ -121,9 +121,9 @@ namespace Peldevia.myleave.Droid.Activities
 
             FilesGridView = FindViewById<GridView>(Resource.Id.gridview);
             AndroidX.RecyclerView.Widget.GridLayoutManager gridLayoutManager = new AndroidX.RecyclerView.Widget.GridLayoutManager(this, 2);
-            // GridData is still null here. The adapter gets its list later, through SetDataGrid,
-            // when the first file is added.
-            gridViewAdapter = new GridViewAdapter(this, GridData);
+            // GridData is still null here, so the adapter starts on TmpGridData, the list that
+            // GridData becomes when the first file is added.
+            gridViewAdapter = new GridViewAdapter(this, TmpGridData);
             gridViewAdapter.SelectedDoc = new List<bool>();
             FilesGridView.Adapter = gridViewAdapter;
             FilesGridView.ItemClick += FilesGridView_ItemClick;

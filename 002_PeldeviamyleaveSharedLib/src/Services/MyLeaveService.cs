@@ -212,7 +212,7 @@ namespace Peldevia.myleave.SharedLib.Services
 
         public async Task UploadFileServer(List<FilePreview> docs, string url, string name)
         {
-            var files = docs.Select(d => new FilePathItem(d.FileName, d.FilePath)).ToArray();
+            var files = docs.Select(d => new FileBytesItem(d.FileName, d.FileBinary, d.FileName)).ToArray();
             var response = await CrossFileUploader.Current.UploadFileAsync(Settings.ApiAddress(url), files, name, new Dictionary<string, string> { { "SID", sid ?? "" }, { "AID", aid ?? "" } });
             if (response.StatusCode == 401)
                 Settings.IsSessionExpired = true;

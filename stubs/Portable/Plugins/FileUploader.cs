@@ -1,4 +1,4 @@
-// Stand-in for Plugin.FileUploader: a multipart/form-data POST of files (and form fields) with HttpClient,
+// Stand-in for Plugin.FileUploader: a multipart/form-data POST of files, by path or as bytes, (and form fields) with HttpClient,
 // reporting through FileUploadCompleted (2xx) or FileUploadError.
 using System;
 using System.Collections.Generic;
@@ -21,6 +21,20 @@ namespace Plugin.FileUploader.Abstractions
         public string Path { get; }
     }
 
+    public class FileBytesItem
+    {
+        public FileBytesItem(string fieldName, byte[] bytes, string name)
+        {
+            FieldName = fieldName;
+            Bytes = bytes;
+            Name = name;
+        }
+
+        public string FieldName { get; }
+        public byte[] Bytes { get; }
+        public string Name { get; }
+    }
+
     public class FileUploadResponse : EventArgs
     {
         public FileUploadResponse(string message, int statusCode, string tag)
@@ -40,6 +54,7 @@ namespace Plugin.FileUploader.Abstractions
         event EventHandler<FileUploadResponse> FileUploadCompleted;
         event EventHandler<FileUploadResponse> FileUploadError;
         Task<FileUploadResponse> UploadFileAsync(string url, FilePathItem[] files, string tag, IDictionary<string, string> headers = null, IDictionary<string, string> parameters = null, string boundary = null);
+        Task<FileUploadResponse> UploadFileAsync(string url, FileBytesItem[] files, string tag, IDictionary<string, string> headers = null, IDictionary<string, string> parameters = null, string boundary = null);
     }
 }
 
@@ -52,7 +67,10 @@ namespace Plugin.FileUploader
         public event EventHandler<FileUploadResponse> FileUploadCompleted;
         public event EventHandler<FileUploadResponse> FileUploadError;
 
-        public async Task<FileUploadResponse> UploadFileAsync(string url, FilePathItem[] files, string tag, IDictionary<string, string> headers = null, IDictionary<string, string> parameters = null, string boundary = null)
+        public Task<FileUploadResponse> UploadFileAsync(string url, FilePathItem[] files, string tag, IDictionary<string, string> headers = null, IDictionary<string, string> parameters = null, string boundary = null) =>
+            UploadFileAsync(url, Array.ConvertAll(files, f => new FileBytesItem(f.FieldName, File.ReadAllBytes(f.Path), Path.GetFileName(f.Path))), tag, headers, parameters, boundary);
+
+        public async Task<FileUploadResponse> UploadFileAsync(string url, FileBytesItem[] files, string tag, IDictionary<string, string> headers = null, IDictionary<string, string> parameters = null, string boundary = null)
         {
             using (var content = boundary == null ? new MultipartFormDataContent() : new MultipartFormDataContent(boundary))
             using (var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = content })
@@ -60,7 +78,7 @@ namespace Plugin.FileUploader
                 foreach (var field in parameters ?? new Dictionary<string, string>())
                     content.Add(new StringContent(field.Value), field.Key);
                 foreach (var file in files)
-                    content.Add(new ByteArrayContent(File.ReadAllBytes(file.Path)), file.FieldName, Path.GetFileName(file.Path));
+                    content.Add(new ByteArrayContent(file.Bytes), file.FieldName, file.Name);
                 foreach (var header in headers ?? new Dictionary<string, string>())
                     request.Headers.TryAddWithoutValidation(header.Key, header.Value);
                 using (var response = await Client.SendAsync(request))
