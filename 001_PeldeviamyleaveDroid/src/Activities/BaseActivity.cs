@@ -78,7 +78,7 @@ namespace Peldevia.myleave.Droid.Activities
         {
             base.OnStart();
 
-            // A receiver is registered on each OnStart; the code shown never unregisters it.
+            // A receiver is registered on each OnStart; OnStop unregisters it.
             IntentFilter intentFilter = new IntentFilter("com.google.android.c2dm.intent.RECEIVE");
             notificationBroadcastReceiver = new PeldeviaBroadcastReceiver();
             RegisterReceiver(notificationBroadcastReceiver, intentFilter);
@@ -140,6 +140,7 @@ namespace Peldevia.myleave.Droid.Activities
         protected override void OnStop()
         {
             base.OnStop();
+            UnregisterReceiver(notificationBroadcastReceiver);
 
             // Stopping cancels the countdown; on return, OnResume compares against the time saved
             // in OnPause instead.

@@ -91,7 +91,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 RaisePropertyChanged(() => Error);
 
                 // do the normal things you would do here...
-                SetProperty(ref _error, value, Error);
+                SetProperty(ref _error, value, nameof(Error));
 
                 if(WithoutError == false) {
                     ShowErrorMessage(Error, null);

@@ -222,7 +222,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             }
         }
 
-        public Dictionary<string, int> TimeZone;
+        public Dictionary<string, int> TimeZone { get; }
         #endregion
 
       
