@@ -75,7 +75,13 @@ namespace Peldevia.myleave.Droid.Activities
         #region Variables
         private bool bWorkScheduleEnabled = false;
         private bool bChangeAddressEnabled = false;
-        private bool IsRequestConfirmationEmailHidden = false;
+        // Bound to the view model's flag, which arrives from the client configuration after the
+        // screen is built.
+        public bool IsRequestConfirmationEmailHidden
+        {
+            get { return SendConfirmation_Container.Visibility == ViewStates.Gone; }
+            set { SendConfirmation_Container.Visibility = value ? ViewStates.Gone : ViewStates.Visible; }
+        }
         private bool IsContinuous = true;
         private bool isExtended = false;
         private bool DMWCSectionEnabled = false;
@@ -408,8 +414,7 @@ namespace Peldevia.myleave.Droid.Activities
             LblInstructions_req_new_leave_page3.FocusableInTouchMode = true;
             LblInstructions_req_new_leave_page3.PerformClick();
             
-            // This is checked only once, during creation. Later changes to the field do not hide
-            // or show the container.
+            // Later changes of the bound flag hide or show the container through the property.
             if (IsRequestConfirmationEmailHidden)
             {
                 SendConfirmation_Container.Visibility = ViewStates.Gone;

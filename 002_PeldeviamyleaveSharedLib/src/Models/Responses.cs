@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Peldevia.myleave.SharedLib.Models
 {
@@ -75,9 +76,17 @@ namespace Peldevia.myleave.SharedLib.Models
 
     public class LkupWorkSchedule
     {
+        public int WorkScheduleId { get; set; }
+        public string Description { get; set; }
     }
 
+    /// <summary>
+    /// Hours of each day of two weeks, Sunday first.
+    /// </summary>
     public class BaseWorkSchedule
     {
+        public int WorkScheduleId { get; set; }
+        public List<double> Week1 { get; set; }
+        public List<double> Week2 { get; set; }
     }
 }

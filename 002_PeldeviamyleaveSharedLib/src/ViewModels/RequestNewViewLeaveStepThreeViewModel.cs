@@ -566,7 +566,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     // goes back 3 days, and a Sunday stays as it is. That Sunday is day 0 of
                     // BiweeklySchedule in CalcDurationPeriod.
                     DateTime sundayforweek = dt_currentday.AddDays(-1);
-                    int dayofweek = (int) sundayforweek.DayOfWeek;
+                    int dayofweek = (int) dt_currentday.DayOfWeek;
                     sundayforweek = dt_currentday.AddDays(-dayofweek);
                     DateTime nextsundayforweek = sundayforweek.AddDays(7);
                     double durHours = 0.00;

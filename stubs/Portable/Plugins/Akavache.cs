@@ -4,6 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reactive;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -30,7 +31,7 @@ namespace Akavache
 
         public IObservable<string> Get(string key) => _entries.TryGetValue(key, out var json)
             ? Observable.Return(json)
-            : Observable.Throw<string>(new KeyNotFoundException("The given key '" + key + "' was not present in the cache."));
+            : Observable.Throw<string>(new KeyNotFoundException("The given key '" + key + "' was not present in the cache."), TaskPoolScheduler.Default);
 
         public IObservable<Unit> Invalidate(string key)
         {
