@@ -2,6 +2,7 @@
 // finger, push, file), each run on the UI thread as the phone's touch screen, keys and sensors would, and the command
 // line the start example reads.
 using System;
+using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -217,8 +218,15 @@ namespace StandIn
 
         public void Network(bool on) => Cheesebaron.MvxPlugins.Connectivity.MachineConnectivity.Connected = on;
 
-        public void Finger(string result) => CrossFingerprint.Sensor.Touch(
-            result == "ok" ? FingerprintAuthenticationResultStatus.Succeeded : result == "fail" ? FingerprintAuthenticationResultStatus.Failed : result == "cancel" ? FingerprintAuthenticationResultStatus.Canceled : throw new ArgumentException("finger ok|fail|cancel"));
+        // A touch on a shown prompt returns once the app has taken it, so that waiting sees the app's answer.
+        public void Finger(string result)
+        {
+            var prompt = CrossFingerprint.Sensor.Prompt;
+            CrossFingerprint.Sensor.Touch(
+                result == "ok" ? FingerprintAuthenticationResultStatus.Succeeded : result == "fail" ? FingerprintAuthenticationResultStatus.Failed : result == "cancel" ? FingerprintAuthenticationResultStatus.Canceled : throw new ArgumentException("finger ok|fail|cancel"));
+            if (prompt != null)
+                SpinWait.SpinUntil(() => CrossFingerprint.Sensor.Prompt != prompt, 5000);
+        }
 
         public void Push(string title, string body)
         {

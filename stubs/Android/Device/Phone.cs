@@ -138,8 +138,9 @@ namespace StandIn
 
         public void AdvanceTime(TimeSpan time) => Ui.Advance(time);
 
-        // Returns when the UI queue is empty, no HttpClient request is under way and no post or timer is due
-        // within a second of device time, and that has held for 150 ms; false when `timeout` passes first.
+        // Returns when the UI queue is empty, no work waits for the thread pool, no HttpClient request is under way
+        // and no post or timer is due within a second of device time, and that has held for 300 ms; false when
+        // `timeout` passes first.
         public bool WaitIdle(TimeSpan? timeout = null)
         {
             if (Ui.IsCurrent)
@@ -148,11 +149,11 @@ namespace StandIn
             long idleSince = -1;
             while (watch.Elapsed < (timeout ?? TimeSpan.FromSeconds(60)))
             {
-                if (Ui.Busy(1000) || HttpInFlight > 0)
+                if (Ui.Busy(1000) || HttpInFlight > 0 || ThreadPool.PendingWorkItemCount > 0)
                     idleSince = -1;
                 else if (idleSince < 0)
                     idleSince = watch.ElapsedMilliseconds;
-                else if (watch.ElapsedMilliseconds - idleSince >= 150)
+                else if (watch.ElapsedMilliseconds - idleSince >= 300)
                     return true;
                 Thread.Sleep(10);
             }
