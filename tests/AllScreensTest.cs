@@ -21,17 +21,11 @@ namespace Peldevia.myleave.Tests
 {
     public class AllScreensTest
     {
-        // Screens that cannot open today for a fault in a job's own code, with the issue that mends it.
-        static readonly Dictionary<string, string> Skipped = new Dictionary<string, string>
-        {
-            ["DocUploadActivity"] = "issue 9: OnCreate hands the grid adapter GridData while it is still null",
-        };
-
         // Binding warnings that come from a job's code, not from a layout, id or resource.
         static readonly Dictionary<string, string[]> KnownWarnings = new Dictionary<string, string[]>
         {
             ["AccountInformationActivity"] = new[] { "IsLoaderVisible" }, // issue 7: no such property on the activity
-            ["RequestNewLeaveStepThreeActivity"] = new[] { "IsLoaderVisible", "ShowSaveToast", "IsRequestConfirmationEmailHidden" }, // issue 8: no such property, or a private field
+            ["RequestNewLeaveStepThreeActivity"] = new[] { "IsLoaderVisible", "ShowSaveToast" }, // issue 8: no such property
         };
 
         /// <summary>
@@ -67,7 +61,7 @@ namespace Peldevia.myleave.Tests
                 };
                 var navigation = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
                 var failures = new List<string>();
-                var views = typeof(MainApplication).Assembly.GetTypes().Where(t => !t.IsAbstract && !Skipped.ContainsKey(t.Name) &&
+                var views = typeof(MainApplication).Assembly.GetTypes().Where(t => !t.IsAbstract &&
                     (typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher != true || typeof(MvxFragment).IsAssignableFrom(t)));
                 foreach (var view in views)
                 {
