@@ -208,12 +208,12 @@ namespace Peldevia.myleave.Tests
             Wait(9);
             Assert.Contains(Home, d.Screen);
             Wait(2);
+            Assert.Contains(Notice, Said(d));
             Assert.Contains(Login, d.Screen);
-            Assert.Equal(Notice, Dialogs(d));
             d.SignIn();
             Away(11);
+            Assert.Contains(Notice, Said(d));
             Assert.Contains(Login, d.Screen);
-            Assert.Equal(Notice, Dialogs(d));
         }
 
         [Fact]
@@ -223,8 +223,8 @@ namespace Peldevia.myleave.Tests
             d.Do("menu layout_Settings", "tap listView 1");
             d.Store.SessionLifetime = TimeSpan.Zero;
             d.Do("tap btnSaveNotification");
+            Assert.Contains("Your session token has expired", Said(d));
             Assert.Contains(Login, d.Screen);
-            Assert.Contains("Your session token has expired", Dialogs(d));
         }
     }
 }

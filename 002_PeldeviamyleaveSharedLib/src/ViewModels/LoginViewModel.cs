@@ -143,12 +143,12 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             var process = Process.GetCurrentProcess();
             process.Kill();
         }
-        public override async Task Initialize()
+        public override void Start()
         {
 
-            await base.Initialize();
-            // Several notices can be shown in one visit, in the order update, session expiry, idle
-            // sign-out.
+            base.Start();
+            // Shown once the Login screen is there (Initialize runs before it exists). Several notices
+            // can be shown in one visit, in the order update, session expiry, idle sign-out.
             if (_parameters is NavigationDataUpgradeApp NoAppUpdate)
             {
                 if (NoAppUpdate.IsTimeToUpGrade)
@@ -179,11 +179,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
 
 
-        }
-
-        public override void Start()
-        {
-            base.Start();
         }
 
 
