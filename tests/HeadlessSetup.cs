@@ -14,15 +14,12 @@ namespace Peldevia.myleave.Tests
 {
     /// <summary>
     /// Starts the shared library's App without a device, registering what the platform would supply;
-    /// messages shown to the user are kept in Shown.
+    /// messages for the user go nowhere.
     /// </summary>
     public class HeadlessSetup : MvxSetup<App>
     {
-        public static List<string> Shown = new List<string>();
-
         public static void Start()
         {
-            Shown.Clear();
             new HeadlessSetup().Initialize();
         }
 
@@ -30,19 +27,19 @@ namespace Peldevia.myleave.Tests
         {
             Mvx.IoCProvider.RegisterSingleton<IConnectivity>(new MachineConnectivity());
             Mvx.IoCProvider.RegisterSingleton<IDeviceInfo>(new MachineDeviceInfo());
-            Mvx.IoCProvider.RegisterSingleton<IMvxPeldeviaToastService>(new RecordingToast());
+            Mvx.IoCProvider.RegisterSingleton<IMvxPeldeviaToastService>(new SilentToast());
         }
 
-        class RecordingToast : IMvxPeldeviaToastService
+        class SilentToast : IMvxPeldeviaToastService
         {
-            public void DisplayMessage(string message) => Shown.Add(message);
-            public void DisplayError(string message) => Shown.Add(message);
-            public void DisplayErrors(IErrorCollection errors) => Shown.Add(errors.Format());
-            public void DisplayErrors(List<KeyValuePair<string, string>> errors) => errors.ForEach(e => Shown.Add(e.Value));
-            public void DisplayToast(string message) => Shown.Add(message);
-            public void DisplayMessageAndDoSomething(string title, string message, System.Action action) => Shown.Add(message);
-            public void DisplayMessageWithTitle(string title, string message) => Shown.Add(message);
-            public void DisplayCompletion(string title, string message) => Shown.Add(message);
+            public void DisplayMessage(string message) { }
+            public void DisplayError(string message) { }
+            public void DisplayErrors(IErrorCollection errors) { }
+            public void DisplayErrors(List<KeyValuePair<string, string>> errors) { }
+            public void DisplayToast(string message) { }
+            public void DisplayMessageAndDoSomething(string title, string message, System.Action action) { }
+            public void DisplayMessageWithTitle(string title, string message) { }
+            public void DisplayCompletion(string title, string message) { }
         }
     }
 }
