@@ -220,11 +220,11 @@ namespace Peldevia.myleave.Tests
         public async Task AnExpiredSessionLeadsToLogin()
         {
             await using var d = await SignedIn();
-            d.Do("menu layout_Settings", "tap listView 1");
             d.Store.SessionLifetime = TimeSpan.Zero;
-            d.Do("tap btnSaveNotification");
+            d.Do("tap menu_red", "tap fab1");
             Assert.Contains("Your session token has expired", Said(d));
             Assert.Contains(Login, d.Screen);
+            Assert.Empty(d.Phone.Errors);
         }
     }
 }

@@ -182,6 +182,8 @@ namespace Peldevia.myleave.Droid.Activities
             set
             {
                 _isUnknownLeave = value;
+                // Bound after txtIsContinuous, so the date boxes follow the draft whenever it arrives.
+                DisplayLeaveDates();
             }
         }
 

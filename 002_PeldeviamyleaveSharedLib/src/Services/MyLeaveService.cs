@@ -155,7 +155,8 @@ namespace Peldevia.myleave.SharedLib.Services
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     Settings.IsSessionExpired = true;
-                    return default(T);
+                    // The callers read the answer after CheckSessionExpiration: an empty one, not null.
+                    return typeof(T).GetConstructor(Type.EmptyTypes) == null ? default(T) : Activator.CreateInstance<T>();
                 }
                 response.EnsureSuccessStatusCode();
                 var result = JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());

@@ -58,8 +58,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             DurationType = ListOfDurationType.FirstOrDefault();
             ListOfPayType = PayCodes.Keys.ToArray();
 
-            BlobCache.LocalMachine.GetObject<LeaveRequestItem>(Settings.oSession.Session.AuthenticationID + "_LeaveRequest").Subscribe(x => getData(x), Exception => getData(null));
-            GetWorkSchedule();
+            // The schedule is fetched once the draft is in place, so that it lands in the draft.
+            BlobCache.LocalMachine.GetObject<LeaveRequestItem>(Settings.oSession.Session.AuthenticationID + "_LeaveRequest").Catch(Observable.Return<LeaveRequestItem>(null)).Subscribe(x => { getData(x); GetWorkSchedule(); });
         }
 
         object Step2(string name) => typeof(DynamicSettings).GetProperty((isExtended ? "EXTEND_2_" : "ADDNEW_2_") + name).GetValue(Settings.dynamicSettings);
