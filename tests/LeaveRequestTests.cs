@@ -75,7 +75,9 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("lblLeaveRelatedTo TextView \"Disability & Injury\"", review);
             Assert.Contains("txtSupervisorEmail TextView \"sam.boss@company.example\"", review);
             Assert.Contains("Address1 EditText \"12 Main Street\"", review);
-            d.Do("type City Albany", "select ddlState 32", "tap NextBtn_req_4", "tap sliding_tabs 1");
+            d.Do("type City Albany", "select ddlState 32", "tap NextBtn_req_4");
+            Assert.Matches("^screen RootView(.|\n)*toast \"Leave Request Saved\"", d.Screen);
+            d.Do("tap sliding_tabs 1");
             Shows(d, "listView[0] \"FML - Self\" \"" + Monday.ToString("MM/dd/yy") + " - " + end.ToString("MM/dd/yy") + "\" \"80.00 hours\" \"Pending\"");
             var r = Requests(d).Single();
             Assert.Equal(("Albany", "33", 55555, 25904, "12702", 80d), (r.S("City"), r.S("State"), r.I("hdMode"), r.I("CertRelatedQId"), r.S("PayCodeId1"), r.D("DurationHours")));

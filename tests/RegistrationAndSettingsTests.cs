@@ -87,11 +87,12 @@ namespace Peldevia.myleave.Tests
             d.Do("type RegisterStepTwo_WorkEmail john", "tap RegisterStepTwo_Btn");
             Assert.Equal("Please enter a valid email address for login ID.", Message(d));
             d.Do("type RegisterStepTwo_WorkEmail john@company.example", "tap RegisterStepTwo_btnFakeCheckEmail");
-            Dismiss(d);
             Assert.Contains("RegisterStepTwo_WorkEmail EditText \"john@company.example\" icon green_check_mark", d.Screen);
             d.Do("type RegisterStepTwo_WorkEmail jane.doe@company.example", "tap RegisterStepTwo_btnFakeCheckEmail");
-            Dismiss(d);
             Assert.Contains("icon exclamation_mark", d.Screen);
+            d.Do("network off", "tap RegisterStepTwo_btnFakeCheckEmail");
+            Assert.Equal("No network available. Please check your network!", Message(d));
+            d.Do("network on");
             d.Do("type RegisterStepTwo_SecondaryEmail john@", "tap RegisterStepTwo_Btn");
             Assert.Equal("Please enter a valid email address for secondary email.", Message(d));
             d.Do("type RegisterStepTwo_SecondaryEmail", "type RegisterStepTwo_Password Welcome123", "type RegisterStepTwo_RePassword Welcome123", "tap RegisterStepTwo_Btn");
@@ -114,7 +115,9 @@ namespace Peldevia.myleave.Tests
             d.Do("tap btnForgotPassword", "type txtRecoveryEmail jane.doe@company.example", "tap btnSearchRecovery");
             Assert.Contains("Question TextView \"What was the name of your first pet?\"", d.Screen);
             d.Do("type Answer Rex", "tap ValidateAnswerBtn");
-            Assert.Contains("FinalMsg TextView \"Your password reset request has been successfully processed.", d.Screen);
+            var answered = d.Screen;
+            Assert.Contains("FinalMsg TextView \"Your password reset request has been successfully processed.", answered);
+            Assert.DoesNotContain("isLoader", answered);
             Assert.NotNull(d.Store.User(1)["PasswordResetRequested"]);
             d.Do("tap FinalMsgBtn");
             Assert.StartsWith("screen LoginView", d.Screen);

@@ -47,8 +47,9 @@ namespace Peldevia.myleave.Tests
         {
             await using var d = await SignedIn();
             d.Do("menu layout_Settings", "tap listView 0", "type OldTxtPassword Leave2024!", "type TxtPassword NewPass123", "type ReTxtPassword NewPass123", "tap btnChangePassword");
-            Assert.Contains("screen SettingsActivity", d.Screen);
-            Assert.Contains("Settings Saved", Dialogs(d));
+            var settings = d.Screen;
+            Assert.Contains("screen SettingsActivity", settings);
+            Assert.Contains("toast \"Settings Saved\"", settings);
             Assert.Equal("NewPass123", Jane(d, "Password"));
             Assert.Equal("NewPass123", functions.Decrypt(await SecureStorage.GetAsync("AuthPassword")));
         }
@@ -100,8 +101,9 @@ namespace Peldevia.myleave.Tests
             await using var d = await SignedIn();
             Assert.Contains("\"Please enter your feedback comments\"", Said(d, "menu layout_Feedback", "tap sendFeedback"));
             d.Do("type feedbackText Works well", "tap sendFeedback");
-            Assert.Contains(Home, d.Screen);
-            Assert.Contains("Feedback Submitted.", Dialogs(d));
+            var home = d.Screen;
+            Assert.Contains(Home, home);
+            Assert.Contains("toast \"Feedback Submitted.\"", home);
             var sent = d.Store.Data["Feedback"][0];
             Assert.Equal(("Works well", Backend.Jane), (sent.S("Message"), sent.S("UserName")));
         }
@@ -121,8 +123,9 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("gridview[0] \"form.pdf\"\ngridview[1] \"note.txt\"\ngridview[2] \"doc_", d.Screen);
             Assert.DoesNotContain("button4", d.Screen);
             d.Do("tap gridview 1", "tap button4", "tap button2");
-            Assert.Contains(Home, d.Screen);
-            Assert.Contains("Documents Uploaded", Dialogs(d));
+            var home = d.Screen;
+            Assert.Contains(Home, home);
+            Assert.Contains("toast \"Documents Uploaded\"", home);
             Assert.Empty(d.Phone.Errors);
             var kept = d.Store.Uploads[1];
             Assert.Equal(new[] { ("form.pdf", 3000), ("jpg", 500) }, kept.Select(f => (f.Name.StartsWith("doc_") ? Path.GetExtension(f.Name).Substring(1) : f.Name, f.Bytes.Length)));

@@ -44,6 +44,7 @@ namespace Peldevia.myleave.Tests
                 MachineConnectivity.Connected = false;
             });
             Assert.Contains(Login, d.Screen);
+            Assert.Contains("dia_desc TextView \"No network available. Please check your network!\"", d.SignIn());
         }
 
         [Fact]

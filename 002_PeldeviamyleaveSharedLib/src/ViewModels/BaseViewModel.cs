@@ -624,10 +624,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         {
             if (!Connectivity.IsConnected)
             {
-                // Setting Error shows a toast unless WithoutError is true; WithoutError is then
-                // set to false, so later errors always show.
-                Error = "No network available. Please check your network!";
+                // WithoutError is set to false first, so this error and later ones always show.
                 WithoutError = false;
+                Error = "No network available. Please check your network!";
 
                 RaisePropertyChanged(() => Error);
                 return false;

@@ -61,7 +61,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 if (task.IsCompleted)
                 {
                     Isloading = false;
-                    toastService.DisplayMessage("Documents Uploaded");
+                    toastService.DisplayToast("Documents Uploaded");
                     // Returns to the root screen with IsFeedBack set.
                     ShowViewModel<RootViewModel>(new NavigationDataString { IsFeedBack = true });
                 }

@@ -66,7 +66,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     return;
                 }
 
-                toastService.DisplayMessage("Feedback Submitted.");
+                toastService.DisplayToast("Feedback Submitted.");
                 ShowViewModel<RootViewModel>();
 
 

@@ -160,6 +160,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             if (response.IsCompleted)
             {
                 CheckSessionExpiration();
+                Isloading = false;
 
 
                 // A null result is reported as an interrupted connection, not as a wrong answer.

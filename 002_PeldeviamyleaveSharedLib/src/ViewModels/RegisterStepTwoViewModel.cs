@@ -561,8 +561,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         private async void CheckValidUID()
         {
             Isloading = true;
-            // Clearing Error first shows an empty message if WithoutError is still false.
-            Error = string.Empty;
             if (!IsConnected)
             {
                 Error = "No network available. Please check your network!";

@@ -717,7 +717,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                         Settings.CurrentLeaveRequest = new LeaveRequestItem();
 
                         this.Isloading = true;
-                        toastService.DisplayMessage("Leave Request Saved");
+                        toastService.DisplayToast("Leave Request Saved");
                         ShowViewModel<RootViewModel>(new NavigationDataString { IsFeedBack = true });
                     }
                     else

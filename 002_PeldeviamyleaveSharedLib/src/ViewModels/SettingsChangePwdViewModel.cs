@@ -229,7 +229,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     // The stored credential is replaced only after the server accepts the change,
                     // so a later biometric sign-in uses the new password.
                     AuthPassword = Functions.functions.Encrypt(TxtPassword);
-                    toastService.DisplayMessage("Settings Saved");
+                    toastService.DisplayToast("Settings Saved");
                     this.ShowViewModel<SettingsViewModel>();
                 }
                 else
