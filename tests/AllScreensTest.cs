@@ -81,7 +81,7 @@ namespace Peldevia.myleave.Tests
                         (top as FragmentActivity)?.SupportFragmentManager.FindFragmentByTag(view.Name)?.View?.IsShown == true);
                     var known = KnownWarnings.GetValueOrDefault(view.Name, new string[0]);
                     var warnings = log.ToString().Split('\n').Where(l => l.StartsWith("error") ||
-                        l.StartsWith("warn MvxBind") && !l.Contains("source property") && !l.Contains("Problem seen") && !known.Any(l.Contains));
+                        l.StartsWith("warn MvxBind") && !l.Contains("Problem seen") && !known.Any(l.Contains));
                     failures.AddRange(d.Phone.Errors.Skip(errors).Select(e => e.ToString().Split('\n')[0]).Concat(warnings)
                         .Append(opened.Exception?.InnerException?.Message).Append(shown ? null : "not shown, on top: " + top?.GetType().Name)
                         .Where(s => s != null).Select(s => view.Name + ": " + s));

@@ -22,8 +22,8 @@ namespace Peldevia.myleave.Tests
                 arrange?.Invoke(s);
             });
             d.SignIn();
-            if (d.Phone.Find("intro_btn_finish") != null)
-                d.Do("tap intro_btn_finish");
+            if (d.Phone.Find("intro_viewPager") != null)
+                d.GetStarted();
             return d;
         }
 
@@ -43,7 +43,7 @@ namespace Peldevia.myleave.Tests
             await using var d = await Home();
             var s = d.Screen;
             Assert.Contains($"listView[0] \"Family Medical Leave - Self\" \"{Day(-60)} - {Day(-20)}\" \"Certified\"", s);
-            Assert.Contains($"listView[0].reviewList[0] \"Review #2\" \"{Day(-30)} - {Day(-20)}\" \"Intermittent\" \"Designation Pending\" \"1\"", s);
+            Assert.Contains($"listView[0].reviewList[0] \"Review #2\" \"{Day(-30)} - {Day(-20)}\" \"Intermittent: 2 per month/1 day\" \"Designation Pending\" \"1\"", s);
             Assert.Contains($"listView[0].reviewList[1] \"Review #1\" \"{Day(-60)} - {Day(-54)}\" \"Continuous\" \"Certified\" \"1\"", s);
             Assert.DoesNotContain("empty_summary_layout", s);
             Assert.DoesNotContain("dialog", s);

@@ -20,7 +20,7 @@ namespace Peldevia.myleave.Tests
             var d = await OnDevice.Start(arrange);
             Shows(d, "txtLoginId");
             d.SignIn();
-            d.Do("tap intro_btn_finish");
+            d.GetStarted();
             return d;
         }
 
@@ -75,6 +75,7 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("lblLeaveRelatedTo TextView \"Disability & Injury\"", review);
             Assert.Contains("txtSupervisorEmail TextView \"sam.boss@company.example\"", review);
             Assert.Contains("Address1 EditText \"12 Main Street\"", review);
+            Assert.Contains("lblWorkSchedule TextView \"Monday to Friday, 8 hours\"\nLeaveInformationSection CardView\nlblSelectedPolicy TextView \"Your own medical condition (not pregnancy)\"\nlblReasonDesc TextView \"\"\nlblDurationType TextView \"Continuous (a block of days)\"\nlblPayCodeId TextView \"12702\"", review);
             d.Do("type City Albany", "select ddlState 32", "tap NextBtn_req_4");
             Assert.Matches("^screen RootView(.|\n)*toast \"Leave Request Saved\"", d.Screen);
             d.Do("tap sliding_tabs 1");
@@ -101,7 +102,10 @@ namespace Peldevia.myleave.Tests
             d.Do("type w1monTxt 10", "type w2friTxt 6", "tap saveschedulebtn");
             Assert.Contains("WorkScheduleDrpdn[1] \"Other\" [x]", d.Screen);
             d.Do("tap NextBtn");
-            Assert.Contains("IntermitTableView[1] \"" + second.ToString("MM/dd/yyyy") + "\" \"4.30hrs\" \"4.5\"", Review(d));
+            var review = Review(d);
+            Assert.Contains("IntermitTableView[1] \"" + second.ToString("MM/dd/yyyy") + "\" \"4.30hrs\" \"4.5\"", review);
+            Assert.Contains("lblWorkSchedule TextView \"Other\"", review);
+            Assert.Contains("lblDurationType TextView \"Intermittent", review);
             d.Do("tap NextBtn_req_4", "tap sliding_tabs 1");
             Shows(d, "listView[0] \"FML - Spouse\" \"" + Monday.ToString("MM/dd/yy") + " - " + second.ToString("MM/dd/yy") + "\" \"9.00 hours\"");
             var r = Requests(d).Single();
@@ -122,6 +126,7 @@ namespace Peldevia.myleave.Tests
             Review(d);
             var review = Shows(d, "SendConfirmation_Container", false);
             Assert.Contains("\"Review your extension, then submit it.\"", review);
+            Assert.Contains("lblReferenceId TextView \"9001\"\nlblSelectedPolicy TextView \"Other\"\nlblReasonDesc TextView \"\"\nlblDurationType TextView \"I don't know my dates yet\"", review);
             Assert.DoesNotContain("ContinuousViewBox", review);
             Assert.DoesNotContain("IntermitViewBox", review);
             d.Do("tap NextBtn_req_4", "tap sliding_tabs 1");

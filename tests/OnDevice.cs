@@ -76,6 +76,15 @@ namespace Peldevia.myleave.Tests
             return Screen;
         }
 
+        // The intro swiped page by page to its last, where "Get Started" shows.
+        public static readonly string[] ToLastIntroPage = { "select intro_viewPager 1", "select intro_viewPager 2", "select intro_viewPager 3" };
+
+        public void GetStarted()
+        {
+            Do(ToLastIntroPage);
+            Do("tap intro_btn_finish");
+        }
+
         public async ValueTask DisposeAsync()
         {
             Phone?.Quit();

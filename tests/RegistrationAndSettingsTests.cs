@@ -28,7 +28,7 @@ namespace Peldevia.myleave.Tests
 
         static void ToHome(OnDevice d)
         {
-            d.Do("tap intro_btn_finish");
+            d.GetStarted();
             Dismiss(d);
         }
 
@@ -145,7 +145,7 @@ namespace Peldevia.myleave.Tests
             d.SignIn();
             ToHome(d);
             d.Do("menu layout_Settings");
-            Assert.Contains("listView[3] \"Biometrics Log in\"", d.Screen);
+            Assert.Matches("^screen SettingsActivity \"Settings\"(.|\n)*listView\\[3\\] \"Biometrics Log in\"", d.Screen);
             foreach (var (row, screen) in new[] { (0, "SettingsChangePwdActivity"), (1, "SettingsNotificationsActivity"), (2, "SettingsTimeZoneActivity"), (3, "SettingsBiometricsActivity") })
             {
                 d.Do("tap listView " + row);

@@ -23,7 +23,7 @@ namespace Peldevia.myleave.Tests
         {
             var d = await OnDevice.Start(arrange);
             d.SignIn();
-            d.Do("tap intro_btn_finish");
+            d.GetStarted();
             return d;
         }
 
@@ -177,7 +177,7 @@ namespace Peldevia.myleave.Tests
             await using var d = await OnDevice.Start();
             d.Phone.PlayServices = ConnectionResult.ServiceMissing;
             d.SignIn();
-            Assert.Contains("dia_title TextView \"Error\"\ndia_desc TextView \"SERVICE_MISSING\"", Said(d, "tap intro_btn_finish"));
+            Assert.Contains("dia_title TextView \"Error\"\ndia_desc TextView \"SERVICE_MISSING\"", Said(d, OnDevice.ToLastIntroPage.Append("tap intro_btn_finish").ToArray()));
             d.Phone.PlayServices = 9;
             d.Do("menu layout_Signout");
             Assert.Contains("\"This device is not supported\"", d.SignIn());
@@ -204,7 +204,7 @@ namespace Peldevia.myleave.Tests
             Assert.Contains(Login, d.Screen);
             Assert.Equal("", Dialogs(d));
             d.SignIn();
-            d.Do("tap intro_btn_finish");
+            d.GetStarted();
             Away(9);
             Wait(9);
             d.Do("tap toolbar");

@@ -51,9 +51,11 @@ namespace Peldevia.myleave.Tests
         public async Task SignInOpensTheIntroOnceThenHome()
         {
             await using var d = await OnDevice.Start();
-            Assert.Contains(Intro + "\nintro_viewPager ViewPager page 1/4\n- TextView \"Request leave from your phone\"", d.SignIn());
-            d.Do("select intro_viewPager 3");
-            Assert.Contains("page 4/4", d.Screen);
+            var first = d.SignIn();
+            Assert.Contains(Intro + "\nintro_viewPager ViewPager page 1/4\n- TextView \"Request leave from your phone\"", first);
+            Assert.DoesNotContain("intro_btn_finish", first);
+            d.Do(OnDevice.ToLastIntroPage);
+            Assert.Matches("page 4/4(.|\n)*intro_btn_finish Button \"Get Started\"", d.Screen);
             d.Do("tap intro_btn_finish");
             Assert.Contains(Home, d.Screen);
             d.Do("menu layout_Signout");
@@ -83,7 +85,8 @@ namespace Peldevia.myleave.Tests
             await using (var d = await OnDevice.Start())
             {
                 d.SignIn();
-                d.Do("tap intro_btn_finish", "menu home");
+                d.GetStarted();
+                d.Do("menu home");
                 var screen = d.Screen;
                 Assert.Contains("sliding_tabs[0] \"Absence History\" [x]\nsliding_tabs[1] \"Awaiting Review\"", screen);
                 Assert.Contains("menu_red FloatingActionMenu closed\nfab1 FloatingActionButton\nfab2 FloatingActionButton", screen);
@@ -102,7 +105,8 @@ namespace Peldevia.myleave.Tests
             }))
             {
                 d.SignIn();
-                d.Do("tap intro_btn_finish", "menu home");
+                d.GetStarted();
+                d.Do("menu home");
                 var screen = d.Screen;
                 Assert.Contains("fab1 FloatingActionButton", screen);
                 Assert.DoesNotContain("fab2", screen);
@@ -117,7 +121,7 @@ namespace Peldevia.myleave.Tests
         {
             await using var d = await OnDevice.Start();
             d.SignIn();
-            d.Do("tap intro_btn_finish");
+            d.GetStarted();
             foreach (var how in new[] { new[] { "menu layout_Signout" }, new[] { "back", "tap Cancel", "back", "tap yes" } })
             {
                 var sid = Settings.oSession.SID;

@@ -28,6 +28,7 @@ namespace Peldevia.myleave.Droid.Activities
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);            
+            Title = ViewModel.PageTitle;
         }
         protected override int LayoutResource => Resource.Layout.activity_settings;
     }
