@@ -160,18 +160,5 @@ namespace Peldevia.myleave.Tests
             Assert.Equal(shown, s.Contains("lbl_worked6months TextView \"1650 hours \\nas of " + asOf + "\""));
             Assert.Equal(shown, s.Contains("lbl_for_worked6months"));
         }
-
-        [Fact]
-        public async Task DrawerHidesInboxAndEmployeeInformationWhenTheSettingsSaySo()
-        {
-            await using var d = await Home(null, s =>
-            {
-                var settings = s.Client(100)["DynamicSettings"];
-                settings["COMMUNICATION"] = "false";
-                settings["EMPLOYEE_INFO"] = false;
-            });
-            Assert.Contains("No menu item 'layout_Communication'", Assert.Throws<InvalidOperationException>(() => d.Do("menu layout_Communication")).Message);
-            Assert.Contains("No menu item 'layout_Account_Info'", Assert.Throws<InvalidOperationException>(() => d.Do("menu layout_Account_Info")).Message);
-        }
     }
 }

@@ -13,6 +13,9 @@ using StandIn;
 using Stubs.Server;
 using Xamarin.Essentials;
 
+// The app keeps its state in statics (Settings, the IoC container), so tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Peldevia.myleave.Tests
 {
     /// <summary>
@@ -21,6 +24,7 @@ namespace Peldevia.myleave.Tests
     /// </summary>
     public sealed class OnDevice : IAsyncDisposable
     {
+        public const string Jane = "jane.doe@company.example", JanePassword = "Leave2024!";
         static Dictionary<FieldInfo, object> firstSettings;
         public WebApplication Server;
         public Phone Phone;
@@ -70,7 +74,7 @@ namespace Peldevia.myleave.Tests
 
         public string Screen => Phone.Show();
 
-        public string SignIn(string user = Backend.Jane, string password = Backend.JanePassword)
+        public string SignIn(string user = Jane, string password = JanePassword)
         {
             Do("type txtLoginId " + user, "type txtPassword " + password, "tap btnLogin");
             return Screen;

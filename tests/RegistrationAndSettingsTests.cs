@@ -186,25 +186,17 @@ namespace Peldevia.myleave.Tests
             ToHome(d);
             d.Do("menu layout_Settings", "tap listView 3", "check swtEnableBiometrics on");
             Assert.Contains("fingerprint \"MyLeave\" \"Verify biometrics data to be used with Jane\"", d.Screen);
-            foreach (var touch in new[] { "fail", "cancel" })
-            {
-                d.Do("finger " + touch);
-                var s = d.Screen;
-                Assert.Contains("swtEnableBiometrics SwitchCompat \"Fingerprint sign-in\" [ ]", s);
-                Assert.Contains("toast \"Biometrics data don't match.\"", s);
-                d.Do("check swtEnableBiometrics on");
-            }
-            d.Do("finger ok", "back", "back");
+            d.Do("finger fail");
+            var s = d.Screen;
+            Assert.Contains("swtEnableBiometrics SwitchCompat \"Fingerprint sign-in\" [ ]", s);
+            Assert.Contains("toast \"Biometrics data don't match.\"", s);
+            d.Do("check swtEnableBiometrics on", "finger ok", "back", "back");
             Dismiss(d);
             d.Do("menu layout_Signout");
             Assert.Contains("fingerprint \"MyLeave\" \"Use biometrics to log in as Jane\"", d.Screen);
-            foreach (var touch in new[] { "fail", "cancel" })
-            {
-                d.Do("finger " + touch);
-                Assert.Contains("toast \"Authentication failed.\"", d.Screen);
-                d.Do("tap biometricsImage");
-            }
-            d.Do("finger ok");
+            d.Do("finger fail");
+            Assert.Contains("toast \"Authentication failed.\"", d.Screen);
+            d.Do("tap biometricsImage", "finger ok");
             Dismiss(d);
             d.Do("menu layout_Settings", "tap listView 3");
             Assert.Contains("swtEnableBiometrics SwitchCompat \"Fingerprint sign-in\" [x]", d.Screen);

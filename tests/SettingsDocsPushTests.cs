@@ -105,7 +105,7 @@ namespace Peldevia.myleave.Tests
             Assert.Contains(Home, home);
             Assert.Contains("toast \"Feedback Submitted.\"", home);
             var sent = d.Store.Data["Feedback"][0];
-            Assert.Equal(("Works well", Backend.Jane), (sent.S("Message"), sent.S("UserName")));
+            Assert.Equal(("Works well", OnDevice.Jane), (sent.S("Message"), sent.S("UserName")));
         }
 
         static string NewFile(string name, int size)

@@ -33,6 +33,12 @@ namespace Peldevia.myleave.Tests
                 d.Do("tap CheckVersionBtn");
                 Assert.Contains("browser https://webportal.example/myleave", d.Screen);
             }
+            await using (var d = await WithMinimum("2.0", "7"))
+            {
+                Assert.Contains("CheckVersionHeaderText TextView \"\"\nCheckVersionMessage TextView \"\"\nCheckVersionBtn Button \"\"", d.Screen);
+                d.Do("tap CheckVersionBtn");
+                Assert.DoesNotContain("browser", d.Screen);
+            }
         }
 
         [Fact]
@@ -74,8 +80,8 @@ namespace Peldevia.myleave.Tests
                 return screen;
             }
             Assert.Contains("dia_desc TextView \"Please enter your Login ID.\"", Refusal("", "x"));
-            Assert.Contains("dia_desc TextView \"Please enter your Password.\"", Refusal(Backend.Jane, ""));
-            Assert.Contains("dia_title TextView \"Error\"\ndia_desc TextView \"Invalid Login ID or Password.\"", Refusal(Backend.Jane, "wrong"));
+            Assert.Contains("dia_desc TextView \"Please enter your Password.\"", Refusal(OnDevice.Jane, ""));
+            Assert.Contains("dia_title TextView \"Error\"\ndia_desc TextView \"Invalid Login ID or Password.\"", Refusal(OnDevice.Jane, "wrong"));
             Assert.Contains(Login, d.Screen);
         }
 

@@ -232,14 +232,6 @@ namespace Android.App
         public bool MoveTaskToBack(bool nonRoot) => Phone.Current.MoveTaskToBack(this, nonRoot);
 
         public void StartActivityForResult(Intent intent, int requestCode) => Phone.Current.StartActivity(this, intent, requestCode);
-
-        public void RunOnUiThread(Action action)
-        {
-            if (Phone.Current.Ui.IsCurrent)
-                action();
-            else
-                Phone.Current.Ui.Post(action);
-        }
     }
 
     public partial class Dialog : Java.Lang.Object

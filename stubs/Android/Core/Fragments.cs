@@ -82,8 +82,6 @@ namespace AndroidX.Fragment.App
 
         public View View { get; internal set; }
 
-        public Bundle Arguments { get; set; }
-
         public string Tag { get; internal set; }
 
         public bool HasOptionsMenu { get; set; }
@@ -149,8 +147,6 @@ namespace AndroidX.Fragment.App
         private FragmentActivity Host => activity ?? parent.Activity;
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-
-        public Fragment FindFragmentById(int id) => active.LastOrDefault(f => f.ContainerId == id && !f.Detached);
 
         public Fragment FindFragmentByTag(string tag) => active.LastOrDefault(f => f.Tag == tag);
 

@@ -125,10 +125,7 @@ namespace Android.Runtime
     {
         public RegisterAttribute(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; }
     }
 }
 

@@ -159,9 +159,6 @@ namespace AndroidX.RecyclerView.Widget
     {
         public GridLayoutManager(Context context, int spanCount) : base(context)
         {
-            SpanCount = spanCount;
         }
-
-        public int SpanCount { get; }
     }
 }

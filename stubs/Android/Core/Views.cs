@@ -218,10 +218,7 @@ namespace Android.Views
         {
             public FocusChangeEventArgs(bool hasFocus)
             {
-                HasFocus = hasFocus;
             }
-
-            public bool HasFocus { get; }
         }
 
         public partial class LongClickEventArgs : EventArgs
@@ -326,20 +323,13 @@ namespace Android.Views
             {
             }
 
-            public int LeftMargin { get; set; }
-
             public int TopMargin { get; set; }
-
-            public int RightMargin { get; set; }
 
             public int BottomMargin { get; set; }
 
+            // Nothing is laid out by size here, so margins are taken and not kept.
             public void SetMargins(int left, int top, int right, int bottom)
             {
-                LeftMargin = left;
-                TopMargin = top;
-                RightMargin = right;
-                BottomMargin = bottom;
             }
         }
     }

@@ -104,7 +104,6 @@ namespace Android.Gms.Common
     {
         public const int Success = 0;
         public const int ServiceMissing = 1;
-        public const int ServiceVersionUpdateRequired = 2;
         public const int ServiceDisabled = 3;
     }
 

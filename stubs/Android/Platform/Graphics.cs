@@ -1,5 +1,5 @@
 // Stand-in for Android.Graphics and Android.Graphics.Drawables: nothing is drawn on a screen, but the state is
-// kept (colours, paints, recorded canvas operations, bitmaps holding their encoded bytes and pixel size).
+// kept (colours, paints, the texts drawn on a canvas, bitmaps holding their encoded bytes and pixel size).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,14 +38,14 @@ namespace Android.Graphics
         public Align TextAlign { get; set; }
     }
 
-    /// <summary>Keeps its contours as (rectangle, corner radii) pairs.</summary>
+    /// <summary>Takes its contours; nothing is drawn here but text.</summary>
     public partial class Path : Java.Lang.Object
     {
         public enum Direction { Cw, Ccw }
 
-        public List<(RectF Rect, float[] Radii)> Contours { get; } = new List<(RectF, float[])>();
-
-        public void AddRoundRect(RectF rect, float[] radii, Direction dir) => Contours.Add((rect, radii));
+        public void AddRoundRect(RectF rect, float[] radii, Direction dir)
+        {
+        }
     }
 
     public partial class RectF : Java.Lang.Object
@@ -62,20 +62,20 @@ namespace Android.Graphics
         public bool Contains(int x, int y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
     }
 
-    /// <summary>Records what would be drawn, one line per operation.</summary>
+    /// <summary>Keeps the texts drawn, which the screen shows; shapes are not drawn.</summary>
     public partial class Canvas : Java.Lang.Object
     {
-        public List<string> Operations { get; } = new List<string>();
+        public void DrawPath(Path path, Paint paint)
+        {
+        }
 
-        public void DrawPath(Path path, Paint paint) => Operations.Add($"path {paint.Color}");
-        public void DrawRect(float left, float top, float right, float bottom, Paint paint) => Operations.Add($"rect {left},{top},{right},{bottom} {paint.Color}");
+        public void DrawRect(float left, float top, float right, float bottom, Paint paint)
+        {
+        }
+
         internal List<string> Texts { get; } = new List<string>();
 
-        public void DrawText(string text, float x, float y, Paint paint)
-        {
-            Operations.Add($"text '{text}' {x},{y} {paint.Color}");
-            Texts.Add(text);
-        }
+        public void DrawText(string text, float x, float y, Paint paint) => Texts.Add(text);
     }
 
     public partial class Matrix : Java.Lang.Object
@@ -169,11 +169,11 @@ namespace Android.Graphics.Drawables
         public Color Color { get; }
     }
 
-    /// <summary>A two-layer background (a &lt;transition&gt; drawable); StartTransition records the fade.</summary>
+    /// <summary>A two-layer background (a &lt;transition&gt; drawable); the fade is not drawn.</summary>
     public partial class TransitionDrawable : Drawable
     {
-        public int TransitionDuration { get; private set; } = -1;
-
-        public void StartTransition(int durationMillis) => TransitionDuration = durationMillis;
+        public void StartTransition(int durationMillis)
+        {
+        }
     }
 }

@@ -153,9 +153,7 @@ namespace UniversalImageLoader.Core
 {
     public partial class ImageLoaderConfiguration : Java.Lang.Object
     {
-        private ImageLoaderConfiguration(Context context) { Context = context; }
-
-        public Context Context { get; }
+        private ImageLoaderConfiguration(Context context) { }
 
         public static ImageLoaderConfiguration CreateDefault(Context context) => new ImageLoaderConfiguration(context);
     }
@@ -164,9 +162,9 @@ namespace UniversalImageLoader.Core
     {
         public static ImageLoader Instance { get; } = new ImageLoader();
 
-        public ImageLoaderConfiguration Configuration { get; private set; }
-
-        public void Init(ImageLoaderConfiguration configuration) => Configuration = Configuration ?? configuration;
+        public void Init(ImageLoaderConfiguration configuration)
+        {
+        }
     }
 }
 

@@ -8,7 +8,6 @@ namespace MvvmCross.Commands
 {
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
     }
 
     public interface IMvxAsyncCommand : IMvxCommand
@@ -19,8 +18,6 @@ namespace MvvmCross.Commands
     public abstract class MvxCommandBase
     {
         public event EventHandler CanExecuteChanged;
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public class MvxCommand : MvxCommandBase, IMvxCommand

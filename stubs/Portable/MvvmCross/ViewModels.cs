@@ -33,7 +33,6 @@ namespace MvvmCross.ViewModels
     public interface IMvxAppStart
     {
         Task StartAsync(object hint = null);
-        bool IsStarted { get; }
     }
 
     public abstract class MvxAppStart : IMvxAppStart
@@ -48,7 +47,6 @@ namespace MvvmCross.ViewModels
 
         protected IMvxApplication Application { get; }
         protected IMvxNavigationService NavigationService { get; }
-        public bool IsStarted => _started != 0;
 
         public async Task StartAsync(object hint = null)
         {
@@ -66,10 +64,7 @@ namespace MvvmCross.ViewModels
         Task Initialize();
         void Start();
         void ViewCreated();
-        void ViewAppearing();
         void ViewAppeared();
-        void ViewDisappearing();
-        void ViewDisappeared();
         void ViewDestroy(bool viewFinishing = true);
     }
 
@@ -134,19 +129,7 @@ namespace MvvmCross.ViewModels
         {
         }
 
-        public virtual void ViewAppearing()
-        {
-        }
-
         public virtual void ViewAppeared()
-        {
-        }
-
-        public virtual void ViewDisappearing()
-        {
-        }
-
-        public virtual void ViewDisappeared()
         {
         }
 

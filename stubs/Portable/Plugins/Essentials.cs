@@ -16,15 +16,11 @@ namespace Xamarin.Essentials
         private static T Read<T>(string key, T defaultValue) => Values.TryGetValue(key, out var value) && value is T t ? t : defaultValue;
 
         public static int Get(string key, int defaultValue) => Read(key, defaultValue);
-        public static long Get(string key, long defaultValue) => Read(key, defaultValue);
-        public static double Get(string key, double defaultValue) => Read(key, defaultValue);
         public static bool Get(string key, bool defaultValue) => Read(key, defaultValue);
         public static string Get(string key, string defaultValue) => Read(key, defaultValue);
         public static DateTime Get(string key, DateTime defaultValue) => Read(key, defaultValue);
 
         public static void Set(string key, int value) => Values[key] = value;
-        public static void Set(string key, long value) => Values[key] = value;
-        public static void Set(string key, double value) => Values[key] = value;
         public static void Set(string key, bool value) => Values[key] = value;
         public static void Set(string key, DateTime value) => Values[key] = value;
 
@@ -36,7 +32,6 @@ namespace Xamarin.Essentials
                 Values[key] = value;
         }
 
-        public static bool ContainsKey(string key) => Values.ContainsKey(key);
         public static void Remove(string key) => Values.TryRemove(key, out _);
         public static void Clear() => Values.Clear();
     }
