@@ -80,12 +80,13 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             validator = Validator;
             Isloading = true;
             this.IsShowToast = true;
+            // Emptied before the loads start, so that the states they bring are not overwritten.
+            this.LookUpStates = new string[0];
             LoadData();
             ListIntermittentDays = new ObservableCollection<IntermittentSingleDay>();
             ListOfLeaveFor = DropDownRepositoryData.GetListOfLeaveFor();
             ListOfLeaveForOther = DropDownRepositoryData.GetListOfLeaveForOther();
             ListOfRelation = DropDownRepositoryData.GetListOfRelation();
-            this.LookUpStates = new string[0];
             this.Isloading = false;
             this.IsExtendedMode = "";
         }
