@@ -177,7 +177,7 @@ namespace Peldevia.myleave.Tests
             d.Do(Pick("ReqBegDate", Monday));
             d.Do(Pick("ReqEndDate", Monday.AddDays(4)));
             d.Do("tap NextBtn", "tap Step1");
-            Assert.Contains("ExpectedDelivery EditText \"" + edd.ToString("MM/dd/yyyy") + "\"", d.Screen);
+            Assert.Matches("LeaveIsForDrpdn\\[2\\] \"Your Pregnancy\" \\[x\\](.|\n)*ExpectedDelivery EditText \"" + edd.ToString("MM/dd/yyyy") + "\"", d.Screen);
             Assert.Contains("PregnancyPlan EditText \"Back in June\"", d.Screen);
             d.Do("tap btnStep2");
             Assert.Contains("ReqEndDate EditText \"" + Monday.AddDays(4).ToString("MM/dd/yyyy") + "\"", d.Screen);

@@ -736,7 +736,9 @@ namespace Peldevia.myleave.Droid.Activities
                 // Stored before the check so the Reload methods, called later when the lists
                 // arrive, see the same flag.
                 triggerReload = value;
-                if (triggerReload == "true")
+                // Posted behind the restored field texts that may still be queued for this thread,
+                // and it also restores the lists that arrived before the flag.
+                if (triggerReload == "true") new Handler().PostDelayed(() =>
                 {
 
                     // Rebuilds checkbox state from the hidden bound EditTexts, which hold exactly
@@ -746,7 +748,8 @@ namespace Peldevia.myleave.Droid.Activities
                     SwtchDisability.Checked = CheckDisability.Text == "DISABILITY" ? true : false;
                     SwtchWorkInjury.Checked = WorkInjury.Text == "WORKINJURY" ? true : false;
                     TriggerSelection();
-                }
+                    LeaveIsForDrpdnTmpDataReload(); RelationLeaveDrpdnTmpDataReload(); LeaveIsForOtherDrpdnTmpDataReload();
+                }, 0);
             }
         }
 
