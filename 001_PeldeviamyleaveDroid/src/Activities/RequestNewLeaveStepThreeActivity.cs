@@ -166,10 +166,10 @@ namespace Peldevia.myleave.Droid.Activities
             get { return (PregnancyViewBox.Visibility == ViewStates.Visible) ? true : false; }
             set
             {
-                // The visibility set here is decided again by IsPregnant() on the next line, so
-                // the final state follows the txtIsPregnant text and not the bound value.
+                // The visibility set here is decided again by IsPregnant(), posted behind the
+                // txtIsPregnant text that may still be queued, so the final state follows that text.
                 PregnancyViewBox.Visibility = (value) ? ViewStates.Visible : ViewStates.Gone;
-                IsPregnant();
+                new Handler().PostDelayed(IsPregnant, 0);
             }
         }
 
@@ -182,8 +182,9 @@ namespace Peldevia.myleave.Droid.Activities
             set
             {
                 _isUnknownLeave = value;
-                // Bound after txtIsContinuous, so the date boxes follow the draft whenever it arrives.
-                DisplayLeaveDates();
+                // Posted behind the txtIsContinuous text that may still be queued, so the date boxes
+                // follow the draft whenever it arrives.
+                new Handler().PostDelayed(DisplayLeaveDates, 0);
             }
         }
 
