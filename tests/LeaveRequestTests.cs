@@ -48,7 +48,7 @@ namespace Peldevia.myleave.Tests
         static string Review(OnDevice d)
         {
             d.Do("check SwtchAddressChange on");
-            return Shows(d, "ddlState[32]");
+            return Shows(d, "ddlState[32] \"New York\" [x]");
         }
 
         static void Says(OnDevice d, string message)
@@ -76,7 +76,7 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("txtSupervisorEmail TextView \"sam.boss@company.example\"", review);
             Assert.Contains("Address1 EditText \"12 Main Street\"", review);
             Assert.Contains("lblWorkSchedule TextView \"Monday to Friday, 8 hours\"\nLeaveInformationSection CardView\nlblSelectedPolicy TextView \"Your own medical condition (not pregnancy)\"\nlblReasonDesc TextView \"\"\nlblDurationType TextView \"Continuous (a block of days)\"\nlblPayCodeId TextView \"12702\"", review);
-            d.Do("type City Albany", "select ddlState 32", "tap NextBtn_req_4");
+            d.Do("type City Albany", "tap NextBtn_req_4");
             Assert.Matches("^screen RootView(.|\n)*toast \"Leave Request Saved\"", d.Screen);
             d.Do("tap sliding_tabs 1");
             Shows(d, "listView[0] \"FML - Self\" \"" + Monday.ToString("MM/dd/yy") + " - " + end.ToString("MM/dd/yy") + "\" \"80.00 hours\" \"Pending\"");

@@ -113,8 +113,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             {
                 CheckSessionExpiration();
                 LookUpAllStates = ItemStates.Result;
-                LookUpStates = ItemStates.Result.Select(x => x.Description).ToArray();
-                this.RaisePropertyChanged("LookUpStates");
             }
         }
 
@@ -192,10 +190,13 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     this.hideTxtOtherContactEmail = true;
                 }
 
-                // set employee state by getting list of state first then match the one with value = employee state value
+                // set employee state by getting list of state first then match the one with value = employee state value;
+                // the spinner gets the list after that, so it finds the state
                 await GetListHomeStates();
                 this.EmployeeState = this.LookUpAllStates.Where(x => x.ItemValue == Int32.Parse(res.State)).FirstOrDefault().Description;
                 this.RaisePropertyChanged("EmployeeState");
+                LookUpStates = LookUpAllStates.Select(x => x.Description).ToArray();
+                this.RaisePropertyChanged("LookUpStates");
             }
             return res;
         }

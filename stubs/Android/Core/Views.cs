@@ -153,7 +153,8 @@ namespace Android.Views
 
         private bool layoutPending;
 
-        // Asks for a layout pass on the UI thread (once, however often it is asked), as requestLayout does.
+        // Asks for a layout pass on the UI thread (once, however often it is asked), as requestLayout does; while the
+        // phone settles its activities, after that.
         internal void ScheduleLayout()
         {
             var phone = StandIn.Phone.Current;
@@ -165,11 +166,15 @@ namespace Android.Views
             if (layoutPending)
                 return;
             layoutPending = true;
-            phone.Ui.Post(() =>
+            Action pass = () =>
             {
                 layoutPending = false;
                 OnLayoutPass();
-            });
+            };
+            if (phone.LayoutsAfterSettle != null && phone.Ui.IsCurrent)
+                phone.LayoutsAfterSettle.Add(pass);
+            else
+                phone.Ui.Post(pass);
         }
 
         internal virtual void OnLayoutPass()

@@ -247,9 +247,33 @@ namespace StandIn
             return true;
         }
 
+        // Layout passes asked for while Settle runs: Android lays an activity out once it is resumed and the
+        // messages queued in the meantime have run, so they are posted when Settle is done.
+        internal List<Action> LayoutsAfterSettle;
+
         // Brings every activity to the state the task calls for, in Android's order: the leaving top pauses,
         // the new top is created / restarted and resumed, the ones below stop, the leaving ones are destroyed.
         private void Settle(IEnumerable<Activity> leaving)
+        {
+            if (LayoutsAfterSettle != null)
+            {
+                SettleActivities(leaving);
+                return;
+            }
+            LayoutsAfterSettle = new List<Action>();
+            try
+            {
+                SettleActivities(leaving);
+            }
+            finally
+            {
+                var passes = LayoutsAfterSettle;
+                LayoutsAfterSettle = null;
+                passes.ForEach(pass => Ui.Post(pass));
+            }
+        }
+
+        private void SettleActivities(IEnumerable<Activity> leaving)
         {
             var top = Top;
             bool foreground = !InBackground && Pending == null;
