@@ -1,5 +1,6 @@
-// Stand-in for MvvmCross's setup base, headless: a fresh IoC container with navigation, value converters
-// and logging, then the application. The Android setup derives from it and adds the presenter.
+// Stand-in for MvvmCross's setup base, headless: the main thread it runs on, a fresh IoC container with
+// navigation, value converters and logging, then the application. The Android setup derives from it and adds
+// the presenter.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,7 @@ namespace MvvmCross.Core
         {
             var ioc = new MvxIoCContainer();
             Mvx.IoCProvider = ioc;
+            MvxNotifyPropertyChanged.MainThread = System.Threading.SynchronizationContext.Current;
             ioc.RegisterSingleton<IMvxLogProvider>(new MvxLogProvider());
             ioc.RegisterSingleton<IMvxNavigationService>(new MvxNavigationService());
             var registry = new MvxValueConverterRegistry();

@@ -93,9 +93,18 @@ namespace MvvmCross.ViewModels
             return RaisePropertyChanged(member.Member.Name);
         }
 
+        // The UI thread, set by the setup: a change raised on another thread is raised there, when that thread
+        // comes to it, as MvvmCross raises property changes on the main thread.
+        internal static SynchronizationContext MainThread;
+
         public virtual Task RaisePropertyChanged([CallerMemberName] string whichProperty = "")
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(whichProperty));
+            var args = new PropertyChangedEventArgs(whichProperty);
+            var ui = MainThread;
+            if (ui == null || SynchronizationContext.Current == ui)
+                PropertyChanged?.Invoke(this, args);
+            else
+                ui.Post(_ => PropertyChanged?.Invoke(this, args), null);
             return Task.CompletedTask;
         }
 
