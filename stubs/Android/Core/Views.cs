@@ -153,8 +153,8 @@ namespace Android.Views
 
         private bool layoutPending;
 
-        // Asks for a layout pass on the UI thread (once, however often it is asked), as requestLayout does; while the
-        // phone settles its activities, after that.
+        // Asks for a layout pass on the UI thread (once, however often it is asked), as requestLayout does; asked while
+        // the phone settles its activities, it is posted once they are settled.
         internal void ScheduleLayout()
         {
             var phone = StandIn.Phone.Current;

@@ -255,11 +255,6 @@ namespace StandIn
         // the new top is created / restarted and resumed, the ones below stop, the leaving ones are destroyed.
         private void Settle(IEnumerable<Activity> leaving)
         {
-            if (LayoutsAfterSettle != null)
-            {
-                SettleActivities(leaving);
-                return;
-            }
             LayoutsAfterSettle = new List<Action>();
             try
             {
