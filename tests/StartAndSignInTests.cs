@@ -21,6 +21,10 @@ namespace Peldevia.myleave.Tests
         {
             await using (var d = await WithMinimum("1.0"))
                 Assert.Contains(Login, d.Screen);
+            await using (var d = await WithMinimum("1.0.0"))
+                Assert.Contains(Login, d.Screen);
+            await using (var d = await WithMinimum("1.0.1"))
+                Assert.Contains("CheckVersionHeaderText TextView \"Version Outdated\"", d.Screen);
             await using (var d = await WithMinimum("1.1"))
             {
                 Assert.Contains("CheckVersionHeaderText TextView \"Version Outdated\"\nCheckVersionMessage TextView \"There are critical updates in MyLeave App. Please download the latest version.\"\nCheckVersionBtn Button \"Download Update\"", d.Screen);

@@ -123,9 +123,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             //Check version
             if (Xamarin.Essentials.DeviceInfo.Platform == DevicePlatform.iOS)
             {
-                // Versions are parsed as decimals, so "1.10" counts as lower than "1.9" and a
-                // value like "1.2.3" throws FormatException.
-                if (decimal.Parse(Settings.IOS_APP_VERSION) < decimal.Parse(Settings.IOS_MINIMUM_VERSION))
+                // Versions are compared part by part, so "1.10" counts as higher than "1.9" and
+                // "1.2.3" is read as three parts.
+                if (IsLower(Settings.IOS_APP_VERSION, Settings.IOS_MINIMUM_VERSION))
                 {
                     isMinimumVersionMet = false;
                     MinVersionCommand = int.Parse(Settings.IOS_MINIMUM_VERSION_ACTION);
@@ -134,7 +134,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             }
             else
             {
-                if (decimal.Parse(Settings.ANDROID_APP_VERSION) < decimal.Parse(Settings.ANDROID_MINIMUM_VERSION))
+                if (IsLower(Settings.ANDROID_APP_VERSION, Settings.ANDROID_MINIMUM_VERSION))
                 {
                     isMinimumVersionMet = false;
                     // A non-numeric action string throws here; zero or any unknown action falls
@@ -201,6 +201,24 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             return CheckVersionData;
 
 
+        }
+
+        /// <summary>
+        /// Compares dotted versions number by number, a missing part counting as 0: "1.0" equals
+        /// "1.0.0" and is lower than "1.0.1".
+        /// </summary>
+        static bool IsLower(string version, string minimum)
+        {
+            var parts = version.Split('.');
+            var minimumParts = minimum.Split('.');
+            for (int i = 0; i < Math.Max(parts.Length, minimumParts.Length); i++)
+            {
+                var part = i < parts.Length ? int.Parse(parts[i]) : 0;
+                var minimumPart = i < minimumParts.Length ? int.Parse(minimumParts[i]) : 0;
+                if (part != minimumPart)
+                    return part < minimumPart;
+            }
+            return false;
         }
     }
 
