@@ -69,7 +69,12 @@ namespace Peldevia.myleave.Tests
             d.Do("tap intro_btn_finish");
             Assert.Contains(Home, d.Screen);
             d.Do("menu layout_Signout");
+            // A second sign-in in the same process takes the settings it cached at the first.
+            lock (d.Store)
+                d.Store.Client(100)["DynamicSettings"]["COMMUNICATION"] = "false";
             Assert.Contains(Home, d.SignIn());
+            d.Do("menu home");
+            Assert.Contains("layout_Communication", d.Screen);
         }
 
         [Fact]

@@ -331,9 +331,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             try
             {
                 // Reads from the in-memory cache only, so settings last only while the app process
-                // runs. A missing key can also reach the subscriber as an error; without an error
-                // handler that case does not enter this catch.
-                BlobCache.InMemory.GetObject<StaticSettings>("static_Settings_" + Settings.oSession.Session.UsersId.ToString()).Subscribe(x => { static_Settings = x; });
+                // runs. The read is awaited, so a missing key enters this catch.
+                static_Settings = await BlobCache.InMemory.GetObject<StaticSettings>("static_Settings_" + Settings.oSession.Session.UsersId.ToString());
             }
             catch (KeyNotFoundException e)
             {
@@ -341,14 +340,14 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
             try
             {
-                BlobCache.InMemory.GetObject<DynamicSettings>("dynamic_settings_" + Settings.oSession.Session.UsersId.ToString()).Subscribe(x => { dynamic_settings = x; });
+                dynamic_settings = await BlobCache.InMemory.GetObject<DynamicSettings>("dynamic_settings_" + Settings.oSession.Session.UsersId.ToString());
             }
             catch (KeyNotFoundException e)
             {
             }
 
-            // The value is assigned inside Subscribe, so a cache that answers later leaves it null
-            // here and falls through to a server request.
+            // A value missing from the cache leaves it null here and falls through to a server
+            // request.
             if (static_Settings != null)
                 Settings.staticSettings = static_Settings;
             else
