@@ -71,7 +71,18 @@ namespace Peldevia.myleave.Tests
         [Fact]
         public async Task AReviewsDateCountOpensItsDates()
         {
-            await using var d = await Home();
+            // A second claim whose one review has no dates (its row carries no dates review id) and no duration type.
+            await using var d = await Home(e =>
+            {
+                var claim = e.All("Claims").First().DeepClone().AsObject();
+                var review = claim.All("Reviews").First();
+                review.Remove("HXLeaveReview_LvDurationTypeId");
+                review["HXLeaveReview_LvReviewId"] = 9103;
+                review["Dates"] = new JsonArray(new JsonObject());
+                claim["HXLeaveClaim_LvClaimId"] = 9002;
+                claim["Reviews"] = new JsonArray(review.DeepClone());
+                e.A("Claims").Add(claim);
+            });
             d.Do("tap listView[0].reviewList[1].txtReviewDateCount");
             var s = d.Screen;
             Assert.StartsWith("screen LeaveDatesActivity \"Leave Dates\"", s);
@@ -79,6 +90,10 @@ namespace Peldevia.myleave.Tests
             Assert.DoesNotContain("listView[1]", s);
             d.Do("menu home", "tap listView[0].reviewList[0].txtReviewDateCount");
             Assert.Contains($"listView[0] \"{Day(-25)} - {Day(-25)}\" \"4.00 hours\" \"Pending\"", d.Screen);
+            d.Do("menu home");
+            Assert.Matches("listView\\[1\\].reviewList\\[0\\] \"Review #1\".* \"0\"\n", d.Screen);
+            d.Do("tap listView[1].reviewList[0].txtReviewDateCount");
+            Assert.StartsWith("screen RootView", d.Screen);
         }
 
         [Fact]

@@ -133,8 +133,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     // per-row variation inside a claim beyond that first row is not shown.
                     var grouped = list1.GroupBy(x => x.HXLeaveClaim_LvClaimId);
                     // This is keyed by the date's review id. DoSelectdDate later looks up the
-                    // dates for a tapped review here.
-                    Dictionary<int?, List<LeaveItem>> allLeaveDates = list1.GroupBy(x => x.HXLeaveDates_LvReviewId)
+                    // dates for a tapped review here. Rows without one (a review with no dates)
+                    // are left out.
+                    Dictionary<int?, List<LeaveItem>> allLeaveDates = list1.Where(x => x.HXLeaveDates_LvReviewId != null).GroupBy(x => x.HXLeaveDates_LvReviewId)
                                        .ToDictionary(g => g.Key, g => g.ToList());
                     AllLeaveDates = allLeaveDates;
 
@@ -189,8 +190,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                             index--;
 
 
-                            // Value throws if the duration type id is null.
-                            if (item.HXLeaveReview_LvDurationTypeId.Value == 31)
+                            // A null duration type id takes the map's entry for 0.
+                            if (item.HXLeaveReview_LvDurationTypeId == 31)
                             {
                                 item.HXLeaveReview_LvDurationTypeIdDescription = item.HXLeaveReview_LvDurationTypeIdDescription;
 
@@ -200,7 +201,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                                 // This indexer throws KeyNotFoundException for ids missing from
                                 // DurationTypeMap. The exception is caught by the outer handler
                                 // and shown as an error.
-                                item.HXLeaveReview_LvDurationTypeIdDescription = Settings.DurationTypeMap[item.HXLeaveReview_LvDurationTypeId.Value];
+                                item.HXLeaveReview_LvDurationTypeIdDescription = Settings.DurationTypeMap[item.HXLeaveReview_LvDurationTypeId ?? 0];
                             }
 
                             // This counts rows whose date review id matches the review, scanning
@@ -614,7 +615,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             Settings.ObjectDateSelected = new ObservableCollection<LeaveItem>();
           
             // AllLeaveDates is null until history has loaded once, so tapping before that throws.
-            if (this.AllLeaveDates.ContainsKey(Item.HXLeaveDates_LvReviewId))
+            if (Item.HXLeaveDates_LvReviewId != null && this.AllLeaveDates.ContainsKey(Item.HXLeaveDates_LvReviewId))
             {
 
 

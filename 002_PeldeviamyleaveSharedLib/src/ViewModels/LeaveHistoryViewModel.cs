@@ -131,8 +131,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                     // The key is the review that each row's date belongs to. DoSelectdDate later
                     // reads this dictionary to pass a review's dates to the dates page, so it must
-                    // be set before any date can be tapped.
-                    var Dates = response.GroupBy(x => x.HXLeaveDates_LvReviewId).ToDictionary(g => (int?)g.Key, g => g.ToList());
+                    // be set before any date can be tapped. Rows without a dates review ID (a review
+                    // with no dates) have no dates to pass and are left out.
+                    var Dates = response.Where(x => x.HXLeaveDates_LvReviewId != null).GroupBy(x => x.HXLeaveDates_LvReviewId).ToDictionary(g => (int?)g.Key, g => g.ToList());
                     AllLeaveDates = Dates;                
                                   
 
@@ -177,10 +178,11 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                             // getting detailed duration description in here
                             // let duration type 31 keep its own sub type description
-                            if (Item.HXLeaveReview_LvDurationTypeId.Value == 31) {
+                            // a review without a duration type takes the map's entry for 0
+                            if (Item.HXLeaveReview_LvDurationTypeId == 31) {
                                 Item.HXLeaveReview_LvDurationTypeIdDescription = Item.HXLeaveReview_LvDurationTypeIdDescription;
                             } else{
-                                Item.HXLeaveReview_LvDurationTypeIdDescription = Settings.DurationTypeMap[(int)Item.HXLeaveReview_LvDurationTypeId];
+                                Item.HXLeaveReview_LvDurationTypeIdDescription = Settings.DurationTypeMap[Item.HXLeaveReview_LvDurationTypeId ?? 0];
                             }
 
                             // This counts response rows whose dates review ID equals this review.
@@ -379,10 +381,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
         async void DoSelectdDate(LeaveItem Item)
         {
-            // Returns when the grouping has no key for this review. That includes the case where
-            // no load has finished yet, because AllLeaveDates is then null and the call throws
-            // instead.
-            if (!AllLeaveDates.ContainsKey(Item.HXLeaveDates_LvReviewId))
+            // Returns when the review has no dates review ID or the grouping has no key for it.
+            // That includes the case where no load has finished yet, because AllLeaveDates is then
+            // null and the call throws instead.
+            if (Item.HXLeaveDates_LvReviewId == null || !AllLeaveDates.ContainsKey(Item.HXLeaveDates_LvReviewId))
                 return;
 
             // For a positive review ID, the dates are put in the in-memory cache under the ID as

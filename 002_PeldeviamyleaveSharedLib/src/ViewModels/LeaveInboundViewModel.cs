@@ -417,7 +417,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         async void DoSelectdDate(LeaveItem Item)
         {
 
-            if (AllLeaveDates.ContainsKey(Item.HXLeaveDates_LvReviewId) && Item.HXLeaveDates_LvReviewId > 0)
+            if (Item.HXLeaveDates_LvReviewId > 0 && AllLeaveDates.ContainsKey(Item.HXLeaveDates_LvReviewId))
             {
                 var output = AllLeaveDates[(int)Item.HXLeaveDates_LvReviewId];
                 await BlobCache.InMemory.InsertObject((Item.HXLeaveDates_LvReviewId).ToString(), output);
