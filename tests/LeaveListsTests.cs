@@ -99,17 +99,28 @@ namespace Peldevia.myleave.Tests
         [Fact]
         public async Task AwaitingReviewListsRequestsNewestFirst()
         {
-            await using var d = await Home(e => e.A("Inbound").Add(new JsonObject
+            await using var d = await Home(e =>
             {
-                ["WebIntakeReviewId"] = 7002, ["AccountTypeId"] = 31, ["AccountTypeDESC"] = "Family Medical Leave", ["CertRelationDESC"] = "Spouse",
-                ["ReqBegDate"] = "0001-01-01T00:00:00", ["ReqEndDate"] = "0001-01-01T00:00:00", ["ReqDurationHours"] = 0, ["StatusDesc"] = "Pending"
-            }));
+                e.A("Inbound").Add(new JsonObject
+                {
+                    ["WebIntakeReviewId"] = 7002, ["AccountTypeId"] = 31, ["AccountTypeDESC"] = "Family Medical Leave", ["CertRelationDESC"] = "Spouse",
+                    ["ReqBegDate"] = "0001-01-01T00:00:00", ["ReqEndDate"] = "0001-01-01T00:00:00", ["ReqDurationHours"] = 0, ["StatusDesc"] = "Pending"
+                });
+                // No dates and no hours at all.
+                e.A("Inbound").Add(new JsonObject { ["WebIntakeReviewId"] = 7003, ["AccountTypeId"] = 5, ["AccountTypeDESC"] = "Personal", ["StatusDesc"] = "Pending" });
+            });
             d.Do("tap sliding_tabs 1");
             var s = d.Screen;
             Assert.Contains($"listView[0] \"Personal\" \"{Day(14)} - {Day(15)}\" \"16.00 hours\" \"Pending\"", s);
             Assert.Contains("listView[1] \"Family Medical Leave - Spouse\" \"Date Unknown\" \"Pending\"", s);
+            Assert.Contains("listView[2] \"Personal\" \"Date Unknown\" \"Pending\"", s);
             Assert.DoesNotContain("pbRoundCornerProgressBar", s);
             Assert.DoesNotContain("empty_summary_layout", s);
+            // Back from the background without a network: the reload stops at the network message, and so does the spinner.
+            d.Do("network off", "home", "open");
+            while (d.Screen.StartsWith("dialog"))
+                d.Do("tap positive_button");
+            Assert.DoesNotContain("pbRoundCornerProgressBar", d.Screen);
         }
 
         [Fact]

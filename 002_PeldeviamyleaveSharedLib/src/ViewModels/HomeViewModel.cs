@@ -104,8 +104,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 //if no Internet, don't proceed with http connection
                 if (!IsNetWorkAvailable())
                 {
-                    // Returning here leaves Isloading true, because the reset to false happens
-                    // only after a completed request.
+                    // Returning here still reaches the Isloading reset in the finally.
                     return;
                 }
 
@@ -121,8 +120,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     if (list1 == null)
                     {
                        
-                        // A null list leaves the previous claims cleared and does not reset
-                        // Isloading.
+                        // A null list leaves the previous claims cleared.
                         return;
                     }
 
@@ -235,13 +233,15 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                         IsListHistoryEmpty = "true";
                    
                 }
-                Isloading = false;
 
             }
             catch (Exception e)
             {
-                // Isloading stays true after an exception because the reset sits inside the try.
                 this.ShowErrorMessage("Please contact Admin or check your network", e);
+            }
+            finally
+            {
+                Isloading = false;
             }
         }
 
@@ -276,9 +276,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 //if no Internet, don't proceed with http connection
                 if (!IsNetWorkAvailable())
                 {
-                    // An early return still reaches the Isloading reset after the try, because
-                    // return inside try passes through to that code only when no finally is used.
-                    // Here it skips that reset, so Isloading stays true.
+                    // An early return still reaches the Isloading reset in the finally.
                     return;
                 }
 
@@ -316,12 +314,12 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                             item.LeaveTypeAndRelationship = item.AccountTypeDESC;
                         }
 
-                        // The date range is shown if either end is set. Value throws if either
-                        // date is null.
-                        if ((item.ReqBegDate.Value !=default(DateTime))
-                            || (item.ReqEndDate.Value != default(DateTime)))
+                        // The date range is shown if either end is set; a null date counts as
+                        // unset and formats as empty text.
+                        if ((item.ReqBegDate.GetValueOrDefault() !=default(DateTime))
+                            || (item.ReqEndDate.GetValueOrDefault() != default(DateTime)))
                         {
-                            item.CombineDate = item.ReqBegDate.Value.ToString("MM/dd/yy") + " - " + item.ReqEndDate.Value.ToString("MM/dd/yy");
+                            item.CombineDate = item.ReqBegDate?.ToString("MM/dd/yy") + " - " + item.ReqEndDate?.ToString("MM/dd/yy");
                         }
                         else
                         {
@@ -330,8 +328,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                         // The "n" format gives two decimals, so zero formats as "0.00", never "0".
                         // The check below is what actually blanks zero hours. For example, 8
-                        // becomes "8.00 hours".
-                        item.HoursTimeText =  item.ReqDurationHours.Value.ToString("n") == "0" ? "" : item.ReqDurationHours.Value.ToString("n") ;
+                        // becomes "8.00 hours"; a null duration counts as 0.
+                        item.HoursTimeText =  item.ReqDurationHours.GetValueOrDefault().ToString("n") == "0" ? "" : item.ReqDurationHours.GetValueOrDefault().ToString("n") ;
                         if(item.HoursTimeText != "0.00" && item.HoursTimeText != "")
                         {
                             item.HoursTimeText = item.HoursTimeText + " hours";
@@ -372,7 +370,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             {
                 this.ShowErrorMessage("Please contact Admin or check your network", e);
             }
-            Isloading = false;
+            finally
+            {
+                Isloading = false;
+            }
             
         }
 

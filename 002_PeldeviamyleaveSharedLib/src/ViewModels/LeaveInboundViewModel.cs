@@ -91,8 +91,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         #region Operation
 
         /// <summary>
-        /// Isloading is false while the request runs and becomes true once the load ends or fails;
-        /// the early returns on no network and on a null list skip that final step.
+        /// Isloading is false while the request runs and becomes true once the load ends or fails,
+        /// the early returns on no network and on a null list included.
         /// </summary>
         private async Task LoadData()
         {
@@ -146,11 +146,11 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                         {
                             x.LeaveTypeAndRelationship = x.AccountTypeDESC;
                         }
-                        // The test passes when either date is set, and then both are formatted, so
-                        // a request with only one date set reaches a null Value here.
-                        if (x.ReqBegDate != default(DateTime) || x.ReqEndDate != default(DateTime))
+                        // The test passes when either date is set (a null date counts as unset), and
+                        // then both are formatted, a null one as empty text.
+                        if (x.ReqBegDate.GetValueOrDefault() != default(DateTime) || x.ReqEndDate.GetValueOrDefault() != default(DateTime))
                         {
-                            x.CombineDate = x.ReqBegDate.Value.ToString("MM/dd/yy") + " - " + x.ReqEndDate.Value.ToString("MM/dd/yy");
+                            x.CombineDate = x.ReqBegDate?.ToString("MM/dd/yy") + " - " + x.ReqEndDate?.ToString("MM/dd/yy");
                         }
                         else
                         {
@@ -158,8 +158,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                         }
                         // ToString("n") gives two decimals, e.g. 8 becomes "8.00" and 0 becomes
                         // "0.00", so the "0" comparison never matches and the zero case is cleared
-                        // by the "0.00" check below; a null duration reaches a null Value here.
-                        x.HoursTimeText = x.ReqDurationHours.Value.ToString("n") == "0" ? "" : x.ReqDurationHours.Value.ToString("n");
+                        // by the "0.00" check below; a null duration counts as 0.
+                        x.HoursTimeText = x.ReqDurationHours.GetValueOrDefault().ToString("n") == "0" ? "" : x.ReqDurationHours.GetValueOrDefault().ToString("n");
 
                         if (x.HoursTimeText != "0.00" && x.HoursTimeText != "")
                         {
@@ -180,11 +180,13 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     {
                         // The cached list is the id set saved by the previous load; the
                         // subscription compares it with the ids just fetched to find the new ones.
+                        // Without a cached list (the first load) or when it cannot be read, every
+                        // fetched id is new.
                         BlobCache.LocalMachine.GetObject<List<int>>("LeaveInboundItems").Subscribe(x =>
                        {
                            CacheNewItem(LisfOfNewId, x);
 
-                       });
+                       }, ex => CacheNewItem(LisfOfNewId, new List<int>()));
                     }
                     catch (Exception ex)
                     {
@@ -219,8 +221,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             {
                 ShowErrorMessage("Please contact Admin or check your network",ex);
             }
-
-            Isloading = true;
+            finally
+            {
+                Isloading = true;
+            }
         }
 
         /// <summary>
