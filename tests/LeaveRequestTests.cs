@@ -118,9 +118,11 @@ namespace Peldevia.myleave.Tests
             await using var d = await Home(s => s.Client(100)["RequestConfirmationEmail"] = false);
             Start(d, "fab2");
             Assert.StartsWith("screen RequestNewLeaveActivity \"Extend a Leave\"", d.Screen);
-            d.Do("type ReferenceId 9001", "select LeaveIsForDrpdn 8");
+            d.Do("type ReferenceId FML-9001", "select LeaveIsForDrpdn 8");
             Shows(d, "RelationLeaveDrpdn[2]");
             d.Do("select LeaveForOTherDrpdn 1", "select RelationLeaveDrpdn 2", "tap NextBtn");
+            Says(d, "Please enter a valid Leave Reference ID.");
+            d.Do("type ReferenceId 9001", "tap NextBtn");
             Shows(d, "LblInstructions TextView \"Until when do you need the leave?\"");
             d.Do("select DurationTypeDrpdn 2", "tap NextBtn");
             Review(d);
@@ -183,6 +185,10 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("ReqEndDate EditText \"" + Monday.AddDays(4).ToString("MM/dd/yyyy") + "\"", d.Screen);
             d.Do("tap Step3");
             Assert.Contains("lbl_pregnancyPlan TextView \"Back in June\"", d.Screen);
+            // Back on step 1 without a network the policies do not load, so the kept one matches none.
+            d.Do("network off", "tap Step1", "tap NextBtn");
+            Says(d, "Please select a leave Policy.");
+            d.Do("network on", "tap btnStep3");
             d.Do("tap CancelBtn_req_4");
             Start(d);
             d.Do("tap btnStep2");

@@ -175,11 +175,18 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 }
 
                 // Any choice other than "Other" must be a description from MainReasonRelation. If
-                // no entry matches, _ItemCheck is null and the next line throws.
+                // no entry matches (the policies did not load), a toast asks for a policy.
                 if (LeaveIsFor != "Other")
                 {
 
                     var _ItemCheck = MainReasonRelation.Where(x => x.Description.ToString() == LeaveIsFor).FirstOrDefault();
+                    if (_ItemCheck == null)
+                    {
+                        var _ReasonDic = new List<KeyValuePair<string, string>>();
+                        _ReasonDic.Add(new KeyValuePair<string, string>("Policy Required", "Please select a leave Policy."));
+                        toastService.DisplayErrors(_ReasonDic);
+                        return;
+                    }
                     Settings.CurrentLeaveRequest.CertReasonId = _ItemCheck.ReasonId;
                     Settings.CurrentLeaveRequest.CertRelationId = _ItemCheck.RelationId;
                     Settings.CurrentLeaveRequest.AccountTypeId = _ItemCheck.AccountTypeId;
@@ -233,11 +240,17 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                     Settings.CurrentLeaveRequest.ReferenceID = 0;
                 }
+                else if (Int32.TryParse(ReferenceId, out var referenceId))
+                {
+                    Settings.CurrentLeaveRequest.ReferenceID = referenceId;
+                }
                 else
                 {
-                    // Int32.Parse throws if ReferenceId holds non-numeric text or a value outside
-                    // the int range.
-                    Settings.CurrentLeaveRequest.ReferenceID = Int32.Parse(ReferenceId);
+                    // Non-numeric text or a value outside the int range is not a reference ID.
+                    var _ReasonDic = new List<KeyValuePair<string, string>>();
+                    _ReasonDic.Add(new KeyValuePair<string, string>("Reference Required", "Please enter a valid Leave Reference ID."));
+                    toastService.DisplayErrors(_ReasonDic);
+                    return;
                 }
                 Settings.CurrentLeaveRequest.IsDisability = CheckDisability == "DISABILITY" ? true : false;
                 Settings.CurrentLeaveRequest.IsWorkInjury = ChkWorkInjury == "WORKINJURY" ? true : false;
