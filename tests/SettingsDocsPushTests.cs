@@ -64,6 +64,9 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("\"The new password does not meet the password policy.\"", Said(d, "type TxtPassword abcdefgh", "type ReTxtPassword abcdefgh", "tap btnChangePassword"));
             Assert.Contains("\"The current password is not correct.\"", Said(d, "type OldTxtPassword Wrong2024!", "tap btnChangePassword"));
             Assert.Contains("\"No network available. Please check your network!\"", Said(d, "network off", "tap btnChangePassword"));
+            await d.Server.StopAsync();
+            Assert.Contains("\"Please contact Admin or check your network\"", Said(d, "network on", "tap btnChangePassword"));
+            Assert.DoesNotContain("activityIndicator", d.Screen);
             Assert.Equal("Leave2024!", Jane(d, "Password"));
         }
 

@@ -217,9 +217,18 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 return;
             }
             var result = httpService.UpdatePassword(r);
-            var results = await result;
-            // Isloading is only reset inside this branch, so a faulted task leaves the loading
-            // state on.
+            ActionresponseStates results;
+            try
+            {
+                results = await result;
+            }
+            catch (Exception ex)
+            {
+                // A request that fails ends the loading state with a message.
+                ShowErrorMessage("Please contact Admin or check your network", ex);
+                Isloading = false;
+                return;
+            }
             if (result.IsCompleted)
             {
                 CheckSessionExpiration();
