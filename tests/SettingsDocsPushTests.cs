@@ -231,6 +231,17 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("Your session token has expired", Said(d));
             Assert.Contains(Login, d.Screen);
             Assert.Empty(d.Phone.Errors);
+            // With fingerprint sign-in on, a sign-in by fingerprint after an expiry opens a fresh session.
+            d.Store.SessionLifetime = TimeSpan.FromMinutes(30);
+            d.SignIn();
+            d.Do("menu layout_Settings", "tap listView 3", "check swtEnableBiometrics on", "finger ok", "back", "back");
+            Said(d);
+            d.Store.SessionLifetime = TimeSpan.Zero;
+            d.Do("home", "open", "finger cancel");
+            Assert.Contains("Your session token has expired", Said(d));
+            d.Store.SessionLifetime = TimeSpan.FromMinutes(30);
+            d.Do("tap biometricsImage", "finger ok");
+            Assert.Contains(Home, Said(d));
         }
     }
 }

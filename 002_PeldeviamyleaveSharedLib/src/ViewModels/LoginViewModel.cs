@@ -331,6 +331,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             }
             Isloading = true;
 
+            // As on the password sign-in, a stale expiry must not affect the new session.
+            Settings.IsSessionExpired = false;
+
             // The stored credentials are decrypted and sent as a normal sign-in, so the server
             // sees the same request as a password sign-in.
             var LoginPerameter = new Login
