@@ -136,6 +136,12 @@ namespace Peldevia.myleave.Tests
             Assert.Null(d.Store.User(1)["PasswordResetRequested"]);
             d.Do("tap FinalMsgBtn", "tap btnForgotPassword", "tap btnCancelRecovery");
             Assert.StartsWith("screen LoginView", d.Screen);
+            // Opened with the network gone: each search says so, with no empty message besides.
+            d.Do("network off", "tap btnForgotPassword", "tap btnSearchRecovery");
+            Assert.Equal("No network available. Please check your network!", Message(d));
+            d.Do("tap btnSearchRecovery");
+            Assert.Equal("No network available. Please check your network!", Message(d));
+            Assert.StartsWith("screen PwdRecoveryActivity", d.Screen);
         }
 
         [Fact]

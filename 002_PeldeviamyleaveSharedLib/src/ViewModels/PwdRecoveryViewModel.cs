@@ -41,8 +41,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             Error = string.Empty;
             if (!IsConnected)
             {
-                Error = "No network available. Please check your network!";
                 WithoutError = false;
+                Error = "No network available. Please check your network!";
                 base.RaisePropertyChanged(() => Error);
                 Isloading = false;
                 return;
@@ -125,8 +125,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             Error = string.Empty;
             if (!IsConnected)
             {
-                Error = "No network available. Please check your network!";
                 WithoutError = false;
+                Error = "No network available. Please check your network!";
                 base.RaisePropertyChanged(() => Error);
                 Isloading = false;
                 return;
@@ -246,9 +246,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 SetProperty(ref _error, value, nameof(Error));
 
                 // ShowErrorMessage runs only if WithoutError is already false when Error is
-                // assigned. Callers set Error before WithoutError, so the popup follows the state
-                // from the earlier attempt.
-                if(WithoutError == false)
+                // assigned, so callers set WithoutError first; clearing Error shows nothing.
+                if(WithoutError == false && !string.IsNullOrEmpty(Error))
                         ShowErrorMessage(Error,null);
             }
         }
