@@ -92,6 +92,7 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("icon exclamation_mark", d.Screen);
             d.Do("network off", "tap RegisterStepTwo_btnFakeCheckEmail");
             Assert.Equal("No network available. Please check your network!", Message(d));
+            Assert.DoesNotContain("activityIndicator", d.Screen);
             d.Do("network on");
             d.Do("type RegisterStepTwo_SecondaryEmail john@", "tap RegisterStepTwo_Btn");
             Assert.Equal("Please enter a valid email address for secondary email.", Message(d));
@@ -101,7 +102,10 @@ namespace Peldevia.myleave.Tests
             Assert.Equal("Password does not match", Message(d));
             d.Do("type RegisterStepTwo_Password Short1", "type RegisterStepTwo_RePassword Short1", "tap RegisterStepTwo_Btn");
             Assert.Equal("Your Password must reach a minimum of characters", Message(d));
-            d.Do("type RegisterStepTwo_Password Welcome123", "type RegisterStepTwo_RePassword Welcome123", "tap RegisterStepTwo_Btn");
+            d.Do("type RegisterStepTwo_Password Welcome123", "type RegisterStepTwo_RePassword Welcome123", "network off", "tap RegisterStepTwo_Btn");
+            Assert.Equal("No network available. Please check your network!", Message(d));
+            Assert.DoesNotContain("activityIndicator", d.Screen);
+            d.Do("network on", "tap RegisterStepTwo_Btn");
             Assert.Equal("This login ID is already in use.", Message(d));
             d.Do("tap RegisterStepTwo_CancelBtn");
             Assert.StartsWith("screen LoginView", d.Screen);

@@ -412,9 +412,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             secures.EeErXrefId = Settings.RegistrationSession.Ee_er_xrefid;
             secures.CfgClientId = Settings.RegistrationSession.clientId;
             secures.ErId = Settings.RegistrationSession.Erid;
-            // Returning here keeps the loading flag set.
             if (!IsNetWorkAvailable())
             {
+                Isloading = false;
                 return;
             }
             Task<appSession> sus = _httpService.SaveUser(secures);
@@ -556,7 +556,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
         /// <summary>
         /// Checks that the entered login email is free; the result is exposed through IsValidUID.
-        /// Returning offline leaves the loading flag set.
         /// </summary>
         private async void CheckValidUID()
         {
@@ -566,12 +565,14 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 Error = "No network available. Please check your network!";
                 WithoutError = false;
                 RaisePropertyChanged(() => Error);
+                Isloading = false;
                 return;
             }
             GetUserNameAvailabilityRequest uan = new GetUserNameAvailabilityRequest();
             uan.UID = WorkEMail;
             if (!IsNetWorkAvailable())
             {
+                Isloading = false;
                 return;
             }
             Task<ActionresponseStates> laa = _httpService.GetUserNameAvailability(uan);
