@@ -4,8 +4,8 @@ using Newtonsoft.Json;
 namespace Peldevia.myleave.SharedLib
 {
 	/// <summary>
-	/// Writes bools as 1 or 0. Reading gives false only for a null value or the text "False"; any
-	/// other value gives true.
+	/// Writes bools as 1 or 0. Reading gives false only for a null value, the text "False" or the
+	/// 0 it writes; any other value gives true.
 	/// </summary>
 	public class BoolConverter : JsonConverter
 	{
@@ -18,7 +18,7 @@ namespace Peldevia.myleave.SharedLib
 
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
-			if (reader.Value == null || reader.Value.ToString() == "False")
+			if (reader.Value == null || reader.Value.ToString() == "False" || reader.Value.ToString() == "0")
 			{
 				return false;
 			}
