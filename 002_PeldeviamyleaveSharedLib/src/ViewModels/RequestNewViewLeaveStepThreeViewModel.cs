@@ -243,8 +243,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             try
             {
                 // The draft is cached per user under AuthenticationID + "_LeaveRequest". The step
-                // screens read it from there, and it is invalidated after a successful save.
-                BlobCache.LocalMachine.GetObject<LeaveRequestItem>(Settings.oSession.Session.AuthenticationID + "_LeaveRequest").Subscribe(x => getData(x));
+                // screens read it from there, and it is invalidated after a successful save. A
+                // missing draft arrives as an error and, like the catch below, changes nothing.
+                BlobCache.LocalMachine.GetObject<LeaveRequestItem>(Settings.oSession.Session.AuthenticationID + "_LeaveRequest").Subscribe(x => getData(x), ex => { });
             }
             catch (KeyNotFoundException)
             {
@@ -968,14 +969,17 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         }
 
         /// <summary>
-        /// The getter works the value out from the two dates and ignores _nbDays. The difference is
-        /// not inclusive: begin 1/1 to end 1/5 gives "4".
+        /// The getter works the value out from the two dates and ignores _nbDays, unless a date is
+        /// unset (before the draft loads, or an intermittent request): then it gives _nbDays. The
+        /// difference is not inclusive: begin 1/1 to end 1/5 gives "4".
         /// </summary>
         public string Nbdays
         {
             
             get
             {
+                if (String.IsNullOrEmpty(ReqBegDate) || String.IsNullOrEmpty(ReqEndDate))
+                    return _nbDays;
                 DateTime dt_reqbegdate = DateTime.Parse(ReqBegDate);
                  return (DateTime.Parse(ReqEndDate) - dt_reqbegdate).TotalDays.ToString();
             }
