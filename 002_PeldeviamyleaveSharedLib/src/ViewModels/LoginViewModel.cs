@@ -454,9 +454,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             else if (Settings.oSession.bValidLogin && Settings.oSession.bMultiEE)
             {
 
-                // Without a network the method returns with Isloading still true.
                 if (!IsNetWorkAvailable())
                 {
+                    Isloading = false;
                     return;
                 }
                 LoadLocalSettingsData();
@@ -472,6 +472,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                 if (!IsNetWorkAvailable())
                 {
+                    Isloading = false;
                     return;
                 }
 

@@ -66,6 +66,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
             if (!IsNetWorkAvailable())
             {
+                Isloading = false;
                 return;
             }
 
@@ -150,6 +151,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
             if (!IsNetWorkAvailable())
             {
+                Isloading = false;
                 return;
             }
 

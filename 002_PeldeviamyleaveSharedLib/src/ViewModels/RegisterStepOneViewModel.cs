@@ -301,9 +301,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 Isloading = false;
                 return;
             }
-            // Unlike the earlier exits, this return leaves the loading flag set.
             if (!IsNetWorkAvailable())
             {
+                Isloading = false;
                 return;
             }
             bool isResponded = false;

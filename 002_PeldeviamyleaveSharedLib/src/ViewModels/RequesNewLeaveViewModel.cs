@@ -505,7 +505,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             {
 
                 CheckSessionExpiration();
-                Isloading = true;
+                Isloading = false;
                 if (_List.Count > 0)
                 {
                     MainReasonRelation = _List;
