@@ -74,8 +74,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 					RaisePropertyChanged(() => AllAccounts);
 				}
             }
-            catch (System.Exception)
-            { }
+            catch (System.Exception e)
+            {
+                ShowErrorMessage("Please contact Admin or check your network", e);
+            }
 
             Isloading = false;
 

@@ -42,8 +42,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 					AccountInfoData = res;
 				}
 			}
-			catch (System.Exception)
-			{ }
+			catch (System.Exception e)
+			{
+				ShowErrorMessage("Please contact Admin or check your network", e);
+			}
 			Isloading = false;
 		}
 
