@@ -149,9 +149,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
             set
             {
-                // The change is raised under "ShowInfo", not "ShowIntro", so a binding to
-                // ShowIntro by name is not notified.
-                SetProperty(ref this._showIntro, value, "ShowInfo");
+                SetProperty(ref this._showIntro, value, "ShowIntro");
             }
         }
 

@@ -176,7 +176,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
             set
             {
-                SetProperty(ref this._showIntro, value, "ShowInfo");
+                SetProperty(ref this._showIntro, value, "ShowIntro");
             }
         }
 
@@ -218,6 +218,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             }
         }
 
+        [Required("Please select a security question.")]
         public String SecurityQuestionSelected
         {
             get { return _SecurityQuestionSelected; }
@@ -353,7 +354,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             {
                 Isloading = false;
                 List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("Secondary Email", "Please enter a valid email address for login ID."));
+                ddd.Add(new KeyValuePair<string, string>("Login ID", "Please enter a valid email address for login ID."));
                 toastService.DisplayErrors(ddd);
                 return;
             }
@@ -401,12 +402,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             SecureUser secures = new SecureUser();
             secures.EmailAddress = this.WorkEMail.Trim();
             secures.SecondaryEmailAddress = string.IsNullOrEmpty(this.SecondaryEmail) ? "" : this.SecondaryEmail.Trim();
-            // Looks up the question id by its text. With no match, FirstOrDefault returns a
-            // default pair, so the id sent is 0.
+            // Looks up the question id by its text; the Required check above means one is chosen.
             secures.SecurityQId = DictionaryOfQuestion.Where(x => x.Value == SecurityQuestionSelected).FirstOrDefault().Key;
             secures.SecurityAnswer = SecurityAnswer.Trim();
-            // The password is sent untrimmed, while the biometric copy below is trimmed; a
-            // password with edge spaces is stored in two forms.
+            // The password is sent untrimmed, and the biometric copy below is kept the same way.
             secures.PWD = Password;
             secures.EeId = Settings.RegistrationSession.EmployeeId;
             secures.EeErXrefId = Settings.RegistrationSession.Ee_er_xrefid;
@@ -459,7 +458,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                         IsBiometricsEnabled = true;
                         AuthUsersID = Settings.oSession.Session.UsersId;
                         AuthUID = Functions.functions.Encrypt(this.WorkEMail.Trim());
-                        AuthPassword = Functions.functions.Encrypt(this.Password.Trim());
+                        AuthPassword = Functions.functions.Encrypt(this.Password);
                         AuthUsername = Settings.oSession.Session.UserFirstName;
                     }
                 }
