@@ -193,7 +193,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 // set employee state by getting list of state first then match the one with value = employee state value;
                 // the spinner gets the list after that, so it finds the state
                 await GetListHomeStates();
-                this.EmployeeState = this.LookUpAllStates.Where(x => x.ItemValue == Int32.Parse(res.State)).FirstOrDefault().Description;
+                this.EmployeeState = this.LookUpAllStates.Where(x => x.ItemValue.ToString() == res.State).FirstOrDefault()?.Description;
                 this.RaisePropertyChanged("EmployeeState");
                 LookUpStates = LookUpAllStates.Select(x => x.Description).ToArray();
                 this.RaisePropertyChanged("LookUpStates");

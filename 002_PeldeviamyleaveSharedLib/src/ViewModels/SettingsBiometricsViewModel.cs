@@ -100,7 +100,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             // user set.
             if(IsBiometricsAvailable)
             {
-                // Cancel authentication after 10 seconds
+                // Cancel authentication after 10 seconds; the previous attempt's source is
+                // released first
+                _cancel?.Dispose();
                 _cancel = new CancellationTokenSource(TimeSpan.FromSeconds(10));
 
                 // The prompt names AuthUsername, so the user can see which account is being bound.

@@ -252,13 +252,12 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         }
 
         /// <summary>
-        /// The change is raised before the field is assigned, so a listener that reads the value at
-        /// once sees the old text.
+        /// The change is raised after the field is assigned, so a listener reads the new text.
         /// </summary>
         public string ErrorMessage
         {
             get { return errorMessage; }
-            set { RaisePropertyChanged(() => ErrorMessage); errorMessage = value; }
+            set { errorMessage = value; RaisePropertyChanged(() => ErrorMessage); }
         }
 
     }
