@@ -115,7 +115,11 @@ namespace Peldevia.myleave.Tests
         [Fact]
         public async Task ExtensionWithUnknownDatesAndNoConfirmationEmails()
         {
-            await using var d = await Home(s => s.Client(100)["RequestConfirmationEmail"] = false);
+            await using var d = await Home(s =>
+            {
+                s.Client(100)["RequestConfirmationEmail"] = false;
+                s.Client(100)["DynamicSettings"]["ADDNEW_2_WORKSCHEDULEENABLED"] = false;
+            });
             Start(d, "fab2");
             Assert.StartsWith("screen RequestNewLeaveActivity \"Extend a Leave\"", d.Screen);
             d.Do("type ReferenceId 9001", "select LeaveIsForDrpdn 8");
@@ -129,6 +133,7 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("lblReferenceId TextView \"9001\"\nlblSelectedPolicy TextView \"Other\"\nlblReasonDesc TextView \"\"\nlblDurationType TextView \"I don't know my dates yet\"", review);
             Assert.DoesNotContain("ContinuousViewBox", review);
             Assert.DoesNotContain("IntermitViewBox", review);
+            Assert.Contains("WorkInformationSection", review);
             d.Do("tap NextBtn_req_4", "tap sliding_tabs 1");
             Shows(d, "listView[1] \"FML - Spouse\" \"Date Unknown\" \"Pending\"");
             var r = Requests(d).Single();

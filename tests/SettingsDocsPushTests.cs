@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
 using Android.Gms.Common;
 using Android.Widget;
@@ -119,8 +120,11 @@ namespace Peldevia.myleave.Tests
         public async Task DocumentsArePickedPhotographedDeletedAndUploaded()
         {
             await using var d = await SignedIn();
-            d.Do("menu layout_Docs", "tap button1", "file " + NewFile("form.pdf", 3000), "tap button1", "file " + NewFile("note.txt", 10), "tap button5", "file " + NewFile("shot.jpg", 500));
+            var tiff = NewFile("scan.tif", 0);
+            File.WriteAllBytes(tiff, Encoding.ASCII.GetBytes("II*\0 a TIFF, which Android cannot decode"));
+            d.Do("menu layout_Docs", "tap button1", "file " + NewFile("form.pdf", 3000), "tap button1", "file " + NewFile("note.txt", 10), "tap button5", "file " + NewFile("shot.jpg", 500), "tap button1", "file " + tiff);
             Assert.Contains("gridview[0] \"form.pdf\"\ngridview[1] \"note.txt\"\ngridview[2] \"doc_", d.Screen);
+            Assert.Contains("gridview[3] \"scan.tif\"", d.Screen);
             Assert.DoesNotContain("button4", d.Screen);
             d.Do("tap gridview 1", "tap button4", "tap button2");
             var home = d.Screen;
@@ -128,7 +132,7 @@ namespace Peldevia.myleave.Tests
             Assert.Contains("toast \"Documents Uploaded\"", home);
             Assert.Empty(d.Phone.Errors);
             var kept = d.Store.Uploads[1];
-            Assert.Equal(new[] { ("form.pdf", 3000), ("jpg", 500) }, kept.Select(f => (f.Name.StartsWith("doc_") ? Path.GetExtension(f.Name).Substring(1) : f.Name, f.Bytes.Length)));
+            Assert.Equal(new[] { ("form.pdf", 3000), ("jpg", 500), ("scan.tif", 40) }, kept.Select(f => (f.Name.StartsWith("doc_") ? Path.GetExtension(f.Name).Substring(1) : f.Name, f.Bytes.Length)));
         }
 
         [Fact]

@@ -29,18 +29,22 @@ namespace Peldevia.myleave.Droid
         {
             if (Build.VERSION.SdkInt == BuildVersionCodes.N)
             {
+                DatePicker datePicker = null;
+                Java.Lang.Reflect.Field delegateField = null;
+                Java.Lang.Object oldDelegate = null;
+                View[] oldViews = null;
                 try
                 {
                     //get reference to DatePickerDialog.mDatePicker
                     Java.Lang.Reflect.Field datePickerField = findField(Java.Lang.Class.FromType(typeof(DatePickerDialog)), Java.Lang.Class.FromType(typeof(DatePicker)), "mDatePicker");
-                    DatePicker datePicker = (DatePicker)datePickerField.Get(this);
+                    datePicker = (DatePicker)datePickerField.Get(this);
                     Java.Lang.Class delegateClass = Java.Lang.Class.ForName("android.widget.DatePicker$DatePickerDelegate");
 
                     //get reference to DatePicker.mDelegate
-                    Java.Lang.Reflect.Field delegateField = findField(Java.Lang.Class.FromType(typeof(DatePicker)), delegateClass, "mDelegate");
+                    delegateField = findField(Java.Lang.Class.FromType(typeof(DatePicker)), delegateClass, "mDelegate");
 
                     //save original delegate
-                    Java.Lang.Object oldDelegate = delegateField.Get(datePicker);
+                    oldDelegate = delegateField.Get(datePicker);
 
                     //determine if DatePicker.mDelegate is of type DatePickerSpinnerDelegate, i.e. OEM has customized framework
                     //QualifiedName: android.widget.DatePickerSpinnerDelegate
@@ -48,14 +52,7 @@ namespace Peldevia.myleave.Droid
                     // When the delegate already is the spinner delegate, nothing is replaced.
                     if (!((Java.Lang.Object)oldDelegate).GetType().Equals(spinnerDelegateClassType))
                     {
-                        //must set DatePicker.mDelegate to null first because it will be checked and we'll get "Don't change the picker mode while it's showing" exception
-                        delegateField.Set(datePicker, null);
-
-                        //similarly, must first remove all views from dialog's main layout
-                        //otherwise we'll get "The specified child already has a parent. You must call removeView() on the child's parent first" exception
-                        ((ViewGroup)datePicker).RemoveAllViews();
-
-                        //define DatePickerSpinnerDelegate constructor and invoke with reflection
+                        //define DatePickerSpinnerDelegate constructor, looked up before the picker is taken apart
                         Java.Lang.Reflect.Constructor constructor = spinnerDelegateClassType.GetDeclaredConstructor(
                             Java.Lang.Class.FromType(typeof(DatePicker)),
                             Java.Lang.Class.FromType(typeof(Context)),
@@ -65,6 +62,16 @@ namespace Peldevia.myleave.Droid
                         // The constructor is not public, so it must be made accessible before it
                         // is invoked.
                         constructor.Accessible = true;
+
+                        //must set DatePicker.mDelegate to null first because it will be checked and we'll get "Don't change the picker mode while it's showing" exception
+                        delegateField.Set(datePicker, null);
+
+                        //similarly, must first remove all views from dialog's main layout
+                        //otherwise we'll get "The specified child already has a parent. You must call removeView() on the child's parent first" exception
+                        oldViews = Enumerable.Range(0, datePicker.ChildCount).Select(datePicker.GetChildAt).ToArray();
+                        ((ViewGroup)datePicker).RemoveAllViews();
+
+                        //invoke the constructor with reflection
                         Java.Lang.Object newDelegate = constructor.NewInstance(
                             datePicker,
                             context,
@@ -84,8 +91,16 @@ namespace Peldevia.myleave.Droid
                 catch (System.Exception e)
                 {
                     // Any reflection failure is swallowed, so the dialog falls back to the default
-                    // picker instead of crashing.
+                    // picker instead of crashing; a picker already taken apart gets its delegate
+                    // and views back.
                     System.Exception cause = e.InnerException;
+                    if (oldViews != null)
+                    {
+                        delegateField.Set(datePicker, oldDelegate);
+                        datePicker.RemoveAllViews();
+                        foreach (View view in oldViews)
+                            datePicker.AddView(view);
+                    }
                 }
             }
         }
@@ -102,7 +117,7 @@ namespace Peldevia.myleave.Droid
                 field.Accessible = true;
                 return field;
             }
-            catch (Java.Lang.NoSuchFieldError)
+            catch (Java.Lang.NoSuchFieldException)
             {
                 // Perhaps the Android version changed the name of the field.
                 // See if we can find a field of the expected type with different name.

@@ -127,7 +127,7 @@ namespace Peldevia.myleave.Droid
             }
             if (progressPecentSecond > 0 && progressPecentSecond < 1 && progressPecentThird == 0)
             {
-                var path = ToolBox.RoundedRect(0, 0, barfirstWidthPixel + barSecondWidthPixel, BarHeight, 20, 20, false, true, true, false);
+                var path = ToolBox.RoundedRect(barfirstWidthPixel, 0, barfirstWidthPixel + barSecondWidthPixel, BarHeight, 20, 20, false, true, true, false);
                 canvas.DrawPath(path, BarBackgroundColorSecond);
             }
 

@@ -68,7 +68,7 @@ namespace Peldevia.myleave.Droid.Activities
         protected void hideSoftKeyBoard()
         {
             InputMethodManager imm = (InputMethodManager)GetSystemService(InputMethodService);
-            if (imm.IsAcceptingText)
+            if (imm.IsAcceptingText && CurrentFocus != null)
             { // verify if the soft keyboard is open
                 imm.HideSoftInputFromWindow(CurrentFocus.WindowToken, HideSoftInputFlags.NotAlways);
             }

@@ -257,6 +257,7 @@ namespace Peldevia.myleave.Droid.Activities
                     imgStream = this.ContentResolver.OpenInputStream(App.ImagePath);
                     ExifInterface exif = new ExifInterface(imgStream);
                     byte[] imgArray = FileHelper.GetByteArray(imgStream);
+                    imgStream.Dispose();
                     filePreview.FileBinary = imgArray;
                     filePreview.FileTypeExtension = MimeTypeMap.GetFileExtensionFromUrl(App.FileName);
                     filePreview.FileMineType = MapMimeTypeExtend(filePreview.FileTypeExtension);
@@ -264,6 +265,7 @@ namespace Peldevia.myleave.Droid.Activities
 
                     imgStream = this.ContentResolver.OpenInputStream(App.ImagePath);
                     Bitmap bitMap = myBitmap.GetBitmap(imgStream, filePreview.orientation).GetAwaiter().GetResult() as Bitmap;
+                    imgStream.Dispose();
                     MemoryStream memoryStream = new MemoryStream();
                     // The raw bytes set above are replaced by a JPEG at quality 50 with the
                     // orientation applied. The size limits are checked on this compressed result.
@@ -336,11 +338,17 @@ namespace Peldevia.myleave.Droid.Activities
                     
                     imgStream = this.ContentResolver.OpenInputStream(Android.Net.Uri.Parse(filePreview.FilePath));
                     ExifInterface exif = new ExifInterface(imgStream);
+                    imgStream.Dispose();
                     filePreview.orientation = GetRotation(exif);
                     
                     Bitmap bitMap = myBitmap.GetBitmap(Android.Net.Uri.Parse(filePreview.FilePath), filePreview.orientation).GetAwaiter().GetResult() as Bitmap;
                     MemoryStream memoryStream = new MemoryStream();
-                    bitMap.Compress(Bitmap.CompressFormat.Jpeg, 50, memoryStream);
+                    // An image the platform cannot decode (a TIFF, say) keeps its original bytes.
+                    if (bitMap == null)
+                        using (Stream original = this.ContentResolver.OpenInputStream(Android.Net.Uri.Parse(filePreview.FilePath)))
+                            original.CopyTo(memoryStream);
+                    else
+                        bitMap.Compress(Bitmap.CompressFormat.Jpeg, 50, memoryStream);
                     filePreview.FileBinary = memoryStream.ToArray();
                 }
                 else
@@ -348,6 +356,7 @@ namespace Peldevia.myleave.Droid.Activities
                     Stream imgStream;
                     imgStream = this.ContentResolver.OpenInputStream(Android.Net.Uri.Parse(filePreview.FilePath));
                     byte[] docArray = FileHelper.GetByteArray(imgStream);
+                    imgStream.Dispose();
                     filePreview.FileBinary = docArray;
                 }
 

@@ -110,6 +110,7 @@ namespace Peldevia.myleave.Droid.Activities
 
                 LinearDotLayout.AddView(dots[i], @params);
             }
+            dots[0].SetImageDrawable(GetDrawable(Resource.Drawable.shape_circle_active));
             #endregion
 
         }

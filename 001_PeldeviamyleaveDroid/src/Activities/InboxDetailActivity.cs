@@ -73,9 +73,7 @@ namespace Peldevia.myleave.Droid.Activities
             IsLoaderVisible = FindViewById<ProgressBar>(Resource.Id.progressBarLoader);
             _webView = FindViewById<WebView>(Resource.Id.webView);
          
-            // OnCreate sets the loader back to false right after RenderInboxItemToScreen returns,
-            // and that method also hides it before the download finishes, so the loader is not
-            // shown while the document loads.
+            // The loader shows until the download's completion handler hides it.
             IsVisible = true;
 
             var settings = _webView.Settings;
@@ -87,8 +85,6 @@ namespace Peldevia.myleave.Droid.Activities
             _webView.SetWebChromeClient(new WebChromeClient());
 
             RenderInboxItemToScreen();
-
-            IsVisible = false;
         }
 
         private void setupToolBar()
@@ -130,17 +126,17 @@ namespace Peldevia.myleave.Droid.Activities
                 }
             }
 
-            // The handler is added on every call on the same WebClient, so a later render raises
-            // the completion handler once for each earlier call as well.
+            // Each render downloads on a WebClient of its own, with one completion handler and one
+            // set of headers; a download still running for an earlier render is dropped.
+            _webClient.DownloadDataCompleted -= OnPDFDownloadCompleted;
+            _webClient.CancelAsync();
+            _webClient = new WebClient();
             _webClient.DownloadDataCompleted += OnPDFDownloadCompleted;
             Uri rto = new Uri(_pdfURL);
-            // Headers.Add on the shared WebClient runs on every render, so the AID and SID headers
-            // are added again each time.
             _webClient.Headers.Add("AID", Settings.oSession.AID);
             _webClient.Headers.Add("SID", Settings.oSession.SID);
 
             _webClient.DownloadDataAsync(rto);
-            IsVisible = false;
         }
 
         private void OnPDFDownloadCompleted(object sender, DownloadDataCompletedEventArgs e)

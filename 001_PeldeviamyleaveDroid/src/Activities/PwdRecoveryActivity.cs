@@ -155,9 +155,9 @@ namespace Peldevia.myleave.Droid.Activities
         protected void hideSoftKeyBoard()
         {
             InputMethodManager imm = (InputMethodManager)GetSystemService(Android.Content.Context.InputMethodService);
-            // Hiding is asked for only while an editor is taking input; CurrentFocus must then be
-            // non-null to supply the window token.
-            if (imm.IsAcceptingText)
+            // Hiding is asked for only while an editor is taking input and a view has focus to
+            // supply the window token.
+            if (imm.IsAcceptingText && CurrentFocus != null)
             {
                 imm.HideSoftInputFromWindow(CurrentFocus.WindowToken, HideSoftInputFlags.NotAlways);
             }

@@ -74,11 +74,14 @@ namespace Peldevia.myleave.Droid.Activities
                 {
                     _dateDisplay.Text = time.ToShortDateString();
                 });
-                // Each focus adds another TextChanged handler; writing the chosen date fires them,
-                // which dismisses the picker.
-                _dateDisplay.TextChanged += (se, ev) => {
+                // Writing the chosen date fires this handler, which dismisses the picker and then
+                // removes itself.
+                EventHandler<Android.Text.TextChangedEventArgs> dismiss = null;
+                dismiss = (se, ev) => {
+                    _dateDisplay.TextChanged -= dismiss;
                     frag.Dismiss();
                 };
+                _dateDisplay.TextChanged += dismiss;
                 frag.Show(FragmentManager, LongDatePickerFragment.TAG);
             }
 

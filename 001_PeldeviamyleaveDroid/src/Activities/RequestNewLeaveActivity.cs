@@ -163,13 +163,14 @@ namespace Peldevia.myleave.Droid.Activities
                         ExpectedDelivery.Text = time.ToShortDateString();
                     });
 
-                    // A handler is added on every focus gain and never removed, so after repeated
-                    // opens each date change calls Dismiss on every fragment created so far,
-                    // including ones already closed.
-                    ExpectedDelivery.TextChanged += (se, ev) =>
+                    // The next date change dismisses this picker, and the handler removes itself.
+                    EventHandler<Android.Text.TextChangedEventArgs> dismiss = null;
+                    dismiss = (se, ev) =>
                     {
+                        ExpectedDelivery.TextChanged -= dismiss;
                         frag.Dismiss();
                     };
+                    ExpectedDelivery.TextChanged += dismiss;
 
                     frag.Show(FragmentManager, DatePickerFragment.TAG);
                     // Moving focus off ExpectedDelivery means the next tap raises FocusChange

@@ -158,6 +158,8 @@ namespace Peldevia.myleave.Droid.Activities
                 // Only the exact lowercase string "true" turns on extended mode. Any other value,
                 // null included, turns it off.
                 isExtended = ((value == "true") ? true : false);
+                AssignAddressChange();
+                DisplayWorkSchedule();
             }
         }
 
@@ -331,8 +333,7 @@ namespace Peldevia.myleave.Droid.Activities
             RequestMainView_Width = displayMetrics.WidthPixels;
             RequestMainView_Height = displayMetrics.HeightPixels;
 
-            // isExtended is read here, before the ExtendedModel binding further down is applied,
-            // so it holds the field's value at this moment.
+            // Decided again by the ExtendedModel binding further down, once the mode is known.
             AssignAddressChange();
             
             // Only shows or hides the address fields. The checked state itself is carried to
@@ -353,8 +354,7 @@ namespace Peldevia.myleave.Droid.Activities
 
             LeaveInformationSection.Visibility = ViewStates.Visible;
 
-            // Like AssignAddressChange, this runs before the ExtendedModel binding and uses
-            // isExtended as it stands at this point.
+            // Like AssignAddressChange, decided again by the ExtendedModel binding.
             DisplayWorkSchedule();
 
             // Databind button click to view model command

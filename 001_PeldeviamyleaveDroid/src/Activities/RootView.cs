@@ -252,10 +252,11 @@ namespace Peldevia.myleave.Droid.Activities
         public override bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e)
         {
             // RepeatCount 0 limits this to the first event of a press, so holding Back does not
-            // open a stack of dialogs.
+            // open a stack of dialogs. The key is consumed, so the dialog stays up.
             if (keyCode == Keycode.Back && e.RepeatCount == 0)
             {
                 onBackPressed();
+                return true;
             }
 
             return base.OnKeyDown(keyCode, e);

@@ -274,11 +274,11 @@ namespace Peldevia.myleave.Droid.Activities
             // model on binding go through them. The address labels must hold their text before the
             // list is loaded, or those addresses load as OFF.
             var set = this.CreateBindingSet<SettingsNotificationsActivity, SettingsNotificationsViewModel>();
-            set.Bind(this).For(t => t.Notification).To(vm => vm.NotificationList);
             set.Bind(this).For(t => t.PersonalEmail).To(vm => vm.PersonalEmail);
             set.Bind(this).For(t => t.UserEmail).To(vm => vm.UserEmail);
             set.Bind(this).For(t => t.WorkEmail).To(vm => vm.WorkEmail);
             set.Bind(this).For(t => t.SecondaryEmail).To(vm => vm.SecondaryEmail);
+            set.Bind(this).For(t => t.Notification).To(vm => vm.NotificationList);
             set.Bind(this).For(t => t.PreferencetoSave).To(vm => vm.PreferencetoSave);
             set.Bind(btnSaveNotification).To(vm => vm.SaveSettingsCommand);
             set.Bind(this).For(t => t.Loading).To(vm => vm.Isloading);

@@ -250,9 +250,7 @@ namespace Peldevia.myleave.Droid.Adapters
                     case NotifyCollectionChangedAction.Move:
                         for (int i = 0; i < e.NewItems.Count; i++)
                         {
-                            var oldItem = e.OldItems[i];
-                            var newItem = e.NewItems[i];
-                            NotifyItemMoved(ItemsSource.GetPosition(oldItem), ItemsSource.GetPosition(newItem));
+                            NotifyItemMoved(e.OldStartingIndex + i, e.NewStartingIndex + i);
                         }
                         break;
                     case NotifyCollectionChangedAction.Replace:

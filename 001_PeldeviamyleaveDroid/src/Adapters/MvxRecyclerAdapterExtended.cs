@@ -190,22 +190,20 @@ namespace Peldevia.myleave.Droid.Adapters
             var bindingContext = new MvxAndroidBindingContext(parent.Context, BindingContext.LayoutInflaterHolder);
             var vh = new MvxRecyclerViewHolder(InflateViewForHolder(parent, viewType, bindingContext), bindingContext);
             // ItemClick is read when the click happens, not when the holder is created.
-            vh.Click += (sender, args) => ExecuteCommandOnItem(ItemClick);
-            vh.LongClick += (sender, args) => ExecuteCommandOnItem(ItemLongClick);
+            vh.Click += (sender, args) => ExecuteCommandOnItem(ItemClick, vh.DataContext);
+            vh.LongClick += (sender, args) => ExecuteCommandOnItem(ItemLongClick, vh.DataContext);
             return vh;
         }
 
         /// <summary>
-        /// The command receives the adapter's own BindingContext.DataContext, not the clicked row's
-        /// item. Nothing runs if the command or that context is null, or if CanExecute returns
-        /// false.
+        /// The command receives the clicked row's item. Nothing runs if the command or that item
+        /// is null, or if CanExecute returns false.
         /// </summary>
-        protected virtual void ExecuteCommandOnItem(ICommand command)
+        protected virtual void ExecuteCommandOnItem(ICommand command, object dataContext)
         {
             if (command == null)
                 return;
 
-            var dataContext = BindingContext.DataContext;
             if (dataContext == null)
                 return;
 
@@ -347,9 +345,7 @@ namespace Peldevia.myleave.Droid.Adapters
                     case NotifyCollectionChangedAction.Move:
                         for (int i = 0; i < e.NewItems.Count; i++)
                         {
-                            var oldItem = e.OldItems[i];
-                            var newItem = e.NewItems[i];
-                            NotifyItemMoved(ItemsSource.GetPosition(oldItem), ItemsSource.GetPosition(newItem));
+                            NotifyItemMoved(e.OldStartingIndex + i, e.NewStartingIndex + i);
                         }
                         break;
                     case NotifyCollectionChangedAction.Replace:

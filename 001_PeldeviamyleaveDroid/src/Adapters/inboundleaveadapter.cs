@@ -87,7 +87,7 @@ namespace Peldevia.myleave.Droid.Adapters
 
             // A recycled convertView is reused, and a row is inflated only when none is passed.
             // attachToRoot is false because the list view adds the row to its parent itself.
-            var leave = convertView ?? context.LayoutInflater.Inflate(Resource.Layout.inboundlistitem, parent, false);
+            var leave = convertView ?? LayoutInflater.From(parent.Context).Inflate(Resource.Layout.inboundlistitem, parent, false);
              if (leave == null) return null;
 
             return leave;
@@ -96,7 +96,7 @@ namespace Peldevia.myleave.Droid.Adapters
 
         public override int Count
         {           
-            get { return leaveInbound.Count(); }
+            get { return base.Count; }
         }
 
         /// <summary>

@@ -139,9 +139,7 @@ namespace Peldevia.myleave.Droid.Fragments
         public override void OnResume()
         {
             base.OnResume();
-            // The page handler is added on every resume but never removed in OnPause, so each
-            // resume attaches it again; the handler only closes the menu, so repeats have no
-            // further effect.
+            // Each handler added here is removed in OnPause.
             viewPager.PageSelected += ViewPager_PageSelected;
             fabAddNewLeave.Click += fabAddNewLeave_Click;
             fabExtendLeave.Click += fabExtendLeave_Click;
@@ -150,6 +148,7 @@ namespace Peldevia.myleave.Droid.Fragments
         public override void OnPause()
         {
             base.OnPause();
+            viewPager.PageSelected -= ViewPager_PageSelected;
             fabAddNewLeave.Click -= fabAddNewLeave_Click;
             fabExtendLeave.Click -= fabExtendLeave_Click;
         }

@@ -28,9 +28,8 @@ namespace Peldevia.myleave.Droid.Fragments
         /// </summary>
         public bool IsVisible
         {
-            // Reports true only while the spinner is Visible; both Gone and Invisible count as
-            // hidden.
-            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible ? false : true;
+            // Reads back with the same inversion: true while the spinner is Gone or Invisible.
+            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible ? true : false;
             set 
             {
                 if (!value)

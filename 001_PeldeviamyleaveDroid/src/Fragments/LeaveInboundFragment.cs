@@ -27,7 +27,7 @@ namespace Peldevia.myleave.Droid.Fragments
         /// </summary>
         public bool IsVisible
         {
-            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible ? false : true;
+            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible ? true : false;
             set
             {
                 if (!value)

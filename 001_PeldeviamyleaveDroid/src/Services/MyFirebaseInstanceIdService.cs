@@ -41,7 +41,7 @@ namespace Peldevia.myleave.Droid.Services
             if (String.IsNullOrEmpty(pushToken) || !pushToken.Equals(token))
             {
                 editor.PutString("IsNewPushDeviceToken", "true");
-                editor.PutString("oldDeviceToken", token);
+                editor.PutString("oldDeviceToken", pushToken);
                 Settings.IsNewDeviceRegistration = true;
             }
             else

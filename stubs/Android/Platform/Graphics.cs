@@ -151,7 +151,17 @@ namespace Android.Graphics
                     i += 2 + (b[i + 2] << 8 | b[i + 3]);
                 }
             }
+            else if (!(Starts(b, "GIF8") || Starts(b, "BM") || Starts(b, "RIFF") && length > 11 && System.Text.Encoding.ASCII.GetString(b, 8, 4) == "WEBP"))
+                return null; // as Android: a format it cannot decode (TIFF, say) gives no bitmap
             return new Bitmap(b, width, height);
+        }
+
+        private static bool Starts(byte[] bytes, string magic)
+        {
+            for (int i = 0; i < magic.Length; i++)
+                if (i >= bytes.Length || bytes[i] != magic[i])
+                    return false;
+            return true;
         }
     }
 }

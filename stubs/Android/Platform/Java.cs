@@ -27,9 +27,9 @@ namespace Java.IO
 
 namespace Java.Lang
 {
-    public partial class NoSuchFieldError : System.Exception
+    public partial class NoSuchFieldException : System.Exception
     {
-        public NoSuchFieldError(string name) : base(name) { }
+        public NoSuchFieldException(string name) : base(name) { }
     }
 
     public sealed partial class Class : Object
@@ -47,7 +47,7 @@ namespace Java.Lang
             return type != null ? new Class(type) : throw new TypeLoadException(className);
         }
 
-        public Reflect.Field GetDeclaredField(string name) => new Reflect.Field(Type.GetField(name, Declared) ?? throw new NoSuchFieldError(name));
+        public Reflect.Field GetDeclaredField(string name) => new Reflect.Field(Type.GetField(name, Declared) ?? throw new NoSuchFieldException(name));
 
         public Reflect.Field[] GetDeclaredFields() => Type.GetFields(Declared).Select(f => new Reflect.Field(f)).ToArray();
 
