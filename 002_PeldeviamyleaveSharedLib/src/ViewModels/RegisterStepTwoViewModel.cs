@@ -75,9 +75,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         }
 
         /// <summary>
-        /// Policy and question loading start from the constructor and read
-        /// Settings.RegistrationSession, so step one must have stored the session before navigating
-        /// here.
+        /// Policy and question loading start once the screen exists (Start), so the policy message
+        /// shows on it, and read Settings.RegistrationSession, so step one must have stored the
+        /// session before navigating here.
         /// </summary>
         public RegisterStepTwoViewModel( IService HttpService, IConnectivity DeviceConnectivity, IDeviceInfo DeviceInfo, IValidator Validator, IMvxPeldeviaToastService ToastService) : base(HttpService, DeviceConnectivity, DeviceInfo)
         {
@@ -90,7 +90,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             // Starts as "0,0" and is not changed by the code in this class.
             this.ListOfQuestionStr = "0,0";
             Isloading = true;
-            GetSecuriyPolicies();
         }
 
 
@@ -114,6 +113,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         {
 
             base.Start();
+            GetSecuriyPolicies();
         }
 
         public bool IsLoading

@@ -60,7 +60,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             MainReasonRelation = new List<ResponseLeaveReasonRelation>();
             MainLeaveReason = new List<ResponseLeaveReason>();
             MainLeaveIsFor = new List<ResponseLeaveRelation>();
-            GetReasonRelation();
 
             Isloading = false;
             SelectedLeaveFor = "";
@@ -77,6 +76,14 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             isResume = Convert.ToInt32(_MyParameters.IsReloaded) == 1;
 
             StoredSavedValue();
+        }
+
+        // The policies load once the screen exists, so what their answer opens (Login, when the
+        // session has expired) comes over it.
+        public override void Start()
+        {
+            base.Start();
+            GetReasonRelation();
         }
         #endregion
 

@@ -1,7 +1,7 @@
 // Stand-in for Plugin.Fingerprint: the phone's sensor. Its availability and each touch come from the device
-// (Touch queues the next touch's result); AuthenticateAsync waits for a touch or for the caller to cancel.
+// (Touch answers the prompt shown, else the next one); AuthenticateAsync waits for a touch or for the caller to cancel.
 using System;
-using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Plugin.Fingerprint.Abstractions;
@@ -56,40 +56,52 @@ namespace Plugin.Fingerprint
 {
     public class DeviceFingerprint : IFingerprint
     {
-        private readonly ConcurrentQueue<FingerprintAuthenticationResultStatus> _touches = new ConcurrentQueue<FingerprintAuthenticationResultStatus>();
-        private readonly SemaphoreSlim _touched = new SemaphoreSlim(0);
+        private readonly Queue<FingerprintAuthenticationResultStatus> _touches = new Queue<FingerprintAuthenticationResultStatus>();
+        private TaskCompletionSource<FingerprintAuthenticationResultStatus> _shown;
 
         public bool Available { get; set; } = true;
 
         // The request being shown while AuthenticateAsync waits, else null.
         public AuthenticationRequestConfiguration Prompt { get; private set; }
 
+        // A touch answers the prompt being shown; with none shown, it waits for the next prompt.
         public void Touch(FingerprintAuthenticationResultStatus result)
         {
-            _touches.Enqueue(result);
-            _touched.Release();
+            lock (_touches)
+            {
+                if (_shown == null || !_shown.TrySetResult(result))
+                    _touches.Enqueue(result);
+                _shown = null;
+            }
         }
 
         public Task<bool> IsAvailableAsync(bool allowAlternativeAuthentication = false) => Task.FromResult(Available);
 
+        // As on Android, one prompt shows at a time: a new one cancels the one before it.
         public async Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration authRequestConfig, CancellationToken cancellationToken = default(CancellationToken))
         {
             if (!Available)
                 return new FingerprintAuthenticationResult { Status = FingerprintAuthenticationResultStatus.NotAvailable, ErrorMessage = "No fingerprint sensor" };
-            Prompt = authRequestConfig;
-            try
+            var shown = new TaskCompletionSource<FingerprintAuthenticationResultStatus>(TaskCreationOptions.RunContinuationsAsynchronously);
+            lock (_touches)
             {
-                await _touched.WaitAsync(cancellationToken);
-                _touches.TryDequeue(out var status);
+                _shown?.TrySetResult(FingerprintAuthenticationResultStatus.Canceled);
+                if (_touches.Count > 0)
+                    return new FingerprintAuthenticationResult { Status = _touches.Dequeue() };
+                _shown = shown;
+                Prompt = authRequestConfig;
+            }
+            using (cancellationToken.Register(() => shown.TrySetResult(FingerprintAuthenticationResultStatus.Canceled)))
+            {
+                var status = await shown.Task;
+                lock (_touches)
+                {
+                    if (_shown == shown)
+                        _shown = null;
+                    if (_shown == null)
+                        Prompt = null;
+                }
                 return new FingerprintAuthenticationResult { Status = status };
-            }
-            catch (OperationCanceledException)
-            {
-                return new FingerprintAuthenticationResult { Status = FingerprintAuthenticationResultStatus.Canceled };
-            }
-            finally
-            {
-                Prompt = null;
             }
         }
     }
