@@ -191,7 +191,9 @@ namespace Peldevia.myleave.Tests
             d.Do("tap Step3");
             Assert.Contains("lbl_pregnancyPlan TextView \"Back in June\"", d.Screen);
             // Back on step 1 without a network the policies do not load, so the kept one matches none.
-            d.Do("network off", "tap Step1", "tap NextBtn");
+            d.Do("network off", "tap Step1");
+            Says(d, "No network available. Please check your network!");
+            d.Do("tap NextBtn");
             Says(d, "Please select a leave Policy.");
             d.Do("network on", "tap btnStep3");
             d.Do("tap CancelBtn_req_4");
