@@ -45,8 +45,8 @@ namespace Peldevia.myleave.Droid
             var topActivity = MvvmCross.Mvx.Resolve<IMvxAndroidCurrentTopActivity>();
             Activity activity = topActivity.Activity;
             Dialog d = new Dialog(_context);
-            // Feature 1 removes the window title bar so the custom layout supplies its own title.
-            d.RequestWindowFeature(1);
+            // NoTitle removes the window title bar so the custom layout supplies its own title.
+            d.RequestWindowFeature((int)WindowFeatures.NoTitle);
             // Back and outside taps cannot close this dialog; the OK button is the only way out.
             d.SetCancelable(false);
             d.SetCanceledOnTouchOutside(false);
@@ -82,7 +82,7 @@ namespace Peldevia.myleave.Droid
             var topActivity = MvvmCross.Mvx.Resolve<IMvxAndroidCurrentTopActivity>();
             Activity activity = topActivity.Activity;
             Dialog dialog = new Dialog(activity);
-            dialog.RequestWindowFeature(1);
+            dialog.RequestWindowFeature((int)WindowFeatures.NoTitle);
             dialog.SetCancelable(false);
             // Unlike the message dialogs, a tap outside closes error dialogs, while the back key
             // still does not.
@@ -120,7 +120,7 @@ namespace Peldevia.myleave.Droid
             var topActivity = MvvmCross.Mvx.Resolve<IMvxAndroidCurrentTopActivity>();
             Activity activity = topActivity.Activity;
             Dialog dialog = new Dialog(activity);
-            dialog.RequestWindowFeature(1);
+            dialog.RequestWindowFeature((int)WindowFeatures.NoTitle);
             dialog.SetCancelable(false);
             dialog.SetCanceledOnTouchOutside(true);
             dialog.SetContentView(Resource.Layout.my_dialog);
@@ -149,7 +149,7 @@ namespace Peldevia.myleave.Droid
             var topActivity = MvvmCross.Mvx.Resolve<IMvxAndroidCurrentTopActivity>();
             Activity activity = topActivity.Activity;
             Dialog dialog = new Dialog(activity);
-            dialog.RequestWindowFeature(1);
+            dialog.RequestWindowFeature((int)WindowFeatures.NoTitle);
             dialog.SetCancelable(false);
             dialog.SetCanceledOnTouchOutside(true);
             dialog.SetContentView(Resource.Layout.my_dialog);
@@ -201,7 +201,7 @@ namespace Peldevia.myleave.Droid
         {
 
             Dialog d = new Dialog(_context);
-            d.RequestWindowFeature(1);
+            d.RequestWindowFeature((int)WindowFeatures.NoTitle);
             d.SetCancelable(false);
             d.SetCanceledOnTouchOutside(false);
             d.SetContentView(Resource.Layout.my_dialog);
@@ -230,7 +230,7 @@ namespace Peldevia.myleave.Droid
             Activity activity = topActivity.Activity;
 
             Dialog d = new Dialog(activity);
-            d.RequestWindowFeature(1);
+            d.RequestWindowFeature((int)WindowFeatures.NoTitle);
             d.SetCancelable(false);
             d.SetCanceledOnTouchOutside(false);
             d.SetContentView(Resource.Layout.my_dialog);
@@ -263,7 +263,7 @@ namespace Peldevia.myleave.Droid
             var topActivity = MvvmCross.Mvx.Resolve<IMvxAndroidCurrentTopActivity>();
             Activity activity = topActivity.Activity;
             Dialog d = new Dialog(activity);
-            d.RequestWindowFeature(1);
+            d.RequestWindowFeature((int)WindowFeatures.NoTitle);
             d.SetCancelable(false);
             d.SetCanceledOnTouchOutside(false);
             d.SetContentView(Resource.Layout.my_dialog);
@@ -297,7 +297,7 @@ namespace Peldevia.myleave.Droid
             var topActivity = MvvmCross.Mvx.Resolve<IMvxAndroidCurrentTopActivity>();
             Activity activity = topActivity.Activity;
             Dialog d = new Dialog(activity);
-            d.RequestWindowFeature(1);
+            d.RequestWindowFeature((int)WindowFeatures.NoTitle);
             d.SetCancelable(false);
             d.SetCanceledOnTouchOutside(false);
             d.SetContentView(Resource.Layout.my_dialog);

@@ -117,9 +117,8 @@ namespace Peldevia.myleave.Droid.Activities
         {
             switch (item.ItemId)
             {
-                // 16908332 is the ID of the toolbar's home/up button, so tapping it closes the
-                // screen.
-                case 16908332:
+                // The toolbar's home/up button closes the screen.
+                case Android.Resource.Id.Home:
                     Finish();
                     return true;
                 default:

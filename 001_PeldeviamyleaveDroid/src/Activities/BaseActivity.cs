@@ -101,7 +101,7 @@ namespace Peldevia.myleave.Droid.Activities
                     // Redirect to login 
                     if(this.LayoutResource != Resource.Layout.Login &&
                         this.LayoutResource != Resource.Layout.Pin &&
-                        this.LayoutResource != 2131492964 &&
+                        this.LayoutResource != Resource.Layout.login_screen &&
                         this.LayoutResource != Resource.Layout.CheckVersion &&
                         this.LayoutResource != Resource.Layout.SettingsPin)
                     {
@@ -167,7 +167,7 @@ namespace Peldevia.myleave.Droid.Activities
             // the idle timer.
             if (LayoutResource != Resource.Layout.Login &&
                 LayoutResource != Resource.Layout.Pin &&
-                LayoutResource != 2131492964 &&
+                LayoutResource != Resource.Layout.login_screen &&
                 LayoutResource != Resource.Layout.SettingsPin)
             {
                 LogOutTimerTask<TViewModel> timerTask = new LogOutTimerTask<TViewModel>() { Activity = this };

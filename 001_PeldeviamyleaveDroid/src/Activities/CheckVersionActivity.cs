@@ -101,13 +101,11 @@ namespace Peldevia.myleave.Droid.Activities
             switch (CheckVersionCommand)
             {
                 case 1: //update app
-                    // A raw resource id is used here instead of a Resource.Drawable name, so it
-                    // must match the generated id of the intended image.
-                    CheckVersionImage.SetImageResource(2131230923);
+                    CheckVersionImage.SetImageResource(Resource.Drawable.update_app);
                     CheckVersionButton.Click += UpdateApp_Click;
                     break;
                 case 2: //access from web
-                    CheckVersionImage.SetImageResource(2131230924);
+                    CheckVersionImage.SetImageResource(Resource.Drawable.web_version);
                     CheckVersionButton.Click += WebVersion_Click;
                     break;
                 default:

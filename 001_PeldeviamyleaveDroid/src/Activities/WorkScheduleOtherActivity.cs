@@ -102,10 +102,10 @@ namespace Peldevia.myleave.Droid.Activities
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
 
-            // This item's id is matched as a raw number. It is handled by clicking the save
-            // button, so the back arrow runs the same bound CloseCommand as saving. Returning true
-            // stops the base class from handling the item as well.
-            if (item.ItemId.Equals(16908332))
+            // The home/up item is handled by clicking the save button, so the back arrow runs the
+            // same bound CloseCommand as saving. Returning true stops the base class from handling
+            // the item as well.
+            if (item.ItemId.Equals(Android.Resource.Id.Home))
             {
                 SaveSchedulelBtn.Clickable = true;
                 SaveSchedulelBtn.PerformClick();
