@@ -50,7 +50,7 @@ namespace Peldevia.myleave.Droid
                     //QualifiedName: android.widget.DatePickerSpinnerDelegate
                     Java.Lang.Class spinnerDelegateClassType = Java.Lang.Class.ForName("android.widget.DatePickerSpinnerDelegate");
                     // When the delegate already is the spinner delegate, nothing is replaced.
-                    if (!((Java.Lang.Object)oldDelegate).GetType().Equals(spinnerDelegateClassType))
+                    if (!oldDelegate.GetType().Equals(spinnerDelegateClassType))
                     {
                         //define DatePickerSpinnerDelegate constructor, looked up before the picker is taken apart
                         Java.Lang.Reflect.Constructor constructor = spinnerDelegateClassType.GetDeclaredConstructor(
@@ -69,7 +69,7 @@ namespace Peldevia.myleave.Droid
                         //similarly, must first remove all views from dialog's main layout
                         //otherwise we'll get "The specified child already has a parent. You must call removeView() on the child's parent first" exception
                         oldViews = Enumerable.Range(0, datePicker.ChildCount).Select(datePicker.GetChildAt).ToArray();
-                        ((ViewGroup)datePicker).RemoveAllViews();
+                        datePicker.RemoveAllViews();
 
                         //invoke the constructor with reflection
                         Java.Lang.Object newDelegate = constructor.NewInstance(

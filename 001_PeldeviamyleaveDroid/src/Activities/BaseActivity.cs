@@ -182,7 +182,7 @@ namespace Peldevia.myleave.Droid.Activities
 
         public TViewModel ViewModel
         {
-            get { return (TViewModel)base.ViewModel; }
+            get { return base.ViewModel; }
             set { base.ViewModel = value; }
         }
         protected abstract int LayoutResource { get; }
@@ -244,8 +244,7 @@ namespace Peldevia.myleave.Droid.Activities
         public bool IsLoadingVisible()
         {
             View progressIndicator = FindViewById<View>(Resource.Id.activityIndicator);
-            if (progressIndicator.Visibility == ViewStates.Visible) return true;
-            else return false;
+            return progressIndicator.Visibility == ViewStates.Visible;
         }
 
         private void AnimateView(ViewStates toVisibility, float toAlpha, int duration, string sMSG = "LOADING")

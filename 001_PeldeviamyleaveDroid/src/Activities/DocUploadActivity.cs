@@ -191,7 +191,7 @@ namespace Peldevia.myleave.Droid.Activities
             else
             {
                 for (int i = 0; i < ListOfItem.Count; i++)
-                    ListOfItem[i].IsSelected = i == NoReset ? true : false;
+                    ListOfItem[i].IsSelected = i == NoReset;
                 return true;
             }
         }
@@ -263,7 +263,7 @@ namespace Peldevia.myleave.Droid.Activities
                     filePreview.orientation = GetRotation(exif);
 
                     imgStream = this.ContentResolver.OpenInputStream(App.ImagePath);
-                    Bitmap bitMap = myBitmap.GetBitmap(imgStream, filePreview.orientation).GetAwaiter().GetResult() as Bitmap;
+                    Bitmap bitMap = myBitmap.GetBitmap(imgStream, filePreview.orientation).GetAwaiter().GetResult();
                     imgStream.Dispose();
                     MemoryStream memoryStream = new MemoryStream();
                     // The raw bytes set above are replaced by a JPEG at quality 50 with the
@@ -322,7 +322,7 @@ namespace Peldevia.myleave.Droid.Activities
             if (data != null)
             {
                 FilePreview filePreview = new FilePreview();
-                Android.Net.Uri uri = (Android.Net.Uri)data.Data;
+                Android.Net.Uri uri = data.Data;
                 _docName = GetDocName(uri);
                 filePreview.FilePath = data.Data.ToString();
                 filePreview.FileName = _docName;
@@ -340,7 +340,7 @@ namespace Peldevia.myleave.Droid.Activities
                     imgStream.Dispose();
                     filePreview.orientation = GetRotation(exif);
                     
-                    Bitmap bitMap = myBitmap.GetBitmap(Android.Net.Uri.Parse(filePreview.FilePath), filePreview.orientation).GetAwaiter().GetResult() as Bitmap;
+                    Bitmap bitMap = myBitmap.GetBitmap(Android.Net.Uri.Parse(filePreview.FilePath), filePreview.orientation).GetAwaiter().GetResult();
                     MemoryStream memoryStream = new MemoryStream();
                     // An image the platform cannot decode (a TIFF, say) keeps its original bytes.
                     if (bitMap == null)
@@ -535,8 +535,7 @@ namespace Peldevia.myleave.Droid.Activities
 
                 using (System.IO.Stream inStream = base.ContentResolver.OpenInputStream(uri))
                 {
-                    Bitmap file = BitmapFactory.DecodeStream(inStream);
-                    return file;
+                    return BitmapFactory.DecodeStream(inStream);
                 }
             }
             catch
@@ -547,9 +546,7 @@ namespace Peldevia.myleave.Droid.Activities
 
         public void SetDataGrid(IList<FilePreview> Data)
         {
-            // The single & evaluates both sides. That is harmless here because neither side has
-            // side effects.
-            if (Data != null & FilesGridView != null)
+            if (Data != null && FilesGridView != null)
             {
                 gridViewAdapter.filePreviewList = Data;
                 gridViewAdapter.NotifyDataSetChanged();
@@ -573,10 +570,8 @@ namespace Peldevia.myleave.Droid.Activities
 
                 };
 
-                Task t = CrossFileUploader.Current.UploadFileAsync(url, AllFile, "Upload Tag 1"
+                await CrossFileUploader.Current.UploadFileAsync(url, AllFile, "Upload Tag 1"
                     , null, null, null);
-
-                await t;
 
             }
             catch (Exception ex)

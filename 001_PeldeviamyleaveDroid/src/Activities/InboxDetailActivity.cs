@@ -31,7 +31,7 @@ namespace Peldevia.myleave.Droid.Activities
         public bool IsVisible
         {
             // Counts as visible unless the loader is Gone or Invisible.
-            get => (this.IsLoaderVisible.Visibility != ViewStates.Gone && this.IsLoaderVisible.Visibility != ViewStates.Invisible) ? true : false;
+            get => this.IsLoaderVisible.Visibility != ViewStates.Gone && this.IsLoaderVisible.Visibility != ViewStates.Invisible;
             set
             {
                 if (value)

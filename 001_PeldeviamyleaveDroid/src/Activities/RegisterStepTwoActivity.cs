@@ -46,7 +46,7 @@ namespace Peldevia.myleave.Droid.Activities
 
             set
             {
-                if (value == true)
+                if (value)
                 {
                     ShowLoading("Please wait while we're verifying your account.");
                 }
@@ -96,7 +96,7 @@ namespace Peldevia.myleave.Droid.Activities
             }
             set
             {
-                if (value == false)
+                if (!value)
                 {
                     IsValidEmailOrUID = false;
                     WorkEmail.SetCompoundDrawablesRelativeWithIntrinsicBounds(0, 0, Resource.Drawable.exclamation_mark, 0);

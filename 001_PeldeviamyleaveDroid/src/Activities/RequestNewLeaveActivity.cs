@@ -672,7 +672,7 @@ namespace Peldevia.myleave.Droid.Activities
         public bool IsVisible
         {
             // Invisible and Gone both count as not loading; only Visible reports true.
-            get { return loader.Visibility == ViewStates.Gone || loader.Visibility == ViewStates.Invisible ? false : true; }
+            get { return loader.Visibility != ViewStates.Gone && loader.Visibility != ViewStates.Invisible; }
             set
             {
                 if (!value)
@@ -746,8 +746,8 @@ namespace Peldevia.myleave.Droid.Activities
                     // "DISABILITY" or "WORKINJURY" when set. This must run before
                     // TriggerSelection, since SelectOptionReset and SelectedOptionOther clear both
                     // checkboxes again, and SelectedYourPregrenancy clears the work-injury one.
-                    SwtchDisability.Checked = CheckDisability.Text == "DISABILITY" ? true : false;
-                    SwtchWorkInjury.Checked = WorkInjury.Text == "WORKINJURY" ? true : false;
+                    SwtchDisability.Checked = CheckDisability.Text == "DISABILITY";
+                    SwtchWorkInjury.Checked = WorkInjury.Text == "WORKINJURY";
                     TriggerSelection();
                     LeaveIsForDrpdnTmpDataReload(); RelationLeaveDrpdnTmpDataReload(); LeaveIsForOtherDrpdnTmpDataReload();
                 }, 0);

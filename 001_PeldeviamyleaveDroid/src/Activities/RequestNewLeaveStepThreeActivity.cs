@@ -136,7 +136,7 @@ namespace Peldevia.myleave.Droid.Activities
             get
             {
                 // True while the loader is shown. Both Gone and Invisible count as hidden.
-                return (!(loader_new_req_page3.Visibility == ViewStates.Gone || loader_new_req_page3.Visibility == ViewStates.Invisible)) ? true : false;
+                return loader_new_req_page3.Visibility != ViewStates.Gone && loader_new_req_page3.Visibility != ViewStates.Invisible;
             }
             set
             {
@@ -157,7 +157,7 @@ namespace Peldevia.myleave.Droid.Activities
             {
                 // Only the exact lowercase string "true" turns on extended mode. Any other value,
                 // null included, turns it off.
-                isExtended = ((value == "true") ? true : false);
+                isExtended = value == "true";
                 AssignAddressChange();
                 DisplayWorkSchedule();
             }
@@ -165,7 +165,7 @@ namespace Peldevia.myleave.Droid.Activities
 
         public bool IsPregnancy
         {
-            get { return (PregnancyViewBox.Visibility == ViewStates.Visible) ? true : false; }
+            get { return PregnancyViewBox.Visibility == ViewStates.Visible; }
             set
             {
                 // The visibility set here is decided again by IsPregnant(), posted behind the
@@ -211,7 +211,7 @@ namespace Peldevia.myleave.Droid.Activities
         public bool IsSupervisorHidden
         {
             // Hidden means Gone. Invisible is reported as not hidden.
-            get { return (RowSupervisorEmail.Visibility == ViewStates.Gone) ? true : false; }
+            get { return RowSupervisorEmail.Visibility == ViewStates.Gone; }
             set
             {
                 RowSupervisorEmail.Visibility = (value) ? ViewStates.Gone : ViewStates.Visible;
@@ -219,7 +219,7 @@ namespace Peldevia.myleave.Droid.Activities
         }
         public bool IsHRHidden
         {
-            get { return (RowHREmail.Visibility == ViewStates.Gone) ? true : false; }
+            get { return RowHREmail.Visibility == ViewStates.Gone; }
             set
             {
                 RowHREmail.Visibility = (value) ? ViewStates.Gone : ViewStates.Visible;
@@ -227,7 +227,7 @@ namespace Peldevia.myleave.Droid.Activities
         }
         public bool IsOtherContactHidden
         {
-            get { return (RowOtherContactEmail.Visibility == ViewStates.Gone) ? true : false; }
+            get { return RowOtherContactEmail.Visibility == ViewStates.Gone; }
             set
             {
                 RowOtherContactEmail.Visibility = (value) ? ViewStates.Gone : ViewStates.Visible;

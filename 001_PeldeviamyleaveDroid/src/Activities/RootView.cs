@@ -130,7 +130,7 @@ namespace Peldevia.myleave.Droid.Activities
             string errortoken = FCMHelper.IsPlayServicesAvailable(this);
             // An empty string means Play Services are available; any other text is the message to
             // show.
-            bool needsGoogleServices = errortoken == string.Empty ? true : false;
+            bool needsGoogleServices = errortoken == string.Empty;
             if (!needsGoogleServices)
             {
                 toast.DisplayError(errortoken);

@@ -160,7 +160,7 @@ namespace Peldevia.myleave.Droid.Activities
             {
                 var contactSwitch = (sender as AndroidX.AppCompat.Widget.SwitchCompat);
 
-                string checkedon = (contactSwitch as AndroidX.AppCompat.Widget.SwitchCompat).Checked ? "ON" : "OFF";
+                string checkedon = contactSwitch.Checked ? "ON" : "OFF";
 
                 if (ListOfNotificationContact.ContainsKey("WORK"))
                     ListOfNotificationContact["WORK"] = "OFF";
@@ -208,7 +208,7 @@ namespace Peldevia.myleave.Droid.Activities
             {
                 var contactSwitch = (sender as AndroidX.AppCompat.Widget.SwitchCompat);
 
-                string checkedon = (contactSwitch as AndroidX.AppCompat.Widget.SwitchCompat).Checked ? "ON" : "OFF";
+                string checkedon = contactSwitch.Checked ? "ON" : "OFF";
 
                 if (!string.IsNullOrEmpty(WorkEmail))
                 {
@@ -224,7 +224,7 @@ namespace Peldevia.myleave.Droid.Activities
             {
                 var contactSwitch = (sender as AndroidX.AppCompat.Widget.SwitchCompat);
 
-                string checkedon = (contactSwitch as AndroidX.AppCompat.Widget.SwitchCompat).Checked ? "ON" : "OFF";
+                string checkedon = contactSwitch.Checked ? "ON" : "OFF";
 
 
 
@@ -239,7 +239,7 @@ namespace Peldevia.myleave.Droid.Activities
             {
                 var contactSwitch = (sender as AndroidX.AppCompat.Widget.SwitchCompat);
 
-                string checkedon = (contactSwitch as AndroidX.AppCompat.Widget.SwitchCompat).Checked ? "ON" : "OFF";
+                string checkedon = contactSwitch.Checked ? "ON" : "OFF";
 
                 if (!string.IsNullOrEmpty(PersonalEmail))
                 {
@@ -250,7 +250,7 @@ namespace Peldevia.myleave.Droid.Activities
             swtSecondaryEmailSection.CheckedChange += (sender, e) =>
             {
                 var contactSwitch = (sender as AndroidX.AppCompat.Widget.SwitchCompat);
-                string checkedon = (contactSwitch as AndroidX.AppCompat.Widget.SwitchCompat).Checked ? "ON" : "OFF";
+                string checkedon = contactSwitch.Checked ? "ON" : "OFF";
 
 
                 if (!string.IsNullOrEmpty(SecondaryEmail))
@@ -334,24 +334,24 @@ namespace Peldevia.myleave.Droid.Activities
                             if (!string.IsNullOrEmpty(WorkEmail))
                             {
                                 ListOfNotificationContact["WORK"] = "ON";
-                                (swtWorkEmailSection as AndroidX.AppCompat.Widget.SwitchCompat).Checked = true;
+                                swtWorkEmailSection.Checked = true;
 
                             }
                             else
                             {
                                 ListOfNotificationContact["WORK"] = "OFF";
-                                (swtWorkEmailSection as AndroidX.AppCompat.Widget.SwitchCompat).Checked = false;
+                                swtWorkEmailSection.Checked = false;
                             }
                             break;
                         case "PERSONAL":
                             if (!string.IsNullOrEmpty(PersonalEmail))
                             {
                                 ListOfNotificationContact["PERSONAL"] = "ON";
-                                (swtPersonalEmailSection as AndroidX.AppCompat.Widget.SwitchCompat).Checked = true;
+                                swtPersonalEmailSection.Checked = true;
                             }
                             else
                             {
-                                (swtPersonalEmailSection as AndroidX.AppCompat.Widget.SwitchCompat).Checked = false;
+                                swtPersonalEmailSection.Checked = false;
                                 ListOfNotificationContact["PERSONAL"] = "OFF";
 
                             }
@@ -360,11 +360,11 @@ namespace Peldevia.myleave.Droid.Activities
                             if (!string.IsNullOrEmpty(UserEmail))
                             {
                                 ListOfNotificationContact["USER"] = "ON";
-                                (swtUserEmailSection as AndroidX.AppCompat.Widget.SwitchCompat).Checked = true;
+                                swtUserEmailSection.Checked = true;
                             }
                             else
                             {
-                                (swtUserEmailSection as AndroidX.AppCompat.Widget.SwitchCompat).Checked = false;
+                                swtUserEmailSection.Checked = false;
                                 ListOfNotificationContact["USER"] = "OFF";
                             }
                             break;
@@ -372,13 +372,13 @@ namespace Peldevia.myleave.Droid.Activities
                             if (!string.IsNullOrEmpty(SecondaryEmail))
                             {
                                 ListOfNotificationContact["USER2"] = "ON";
-                                (swtSecondaryEmailSection as AndroidX.AppCompat.Widget.SwitchCompat).Checked = true;
+                                swtSecondaryEmailSection.Checked = true;
                             }
 
 
                             else
                             {
-                                (swtSecondaryEmailSection as AndroidX.AppCompat.Widget.SwitchCompat).Checked = false;
+                                swtSecondaryEmailSection.Checked = false;
                                 ListOfNotificationContact["USER2"] = "OFF";
                             }
 

@@ -89,7 +89,7 @@ namespace Peldevia.myleave.Droid.Activities
                 // Only the first value preselects the dropdown; later updates are stored but never
                 // move the selection, so the user's pick is not overwritten when the view model
                 // reports the zone again.
-                if( IsCurrentTimeSet == false )
+                if (!IsCurrentTimeSet)
                 {
                     IsCurrentTimeSet = true;
                     LoadOriginal(value);
@@ -130,7 +130,7 @@ namespace Peldevia.myleave.Droid.Activities
         /// </summary>
         void LoadOriginal(string CurrentTimeZone)
         {
-            if ( string.IsNullOrEmpty(CurrentTimeZone) == false)
+            if (!string.IsNullOrEmpty(CurrentTimeZone))
             {
                 int position = 0;
                 // Selection is by index, so indices here must match the order the spinner received

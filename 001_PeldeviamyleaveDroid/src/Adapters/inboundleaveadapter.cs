@@ -87,10 +87,7 @@ namespace Peldevia.myleave.Droid.Adapters
 
             // A recycled convertView is reused, and a row is inflated only when none is passed.
             // attachToRoot is false because the list view adds the row to its parent itself.
-            var leave = convertView ?? LayoutInflater.From(parent.Context).Inflate(Resource.Layout.inboundlistitem, parent, false);
-             if (leave == null) return null;
-
-            return leave;
+            return convertView ?? LayoutInflater.From(parent.Context).Inflate(Resource.Layout.inboundlistitem, parent, false);
 
         }
 

@@ -32,8 +32,6 @@ namespace Peldevia.myleave.Droid.Fragments
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            var currentDate = DateTime.Now;
-
             System.DateTime currentDateTime = System.DateTime.Now;
             int year = currentDateTime.Year;
             // Java months run 0 to 11, so one is subtracted here and added back in OnDateSet.

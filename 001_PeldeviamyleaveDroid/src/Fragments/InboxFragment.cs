@@ -29,7 +29,7 @@ namespace Peldevia.myleave.Droid.Fragments
         public bool IsVisible
         {
             // Reads back with the same inversion: true while the spinner is Gone or Invisible.
-            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible ? true : false;
+            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible;
             set 
             {
                 if (!value)

@@ -27,7 +27,7 @@ namespace Peldevia.myleave.Droid.Fragments
         /// </summary>
         public bool IsVisible
         {
-            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible ? true : false;
+            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible;
             set
             {
                 if (!value)
