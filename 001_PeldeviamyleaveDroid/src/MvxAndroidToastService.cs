@@ -188,7 +188,7 @@ namespace Peldevia.myleave.Droid
             alert.SetMessage(text);
             alert.SetIcon(Resource.Drawable.notif_error);
 
-            alert.SetButton("OK", new EventHandler<DialogClickEventArgs>((Object, Ev)
+            alert.SetButton("OK", new EventHandler<DialogClickEventArgs>((sender, e)
                 => {
             }));
             alert.Show();

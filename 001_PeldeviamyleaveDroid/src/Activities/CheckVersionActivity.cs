@@ -82,10 +82,10 @@ namespace Peldevia.myleave.Droid.Activities
             FooterText.Text = "© 2020 Peldevia, Inc. Proprietary & Confidential";
 
             // Make Privacy policy Underlined and Clickable
-            String GetEditTextStr = "Privacy Policy";
-            SpannableStringBuilder str = new SpannableStringBuilder(GetEditTextStr);
+            String privacyPolicyText = "Privacy Policy";
+            SpannableStringBuilder str = new SpannableStringBuilder(privacyPolicyText);
             // The underline span covers the whole label text, from 0 to its length.
-            str.SetSpan(new UnderlineSpan(), 0, GetEditTextStr.Length, SpanTypes.InclusiveInclusive);
+            str.SetSpan(new UnderlineSpan(), 0, privacyPolicyText.Length, SpanTypes.InclusiveInclusive);
             PrivacyPolicyLabel.SetText(str, TextView.BufferType.Spannable);
             PrivacyPolicyLabel.Click += PrivacyPolicyLabel_Click;
 

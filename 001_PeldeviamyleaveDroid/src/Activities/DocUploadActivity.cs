@@ -240,7 +240,7 @@ namespace Peldevia.myleave.Droid.Activities
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            ImageViewHelper myBitmap = new ImageViewHelper(this);
+            ImageViewHelper imageViewHelper = new ImageViewHelper(this);
             if (requestCode == CameraRequestCode) 
             {
                 if (resultCode == Result.Ok)
@@ -263,7 +263,7 @@ namespace Peldevia.myleave.Droid.Activities
                     filePreview.orientation = GetRotation(exif);
 
                     imgStream = this.ContentResolver.OpenInputStream(App.ImagePath);
-                    Bitmap bitMap = myBitmap.GetBitmap(imgStream, filePreview.orientation).GetAwaiter().GetResult();
+                    Bitmap bitMap = imageViewHelper.GetBitmap(imgStream, filePreview.orientation).GetAwaiter().GetResult();
                     imgStream.Dispose();
                     MemoryStream memoryStream = new MemoryStream();
                     // The raw bytes set above are replaced by a JPEG at quality 50 with the
@@ -310,8 +310,8 @@ namespace Peldevia.myleave.Droid.Activities
                     // raises one property change for the ViewModel.
                     ViewModel.ListOfFile = new System.Collections.ObjectModel.ObservableCollection<FilePreview>();
 
-                    foreach (var kv in TmpGridData)
-                        ViewModel.ListOfFile.Add(kv);
+                    foreach (var file in TmpGridData)
+                        ViewModel.ListOfFile.Add(file);
                 }
 
                 // Clearing data stops the camera result from also running through the picker
@@ -340,7 +340,7 @@ namespace Peldevia.myleave.Droid.Activities
                     imgStream.Dispose();
                     filePreview.orientation = GetRotation(exif);
                     
-                    Bitmap bitMap = myBitmap.GetBitmap(Android.Net.Uri.Parse(filePreview.FilePath), filePreview.orientation).GetAwaiter().GetResult();
+                    Bitmap bitMap = imageViewHelper.GetBitmap(Android.Net.Uri.Parse(filePreview.FilePath), filePreview.orientation).GetAwaiter().GetResult();
                     MemoryStream memoryStream = new MemoryStream();
                     // An image the platform cannot decode (a TIFF, say) keeps its original bytes.
                     if (bitMap == null)
@@ -388,8 +388,8 @@ namespace Peldevia.myleave.Droid.Activities
                 gridViewAdapter.SelectedDoc.Add(false);
                 ViewModel.ListOfFile = new System.Collections.ObjectModel.ObservableCollection<FilePreview>();
 
-                foreach (var kv in TmpGridData)
-                    ViewModel.ListOfFile.Add(kv);
+                foreach (var file in TmpGridData)
+                    ViewModel.ListOfFile.Add(file);
             }
             GC.Collect();
         }
@@ -583,10 +583,10 @@ namespace Peldevia.myleave.Droid.Activities
         private string GetPathToImage(Android.Net.Uri uri)
         {
             string doc_id = "";
-            using (ICursor c1 = ContentResolver.Query(uri, null, null, null, null))
+            using (ICursor idCursor = ContentResolver.Query(uri, null, null, null, null))
             {
-                c1.MoveToFirst();
-                String document_id = c1.GetString(0);
+                idCursor.MoveToFirst();
+                String document_id = idCursor.GetString(0);
                 doc_id = document_id.Substring(document_id.LastIndexOf(":") + 1);
             }
             string path = null;

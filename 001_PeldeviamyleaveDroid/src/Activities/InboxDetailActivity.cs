@@ -27,19 +27,19 @@ namespace Peldevia.myleave.Droid.Activities
         private string _pdfURL = "";
         private WebView _webView;
         private WebClient _webClient = new WebClient();
-        private ProgressBar IsLoaderVisible;
+        private ProgressBar loader;
         public bool IsVisible
         {
             // Counts as visible unless the loader is Gone or Invisible.
-            get => this.IsLoaderVisible.Visibility != ViewStates.Gone && this.IsLoaderVisible.Visibility != ViewStates.Invisible;
+            get => this.loader.Visibility != ViewStates.Gone && this.loader.Visibility != ViewStates.Invisible;
             set
             {
                 if (value)
                 {
-                    this.IsLoaderVisible.Visibility = ViewStates.Visible;
+                    this.loader.Visibility = ViewStates.Visible;
                 }
                 else
-                    this.IsLoaderVisible.Visibility = ViewStates.Gone;
+                    this.loader.Visibility = ViewStates.Gone;
             }
         }
 
@@ -70,7 +70,7 @@ namespace Peldevia.myleave.Droid.Activities
             SetContentView(Resource.Layout.InboxDetail);
             setupToolBar();
 
-            IsLoaderVisible = FindViewById<ProgressBar>(Resource.Id.progressBarLoader);
+            loader = FindViewById<ProgressBar>(Resource.Id.progressBarLoader);
             _webView = FindViewById<WebView>(Resource.Id.webView);
          
             // The loader shows until the download's completion handler hides it.
@@ -132,11 +132,11 @@ namespace Peldevia.myleave.Droid.Activities
             _webClient.CancelAsync();
             _webClient = new WebClient();
             _webClient.DownloadDataCompleted += OnPDFDownloadCompleted;
-            Uri rto = new Uri(_pdfURL);
+            Uri pdfUri = new Uri(_pdfURL);
             _webClient.Headers.Add("AID", Settings.oSession.AID);
             _webClient.Headers.Add("SID", Settings.oSession.SID);
 
-            _webClient.DownloadDataAsync(rto);
+            _webClient.DownloadDataAsync(pdfUri);
         }
 
         private void OnPDFDownloadCompleted(object sender, DownloadDataCompletedEventArgs e)

@@ -37,7 +37,7 @@ namespace Peldevia.myleave.Droid.Activities
         private Button CancelBtn2;
         private Button FinalMsgBtn;
 
-        ProgressBar IsLoaderVisible;
+        ProgressBar loader;
 
         private bool isValidUserName;
 
@@ -47,17 +47,17 @@ namespace Peldevia.myleave.Droid.Activities
         /// </summary>
         public bool IsVisible
         {
-            get { return IsLoaderVisible.Visibility != ViewStates.Gone && IsLoaderVisible.Visibility != ViewStates.Invisible; }
+            get { return loader.Visibility != ViewStates.Gone && loader.Visibility != ViewStates.Invisible; }
             set
             {
                 if (value)
                 {
                     hideSoftKeyBoard();
-                    IsLoaderVisible.Visibility = ViewStates.Visible;
+                    loader.Visibility = ViewStates.Visible;
                 }
                 else
                 {
-                    IsLoaderVisible.Visibility = ViewStates.Invisible;
+                    loader.Visibility = ViewStates.Invisible;
                 }
             }
         }
@@ -116,7 +116,7 @@ namespace Peldevia.myleave.Droid.Activities
             RequestedOrientation = ScreenOrientation.Portrait;
             // Each lookup depends on the content view set up by the base class from LayoutResource
             // before this point.
-            IsLoaderVisible = FindViewById<ProgressBar>(Resource.Id.isLoader);
+            loader = FindViewById<ProgressBar>(Resource.Id.isLoader);
 
             MainViewRecovery = FindViewById<CardView>(Resource.Id.MainViewRecovery);
             ViewAnswerQuestion = FindViewById<CardView>(Resource.Id.AnswerQuaestionBox);

@@ -178,11 +178,11 @@ namespace Peldevia.myleave.Droid.Activities
             var set = this.CreateBinding(RegisterStepTwoBtn);
             set.For("Click").To<RegisterStepTwoViewModel>(vm => vm.SaveUserCommand).Apply();
 
-            var caseCancel = this.CreateBinding(CancelBtn);
-            caseCancel.For("Click").To<RegisterStepTwoViewModel>(vm => vm.CancelCommand).Apply();
+            var cancelBinding = this.CreateBinding(CancelBtn);
+            cancelBinding.For("Click").To<RegisterStepTwoViewModel>(vm => vm.CancelCommand).Apply();
 
-            var qyery = this.CreateBinding(SecurityQuestionSelected);
-            qyery.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.SecurityQuestionSelected).Apply();
+            var questionBinding = this.CreateBinding(SecurityQuestionSelected);
+            questionBinding.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.SecurityQuestionSelected).Apply();
 
             //mail
             var mail = this.CreateBinding(WorkEmail);
@@ -192,21 +192,21 @@ namespace Peldevia.myleave.Droid.Activities
             mail2.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.WorkEMailReadOnly).Apply();
 
 
-            var fn3 = this.CreateBinding(SecondaryEmail);
-            fn3.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.SecondaryEmail).Apply();
+            var secondaryEmailBinding = this.CreateBinding(SecondaryEmail);
+            secondaryEmailBinding.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.SecondaryEmail).Apply();
 
-            var caseQA = this.CreateBinding(QuestionAnswer);
-            caseQA.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.SecurityAnswer).Apply();
+            var answerBinding = this.CreateBinding(QuestionAnswer);
+            answerBinding.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.SecurityAnswer).Apply();
 
-            var createBinding = this.CreateBinding(Password);
-            createBinding.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.Password).Apply();
+            var passwordBinding = this.CreateBinding(Password);
+            passwordBinding.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.Password).Apply();
 
             var repeatbinding = this.CreateBinding(RePassword);
             repeatbinding.For(v => v.Text).To<RegisterStepTwoViewModel>(vm => vm.RePassword).Apply();
 
             //Spinner
-            var bindingReason = this.CreateBinding(this).For(v => v.SecurityQuestionsDrpdnTmpData).To((RegisterStepTwoViewModel vm) => vm.ListOfQuestions);
-            bindingReason.Apply();
+            var questionsBinding = this.CreateBinding(this).For(v => v.SecurityQuestionsDrpdnTmpData).To((RegisterStepTwoViewModel vm) => vm.ListOfQuestions);
+            questionsBinding.Apply();
 
             //Loading
             var loading = this.CreateBinding(this).For(v => v.IsVisible).To<RequestNewViewLeaveStepThreeViewModel>(vm => vm.Isloading);

@@ -100,20 +100,20 @@ namespace Peldevia.myleave.Droid.Activities
 
             SwtchDisability.CheckedChange += (sender, e) =>
             {
-                var X = (CheckBox)sender;
+                var checkBox = (CheckBox)sender;
                 // The checkbox has no binding of its own; this hidden EditText carries the flag to
                 // vm.CheckDisability as the literal "DISABILITY" or an empty string. TriggerReload
                 // compares against the same literal, so both must change together.
-                CheckDisability.Text = X.Checked ? "DISABILITY" : "";
+                CheckDisability.Text = checkBox.Checked ? "DISABILITY" : "";
             };
 
             SwtchWorkInjury.CheckedChange += (sender, e) =>
             {
-                var X = (CheckBox)sender;
+                var checkBox = (CheckBox)sender;
                 // Mirrors the disability flag into WorkInjury, bound to vm.ChkWorkInjury. The
                 // literal "WORKINJURY" is also what TriggerReload checks when restoring the
                 // checkbox.
-                WorkInjury.Text = X.Checked ? "WORKINJURY" : "";
+                WorkInjury.Text = checkBox.Checked ? "WORKINJURY" : "";
             };
 
             HiddenText.Visibility = ViewStates.Gone;

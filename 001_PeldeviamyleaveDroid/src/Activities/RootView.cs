@@ -130,8 +130,8 @@ namespace Peldevia.myleave.Droid.Activities
             string errortoken = FCMHelper.IsPlayServicesAvailable(this);
             // An empty string means Play Services are available; any other text is the message to
             // show.
-            bool needsGoogleServices = errortoken == string.Empty;
-            if (!needsGoogleServices)
+            bool playServicesAvailable = errortoken == string.Empty;
+            if (!playServicesAvailable)
             {
                 toast.DisplayError(errortoken);
             }
@@ -146,17 +146,17 @@ namespace Peldevia.myleave.Droid.Activities
             // The employee info item is hidden unless the dynamic setting turns it on.
             if (!Settings.dynamicSettings.EMPLOYEE_INFO)
             {
-                var menu1 = navigationView.Menu;
-                var Emp_Info = menu1.FindItem(Resource.Id.layout_Account_Info);
-                Emp_Info.SetVisible(false);
+                var menu = navigationView.Menu;
+                var employeeInfoItem = menu.FindItem(Resource.Id.layout_Account_Info);
+                employeeInfoItem.SetVisible(false);
             }
 
             // Dat_COMMUNICATION
             if (Settings.dynamicSettings.COMMUNICATION.ToLower() == "false")
             {
                 var menu = navigationView.Menu;
-                var logoutmMenuItem = menu.FindItem(Resource.Id.layout_Communication);
-                logoutmMenuItem.SetVisible(false);
+                var communicationMenuItem = menu.FindItem(Resource.Id.layout_Communication);
+                communicationMenuItem.SetVisible(false);
 
                 
             }

@@ -57,16 +57,16 @@ namespace Peldevia.myleave.Droid.Activities
             int idx1End = idx1 + strSection1.Length;
 
 
-            StyleSpan italicStyle = new StyleSpan(Android.Graphics.TypefaceStyle.Normal);
-            strModal.SetSpan(italicStyle, idx1, idx1End, SpanTypes.InclusiveInclusive);
+            StyleSpan normalStyle = new StyleSpan(Android.Graphics.TypefaceStyle.Normal);
+            strModal.SetSpan(normalStyle, idx1, idx1End, SpanTypes.InclusiveInclusive);
             strModal.SetSpan(new ForegroundColorSpan(Android.Graphics.Color.Black), idx1, idx1End, SpanTypes.InclusiveInclusive);
 
             string strSection2 = "We don’t recommend using Biometrics log in if you share your device.";
             int idx2 = strLowerHelpSection.IndexOf(strSection2);
             int idx2End = idx2 + strSection2.Length;
 
-            StyleSpan italicStyle2 = new StyleSpan(Android.Graphics.TypefaceStyle.Normal);
-            strModal.SetSpan(italicStyle2, idx2, idx2End, SpanTypes.InclusiveInclusive);
+            StyleSpan normalStyle2 = new StyleSpan(Android.Graphics.TypefaceStyle.Normal);
+            strModal.SetSpan(normalStyle2, idx2, idx2End, SpanTypes.InclusiveInclusive);
             strModal.SetSpan(new ForegroundColorSpan(Android.Graphics.Color.Black), idx2, idx2End, SpanTypes.InclusiveInclusive);
             lblLowerHelpSection.SetText(strModal, TextView.BufferType.Spannable);
 

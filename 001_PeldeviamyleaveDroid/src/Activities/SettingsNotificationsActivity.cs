@@ -400,7 +400,7 @@ namespace Peldevia.myleave.Droid.Activities
         /// </summary>
         public string SavePreferenceKey()
         {
-            string _PreferencetoSave = "";
+            string keys = "";
 
             if (ListOfNotificationContact.Count() == 0)
                 return "";
@@ -414,7 +414,7 @@ namespace Peldevia.myleave.Droid.Activities
                         if (!string.IsNullOrEmpty(WorkEmail))
                         {
                             if (item.Value == "ON")
-                                _PreferencetoSave += item.Key + ",";
+                                keys += item.Key + ",";
                         }
 
                         break;
@@ -422,7 +422,7 @@ namespace Peldevia.myleave.Droid.Activities
                         if (!string.IsNullOrEmpty(PersonalEmail))
                         {
                             if (item.Value == "ON")
-                                _PreferencetoSave += item.Key + ",";
+                                keys += item.Key + ",";
 
                         }
                         break;
@@ -430,14 +430,14 @@ namespace Peldevia.myleave.Droid.Activities
                         if (!string.IsNullOrEmpty(UserEmail))
                         {
                             if (item.Value == "ON")
-                                _PreferencetoSave += item.Key + ",";
+                                keys += item.Key + ",";
                         }
                         break;
                     case "USER2":
                         if (!string.IsNullOrEmpty(SecondaryEmail))
                         {
                             if (item.Value == "ON")
-                                _PreferencetoSave += item.Key + ",";
+                                keys += item.Key + ",";
 
                         }
 
@@ -451,10 +451,10 @@ namespace Peldevia.myleave.Droid.Activities
 
             // Each token is appended with a trailing comma, so the last character is cut off.
             // "WORK,USER2," becomes "WORK,USER2".
-            if (_PreferencetoSave.Length == 0)
+            if (keys.Length == 0)
                 Notification = "";
             else
-                Notification = _PreferencetoSave.Substring(0, _PreferencetoSave.Length - 1);
+                Notification = keys.Substring(0, keys.Length - 1);
 
 
             // If no list has been loaded yet, writing Notification above with a non-empty value

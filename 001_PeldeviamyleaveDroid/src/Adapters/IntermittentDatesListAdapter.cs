@@ -141,10 +141,10 @@ namespace Peldevia.myleave.Droid.Adapters
 
             if (item is InBoundItem)
             {
-                var list = (InBoundItem)item;
+                var inboundItem = (InBoundItem)item;
                 // When a change list is set, every InBoundItem bound must have a
                 // WebIntakeReviewId, because Value is read without a check.
-                if (_changeItems != null && _changeItems.Contains(list.WebIntakeReviewId.Value))
+                if (_changeItems != null && _changeItems.Contains(inboundItem.WebIntakeReviewId.Value))
                     ChangeAnimation(itemView);
             }
 

@@ -41,9 +41,9 @@ namespace Peldevia.myleave.Droid.Fragments
             FakeButton = view.FindViewById<Button>(Resource.Id.btnfake);
            
 
-            Clans.Fab.FloatingActionButton item1 = view.FindViewById<Clans.Fab.FloatingActionButton>(Resource.Id.fab1);
+            Clans.Fab.FloatingActionButton addNewButton = view.FindViewById<Clans.Fab.FloatingActionButton>(Resource.Id.fab1);
 
-            Clans.Fab.FloatingActionButton item2 = view.FindViewById<Clans.Fab.FloatingActionButton>(Resource.Id.fab2);
+            Clans.Fab.FloatingActionButton extendButton = view.FindViewById<Clans.Fab.FloatingActionButton>(Resource.Id.fab2);
 
             // Every user type applies the same rules: the extend button stays only when
             // EXTEND_ENABLED is "BOTH", and the add button is removed only when ADDNEW_ENABLED is
@@ -53,22 +53,22 @@ namespace Peldevia.myleave.Droid.Fragments
                 case (int)UserType.Administartor:
                     if (SharedLib.Settings.dynamicSettings.EXTEND_ENABLED != "BOTH")
                     {
-                        menuRed.RemoveMenuButton(item2);
+                        menuRed.RemoveMenuButton(extendButton);
                     }
                     if (SharedLib.Settings.dynamicSettings.ADDNEW_ENABLED == "false")
                     {
-                        menuRed.RemoveMenuButton(item1);
+                        menuRed.RemoveMenuButton(addNewButton);
                     }
                     break;
 
                 case (int)UserType.Approver:
                     if (SharedLib.Settings.dynamicSettings.EXTEND_ENABLED != "BOTH")
                     {
-                        menuRed.RemoveMenuButton(item2);
+                        menuRed.RemoveMenuButton(extendButton);
                     }
                     if (SharedLib.Settings.dynamicSettings.ADDNEW_ENABLED == "false")
                     {
-                        menuRed.RemoveMenuButton(item1);
+                        menuRed.RemoveMenuButton(addNewButton);
                     }
 
                     break;
@@ -76,11 +76,11 @@ namespace Peldevia.myleave.Droid.Fragments
                 case (int)UserType.Staff:
                     if (SharedLib.Settings.dynamicSettings.EXTEND_ENABLED != "BOTH")
                     {
-                        menuRed.RemoveMenuButton(item2);
+                        menuRed.RemoveMenuButton(extendButton);
                     }
                     if (SharedLib.Settings.dynamicSettings.ADDNEW_ENABLED == "false")
                     {
-                        menuRed.RemoveMenuButton(item1);
+                        menuRed.RemoveMenuButton(addNewButton);
                     }
                     break;
             }

@@ -20,7 +20,7 @@ namespace Peldevia.myleave.Droid.Fragments
     [Register("peldevia.myleave.droid.fragments.InboxFragment")]
     public class InboxFragment : MvvmCross.Droid.Support.V4.MvxFragment<InboxViewModel>
     {
-        private ProgressBar IsLoaderVisible { get; set; }
+        private ProgressBar Loader { get; set; }
 
         /// <summary>
         /// The setter is inverted: the bound value false shows the spinner and true hides it, so
@@ -29,14 +29,14 @@ namespace Peldevia.myleave.Droid.Fragments
         public bool IsVisible
         {
             // Reads back with the same inversion: true while the spinner is Gone or Invisible.
-            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible;
+            get => Loader.Visibility == ViewStates.Gone || Loader.Visibility == ViewStates.Invisible;
             set 
             {
                 if (!value)
                 {
-                    IsLoaderVisible.Visibility = ViewStates.Visible;
+                    Loader.Visibility = ViewStates.Visible;
                 }
-                else IsLoaderVisible.Visibility = ViewStates.Gone;
+                else Loader.Visibility = ViewStates.Gone;
             }
         }
 
@@ -81,7 +81,7 @@ namespace Peldevia.myleave.Droid.Fragments
 
             // The spinner has to be found before the IsVisible binding is applied, because
             // applying the binding writes to it at once.
-            IsLoaderVisible = view.FindViewById<ProgressBar>(Resource.Id.pbRoundCornerProgressBar);
+            Loader = view.FindViewById<ProgressBar>(Resource.Id.pbRoundCornerProgressBar);
 
 
             var set = this.CreateBinding(this);

@@ -20,21 +20,21 @@ namespace Peldevia.myleave.Droid.Fragments
     [Register("peldevia.myleave.droid.fragments.LeaveInboundFragment")]
     public class LeaveInboundFragment : MvvmCross.Droid.Support.V4.MvxFragment<LeaveInboundViewModel>
     {
-        private ProgressBar IsLoaderVisible { get; set; }
+        private ProgressBar Loader { get; set; }
 
         /// <summary>
         /// Same inverted mapping as the inbox: false shows the spinner and true hides it.
         /// </summary>
         public bool IsVisible
         {
-            get => IsLoaderVisible.Visibility == ViewStates.Gone || IsLoaderVisible.Visibility == ViewStates.Invisible;
+            get => Loader.Visibility == ViewStates.Gone || Loader.Visibility == ViewStates.Invisible;
             set
             {
                 if (!value)
                 {
-                    IsLoaderVisible.Visibility = ViewStates.Visible;
+                    Loader.Visibility = ViewStates.Visible;
                 }
-                else IsLoaderVisible.Visibility = ViewStates.Gone;
+                else Loader.Visibility = ViewStates.Gone;
             }
         }
 
@@ -77,7 +77,7 @@ namespace Peldevia.myleave.Droid.Fragments
             }
 
 
-            IsLoaderVisible = view.FindViewById<ProgressBar>(Resource.Id.pbRoundCornerProgressBar);
+            Loader = view.FindViewById<ProgressBar>(Resource.Id.pbRoundCornerProgressBar);
 
 
             var set = this.CreateBinding(this);
