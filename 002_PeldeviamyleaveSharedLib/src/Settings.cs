@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Net;
 using Peldevia.myleave.SharedLib.ViewModels;
 using Peldevia.myleave.SharedLib.Models;
+using Peldevia.myleave.SharedLib.Functions;
 using MvvmCross.ViewModels;
 
 namespace Peldevia.myleave.SharedLib
@@ -265,8 +266,8 @@ namespace Peldevia.myleave.SharedLib
         /// </summary>
         public static Dictionary<int, string> DurationTypeMap = new Dictionary<int, string>()
         {
-            { 12545, "Continuous" },
-            { 12546, "Intermittent" },
+            { Constant.CONTINUOUS, "Continuous" },
+            { Constant.INTERMITTENT, "Intermittent" },
             { 12547, "Reduce Schedule" },
             { 0, "unknwon" }
         };

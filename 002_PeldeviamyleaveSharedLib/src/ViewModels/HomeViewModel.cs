@@ -8,6 +8,7 @@ using MvvmCross.Commands;
 using Cheesebaron.MvxPlugins.Connectivity;
 using Cheesebaron.MvxPlugins.DeviceInfo;
 using Peldevia.myleave.SharedLib.Models;
+using Peldevia.myleave.SharedLib.Functions;
 using Peldevia.myleave.SharedLib.Services;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -441,7 +442,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                 // Duration type 12546 opens the intermittent detail screen. Every other type,
                 // including null, opens the continuous one.
-                if ( Convert.ToBoolean(selectedLeaveItem.HXLeaveReview_LvDurationTypeId == 12546) ) //-- Intermittent. ID = 12546
+                if (selectedLeaveItem.HXLeaveReview_LvDurationTypeId == Constant.INTERMITTENT) //-- Intermittent. ID = 12546
                 {
                     this.ShowViewModel<IntLeaveDetailsViewModel>(new NavigationDataLeaveItem()
                     {

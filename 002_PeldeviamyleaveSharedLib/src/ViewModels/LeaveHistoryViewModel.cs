@@ -1,4 +1,5 @@
 using Peldevia.myleave.SharedLib.Models;
+using Peldevia.myleave.SharedLib.Functions;
 using Peldevia.myleave.SharedLib.ViewModels.Demo;
 using System;
 using System.Collections.Generic;
@@ -241,7 +242,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 // Rows with duration type 12546 open the intermittent details page; every other
                 // type opens the continuous details page. InBoundItem rows and any other object
                 // types do nothing.
-                if (Item.HXLeaveReview_LvDurationTypeId == 12546)
+                if (Item.HXLeaveReview_LvDurationTypeId == Constant.INTERMITTENT)
                 {
                     ShowViewModel<IntLeaveDetailsViewModel>(new NavigationDataLeaveItem { LeaveItem = Item });
                     return;

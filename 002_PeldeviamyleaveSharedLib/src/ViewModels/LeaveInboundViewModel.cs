@@ -11,6 +11,7 @@ using Cheesebaron.MvxPlugins.DeviceInfo;
 using MvvmCross.Commands;
 using Xamarin.Essentials;
 using Peldevia.myleave.SharedLib.Models;
+using Peldevia.myleave.SharedLib.Functions;
 using Peldevia.myleave.SharedLib.Services;
 using Peldevia.myleave.SharedLib.ViewModels.Demo;
 
@@ -279,7 +280,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 var LeaveItem = (LeaveItem)item;
                 // Duration type 12546 opens the intermittent details view; every other type opens
                 // the continuous one.
-                if (LeaveItem.HXLeaveReview_LvDurationTypeId == 12546)
+                if (LeaveItem.HXLeaveReview_LvDurationTypeId == Constant.INTERMITTENT)
                 {
                     this.ShowViewModel<IntLeaveDetailsViewModel>(new NavigationDataLeaveItem { LeaveItem = LeaveItem });
                 }
