@@ -13,7 +13,7 @@ namespace Peldevia.myleave.SharedLib
 		{
 			// Some values join two codes with an underscore and others hold one, so code reading
 			// them must accept both forms.
-			var dictionary = new Dictionary<string, string>()
+			return new Dictionary<string, string>()
 		{
 			{ "Your own medical condition (not pregnancy)", "26113_25857" },
 			{ "Your Pregnancy", "26113_25858" },
@@ -25,15 +25,13 @@ namespace Peldevia.myleave.SharedLib
 			{ "Ancilliary Leaves", "45" },
 			{ "Other", "0" }
 		};
-
-			return dictionary;
 		}
 
 		public static Dictionary<string, string> GetListOfLeaveForOther()
 		{
 			// A repeated label would make the initializer throw ArgumentException when the method
 			// runs, so keys must stay unique.
-			var dictionary = new Dictionary<string, string>()
+			return new Dictionary<string, string>()
 		{
 			{ "Serious Health Condition", "25857" },
 			{ "Foster Care", "25860" },
@@ -48,13 +46,11 @@ namespace Peldevia.myleave.SharedLib
 			{ "Bereavement", "25869" },
 			{ "Other", "25955" }
 			};
-
-			return dictionary;
 		}
 
 		public static Dictionary<string, string> GetListOfRelation()
 		{
-			var dictionary = new Dictionary<string, string>()
+			return new Dictionary<string, string>()
 		{
 			{ "Child 18 and over", "26117" },
 			{ "Child 18 and over - Disabled", "26118" },
@@ -80,8 +76,6 @@ namespace Peldevia.myleave.SharedLib
 			{ "Next of Kin", "26133" },
 			{ "Other", "26211" }
 		};
-
-			return dictionary;
 		}
 
 		/// <summary>
@@ -90,14 +84,12 @@ namespace Peldevia.myleave.SharedLib
 		/// </summary>
 		public static Dictionary<string, string> GetListIntReason()
 		{
-			var dictionary = new Dictionary<string, string>()
+			return new Dictionary<string, string>()
 		{
 			{ "Appointment", "38657" },
 			{ "Flare-up", "38658" },
 			{ "Other", "38659" }
 		};
-
-			return dictionary;
 		}
 	}
 

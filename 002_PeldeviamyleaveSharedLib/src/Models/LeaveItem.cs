@@ -267,8 +267,7 @@ namespace Peldevia.myleave.SharedLib.Models
                     case "Complete":
                         // Value throws when LVDATESCOUNT is null; zero date rows gives
                         // "Provisionally Certified".
-                        var isCertified = LVDATESCOUNT.Value != 0 ? "Certified" : "Provisionally Certified";
-                        return isCertified;
+                        return LVDATESCOUNT.Value != 0 ? "Certified" : "Provisionally Certified";
                     case "Denied":
                         return "Denied";
                     case "Canceled":

@@ -313,8 +313,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             try
             {
                 // Any failure is swallowed, and Settings.FileInfo keeps its previous value.
-                var res = await httpService.GetFileUpload(Settings.oSession.Session.UsersId, Settings.oSession.Session.CfgClientId, Settings.oSession.Session.Sub_ErId);
-                Settings.FileInfo = res;
+                Settings.FileInfo = await httpService.GetFileUpload(Settings.oSession.Session.UsersId, Settings.oSession.Session.CfgClientId, Settings.oSession.Session.Sub_ErId);
             }
             catch (Exception e)
             { }
@@ -358,10 +357,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                 // A null response leaves Settings.staticSettings unchanged and writes nothing to
                 // the cache, so the next call asks the server again.
-                var staticsettings = await httpService.GetStaticSettings(sr);
-
-                static_Settings = staticsettings;
-                if (staticsettings != null)
+                static_Settings = await httpService.GetStaticSettings(sr);
+                if (static_Settings != null)
                 {
                     Settings.staticSettings = static_Settings;
                     // Keyed per user, e.g. "static_Settings_42" for UsersId 42, so cached settings
@@ -384,9 +381,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 // IsNetWorkAvailable also raises the network error.
                 if (IsNetWorkAvailable())
                 {
-                    var dynamicsettings = await httpService.GetDynamicSettings(dynamicSettingsRequest);
-                    dynamic_settings = dynamicsettings;
-                    if (dynamicsettings != null)
+                    dynamic_settings = await httpService.GetDynamicSettings(dynamicSettingsRequest);
+                    if (dynamic_settings != null)
                     {
                         Settings.dynamicSettings = dynamic_settings;
 
@@ -608,7 +604,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
         public void Close<TViewModel>(TViewModel vm) where TViewModel : IMvxViewModel
         {
-            navigationService.Close((IMvxViewModel)vm);
+            navigationService.Close(vm);
         }
 
         public void Close()

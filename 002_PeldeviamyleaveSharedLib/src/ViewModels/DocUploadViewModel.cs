@@ -120,11 +120,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         /// </summary>
         public double GetFileSize(FilePreview aFile)
         {
-            double dKiloByte = 1024, dFileSize;
-            dFileSize = aFile.FileBinary.Length / dKiloByte / dKiloByte;
-
-
-            return dFileSize;
+            double dKiloByte = 1024;
+            return aFile.FileBinary.Length / dKiloByte / dKiloByte;
         }
 
         /// <summary>

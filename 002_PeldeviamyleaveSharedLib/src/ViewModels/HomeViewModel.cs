@@ -386,7 +386,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         {
 
             //check new Device Flag
-            if(Settings.IsNewDeviceRegistration == true)
+            if(Settings.IsNewDeviceRegistration)
             {
 
                 Settings.IsNewDeviceRegistration = false;
@@ -623,13 +623,13 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                 // Positive ids cache their dates in memory under the id string so
                 // LeaveDatesViewModel can read them. Other ids open the screen with "-1".
-                if (Convert.ToBoolean(Item.HXLeaveDates_LvReviewId > 0))
+                if (Item.HXLeaveDates_LvReviewId > 0)
                 {
-                    var foundItem = this.AllLeaveDates[(int)Item.HXLeaveDates_LvReviewId];
+                    var foundItem = this.AllLeaveDates[Item.HXLeaveDates_LvReviewId];
 
 
                     await BlobCache.InMemory.InsertObject(Item.HXLeaveDates_LvReviewId.Value.ToString(), foundItem);
-                    if (Convert.ToBoolean(foundItem.Count() > 0))
+                    if (foundItem.Count() > 0)
                     {
                         this.ShowViewModel<LeaveDatesViewModel>(new GenericNavigationData() { ID = Item.HXLeaveDates_LvReviewId.Value.ToString() });
                     }

@@ -134,11 +134,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     // reads this dictionary to pass a review's dates to the dates page, so it must
                     // be set before any date can be tapped. Rows without a dates review ID (a review
                     // with no dates) have no dates to pass and are left out.
-                    var Dates = response.Where(x => x.HXLeaveDates_LvReviewId != null).GroupBy(x => x.HXLeaveDates_LvReviewId).ToDictionary(g => (int?)g.Key, g => g.ToList());
-                    AllLeaveDates = Dates;                
+                    AllLeaveDates = response.Where(x => x.HXLeaveDates_LvReviewId != null).GroupBy(x => x.HXLeaveDates_LvReviewId).ToDictionary(g => g.Key, g => g.ToList());
                                   
 
-                    var Reviews = response.GroupBy(x => x.HXLeaveReview_LvReviewId).ToDictionary(g => (int?)g.Key, g => g.ToList());
+                    var Reviews = response.GroupBy(x => x.HXLeaveReview_LvReviewId).ToDictionary(g => g.Key, g => g.ToList());
 
                     foreach (var Claim in Claims)
                     {

@@ -174,7 +174,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     // anything still bound to the old instance sees an empty list.
                     LeaveItems.Clear();
                     LeaveItems = ListOfLeaveItems;
-                    Dictionary<int, bool> NewLeaveInboundResult = new Dictionary<int, bool>();
                     var LisfOfNewId = ListOfLeaveItems.Select(x => x.WebIntakeReviewId).ToList();
                     // Get List From Blobcache and compare for what item id is new
                     try

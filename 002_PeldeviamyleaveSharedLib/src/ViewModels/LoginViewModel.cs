@@ -94,7 +94,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 // cancel toast instead of the result.
                 _cancel = new CancellationTokenSource(TimeSpan.FromSeconds(10));
 
-                var request = new AuthenticationRequestConfiguration("MyLeave", $"{"Use biometrics to log in as "}{AuthUsername}")
+                var request = new AuthenticationRequestConfiguration("MyLeave", $"Use biometrics to log in as {AuthUsername}")
                 {
                     CancelTitle = "Cancel",
                     FallbackTitle = "Use PassCode",
@@ -256,7 +256,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             {
                 SetProperty(ref _IsSoftkeyHided, value, nameof(IsSoftkeyHided));
                 ShowIntro = value;
-                if (Isloading == true)
+                if (Isloading)
                 {
                     ShowIntro = false;
                 }

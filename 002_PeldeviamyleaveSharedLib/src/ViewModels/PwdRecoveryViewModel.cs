@@ -95,8 +95,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
 
                 
-                var question = (await response).Question;
-                Question = question;
+                Question = (await response).Question;
 
 
 
@@ -170,14 +169,14 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 {
                     // This check and the next are complementary, so exactly one final message is
                     // set.
-                    if ((await response).IsValidAnswer == false)
+                    if (!(await response).IsValidAnswer)
                     {
                         FinalMsg = (await response).ErrorMessage;
                         IsVisibleFinalMsg = true;
                     }
 
 
-                    if ((await response).IsValidAnswer != false)
+                    if ((await response).IsValidAnswer)
                     {
                         FinalMsg = "Your password reset request has been successfully processed. Instructions to reset your password are sent to your email. Please follow the instructions to reset your password.";
                         IsVisibleFinalMsg = true;

@@ -102,7 +102,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         public override async Task Initialize()
         {
             await base.Initialize();
-            var paramss = (NavigationDataString)(object)_parameters;
+            var paramss = (NavigationDataString)_parameters;
             if (paramss.text != "")
             {
                 WorkEMail = paramss.text;
@@ -546,7 +546,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 if (SPs.Count > 0)
                 {
                     DictionaryOfQuestion = SPs;
-                    ListOfQuestions = SPs.Values.Select(x => x).ToArray();
+                    ListOfQuestions = SPs.Values.ToArray();
                     RaisePropertyChanged("ListOfQuestions");
                 }
                 Isloading = false;

@@ -71,9 +71,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             await base.Initialize();
 
             var _MyParameters = (NavigationData)_parameters ?? new NavigationData();
-            isReloaded = Convert.ToInt32(_MyParameters.IsReloaded) == 1;
-            IsExtended = Convert.ToInt32(_MyParameters.IsExtended) == 1;
-            isResume = Convert.ToInt32(_MyParameters.IsReloaded) == 1;
+            isReloaded = _MyParameters.IsReloaded == 1;
+            IsExtended = _MyParameters.IsExtended == 1;
+            isResume = _MyParameters.IsReloaded == 1;
 
             StoredSavedValue();
         }
@@ -259,8 +259,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     toastService.DisplayErrors(_ReasonDic);
                     return;
                 }
-                Settings.CurrentLeaveRequest.IsDisability = CheckDisability == "DISABILITY" ? true : false;
-                Settings.CurrentLeaveRequest.IsWorkInjury = ChkWorkInjury == "WORKINJURY" ? true : false;
+                Settings.CurrentLeaveRequest.IsDisability = CheckDisability == "DISABILITY";
+                Settings.CurrentLeaveRequest.IsWorkInjury = ChkWorkInjury == "WORKINJURY";
                 Settings.CurrentLeaveRequest.ReasonDesc = !string.IsNullOrEmpty(ReasonDesc) ? ReasonDesc : "";
                 Settings.CurrentLeaveRequest.CertRelatedQId = TranslateRelatedQ(CheckDisability, ChkWorkInjury);
                 // An empty date is stored as default(DateTime), 1/1/0001. The EDCDate getter hides

@@ -230,9 +230,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             await base.Initialize();
 
             NavigationData navData = (this._parameters as NavigationData);
-            this.isReloaded = navData.IsReloaded == 1 ? true : false;
-            this.IsExtended = navData.IsExtended == 1 ? true : false;
-            this.isResume = navData.IsReloaded == 1 ? true : false;
+            this.isReloaded = navData.IsReloaded == 1;
+            this.IsExtended = navData.IsExtended == 1;
+            this.isResume = navData.IsReloaded == 1;
 
             StoreSavedValue();
 
@@ -310,7 +310,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             AdtnlInfoChangeFlag = Settings.CurrentLeaveRequest.AdtnlInfoChangedFlag;
             CheckDisability = Settings.CurrentLeaveRequest.IsDisability;
             ChkWorkInjury = Settings.CurrentLeaveRequest.IsWorkInjury;
-            int relatedDividerId = Settings.CurrentLeaveRequest.CertRelationId;
             this.ReasonDesc = Settings.CurrentLeaveRequest.ReasonDesc;
             EDCDate = Settings.CurrentLeaveRequest.EDCDate.ToString("d");
             g_WIR_EE_Comment = Settings.CurrentLeaveRequest.Comment;
@@ -416,7 +415,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                 for (int j = 0; j < i; j++)
                 {
-                    var currentDate = Convert.ToDateTime(begdate);
+                    var currentDate = begdate;
                     // The day's offset from firstsundate, taken modulo 14, picks that day's entry
                     // in the biweekly schedule, so the schedule repeats every two weeks.
                     jt = (int)currentDate.AddDays(j).Subtract(firstsundate).TotalDays;
@@ -622,7 +621,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 Settings.CurrentLeaveRequest.Address2 = adtnlInfoChangeFlag ? H_Address2 : "";
                 Settings.CurrentLeaveRequest.Zip = adtnlInfoChangeFlag ? H_Zip : "";
                 Settings.CurrentLeaveRequest.City = adtnlInfoChangeFlag ? H_City : "";
-                Settings.CurrentLeaveRequest.State = adtnlInfoChangeFlag ? stateId.ToString() : "";
+                Settings.CurrentLeaveRequest.State = adtnlInfoChangeFlag ? stateId : "";
                 Settings.CurrentLeaveRequest.Phone = adtnlInfoChangeFlag ? H_Phone : "";
 
                 // The weekly totals are recomputed from the seven day fields just before saving,
@@ -701,7 +700,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 }
 
 
-                var result = _httpService.SaveLeave((LeaveRequestItem) Settings.CurrentLeaveRequest);
+                var result = _httpService.SaveLeave(Settings.CurrentLeaveRequest);
                 await result;
                 if (result.IsCompleted)
                 {
@@ -886,7 +885,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             get { return _DurationType; }
             set
             {
-                _DurationType = _DurationType = value;
+                _DurationType = value;
                 RaisePropertyChanged(() => DurationType);
             }
         }

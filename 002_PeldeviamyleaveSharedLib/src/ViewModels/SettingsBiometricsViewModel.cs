@@ -141,7 +141,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         {
             if (result.Authenticated)
             {                                
-                IsBiometricsEnabled = isToggleChecked ? true : false;                                
+                IsBiometricsEnabled = isToggleChecked;                                
             }
             else
             {

@@ -225,19 +225,16 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             try
             {
                 var task = _httpService.GetContactEmails(Settings.oSession.Session.UsersId.ToString());
-                UserContactEmails rt = new UserContactEmails();
 
                 var results = await task;
                 if (task.IsCompleted)
                 {
                     CheckSessionExpiration();
 
-                    rt = results;
-
-                    PersonalEmail = rt.PersonalEmail;
-                    UserEmail = rt.UserEmail;
-                    WorkEmail = rt.WorkEmail;
-                    SecondaryEmail = rt.UserSecondaryEmail;
+                    PersonalEmail = results.PersonalEmail;
+                    UserEmail = results.UserEmail;
+                    WorkEmail = results.WorkEmail;
+                    SecondaryEmail = results.UserSecondaryEmail;
                     
                     // Preferences are fetched only after the emails load, so a failed email
                     // request also skips them.

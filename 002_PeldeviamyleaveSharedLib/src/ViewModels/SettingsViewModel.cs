@@ -71,7 +71,6 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 });
             }
             Settings.Categories = items;
-            var categories = Settings.Categories;
             ObservableCollection<OptionItem> OptionTempItems = new ObservableCollection<OptionItem>();
             foreach (var oitem in items)
             {
