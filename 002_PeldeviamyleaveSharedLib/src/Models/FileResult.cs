@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace Peldevia.myleave.SharedLib.Models
 {
     /// <summary>
-    /// Stored file details; FileNames, ContentTypes and Names are separate sequences that the shown
-    /// code never pairs up.
+    /// Stored file details; FileNames, ContentTypes and Names are separate sequences that nothing
+    /// pairs up.
     /// </summary>
     public class FileResult
     {

@@ -1,8 +1,7 @@
 namespace Peldevia.myleave.SharedLib.Models
 {
     /// <summary>
-    /// Every member is private, so the shown code gives no way to read or set these values from
-    /// outside.
+    /// Every member is private, so nothing outside can read or set these values.
     /// </summary>
     public class LeaveMailingAddress
     {

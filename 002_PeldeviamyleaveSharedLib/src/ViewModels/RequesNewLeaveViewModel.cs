@@ -490,7 +490,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         }
 
         /// <summary>
-        /// This method is called from the constructor without being awaited, so the lists fill in
+        /// This method is called from Start() without being awaited, so the lists fill in
         /// later. Any exception thrown after the first await is lost, because the method is async
         /// void.
         /// </summary>
