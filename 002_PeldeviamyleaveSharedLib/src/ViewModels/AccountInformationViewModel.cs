@@ -27,7 +27,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 		}
 		private async Task GetAccountUserInformation()
 		{
-			var iEeId = Settings.oSession.Session.UsersId;
+			var userId = Settings.oSession.Session.UsersId;
 			// Throws FormatException for a non-numeric ID and ArgumentNullException for null, both
 			// before the try block, so the fault escapes into the unobserved task and the loading
 			// flag is never set.
@@ -35,7 +35,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 			Isloading = true;
 			try
 			{
-				var t = _httpService.GetAccountInfoSummary(nEeXId, iEeId);
+				var t = _httpService.GetAccountInfoSummary(nEeXId, userId);
 				var res = await t;
 				if (t.IsCompleted)
 				{

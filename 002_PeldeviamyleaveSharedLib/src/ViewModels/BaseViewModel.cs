@@ -418,9 +418,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             ValidadIntro(hasseenintro);
         }
 
-        private async void SetHasSeenFeedback(int x)
+        private async void SetHasSeenFeedback(int count)
         {
-            await BlobCache.LocalMachine.InsertObject<int>("HasSeenFeedback_" + Settings.oSession.Session.UsersId.ToString(), x);
+            await BlobCache.LocalMachine.InsertObject<int>("HasSeenFeedback_" + Settings.oSession.Session.UsersId.ToString(), count);
         }
 
         protected async void HasSeenFeedback()

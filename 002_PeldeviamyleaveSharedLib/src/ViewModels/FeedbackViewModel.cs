@@ -37,10 +37,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
             // Checks the attributes on this view model, such as Required on MessageFeedback; on
             // failure it shows the errors and stops before any network call.
-            var isValid = validator.Validate(this, null); //validate fields
-            if (!isValid.IsValid)
+            var errors = validator.Validate(this, null); //validate fields
+            if (!errors.IsValid)
             {
-                toastService.DisplayErrors(isValid);
+                toastService.DisplayErrors(errors);
                 Isloading = false;
                 return;
             }

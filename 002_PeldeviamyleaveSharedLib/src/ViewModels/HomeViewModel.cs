@@ -110,7 +110,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 }
 
                 var serverdata = httpService.GetLeaveHistory(request);
-                List<LeaveItem> list1 = await serverdata;
+                List<LeaveItem> historyItems = await serverdata;
                 // The clear happens after the await, so the old claims stay visible until the new
                 // data arrives.
                 tmpLeaveClaims.Clear();
@@ -118,7 +118,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 {
                     //check if session expired
                     this.CheckSessionExpiration();
-                    if (list1 == null)
+                    if (historyItems == null)
                     {
                        
                         // A null list leaves the previous claims cleared.
@@ -130,11 +130,11 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                     // Header fields are copied from the first row of each claim group, so any
                     // per-row variation inside a claim beyond that first row is not shown.
-                    var grouped = list1.GroupBy(x => x.HXLeaveClaim_LvClaimId);
+                    var grouped = historyItems.GroupBy(x => x.HXLeaveClaim_LvClaimId);
                     // This is keyed by the date's review id. DoSelectdDate later looks up the
                     // dates for a tapped review here. Rows without one (a review with no dates)
                     // are left out.
-                    Dictionary<int?, List<LeaveItem>> allLeaveDates = list1.Where(x => x.HXLeaveDates_LvReviewId != null).GroupBy(x => x.HXLeaveDates_LvReviewId)
+                    Dictionary<int?, List<LeaveItem>> allLeaveDates = historyItems.Where(x => x.HXLeaveDates_LvReviewId != null).GroupBy(x => x.HXLeaveDates_LvReviewId)
                                        .ToDictionary(g => g.Key, g => g.ToList());
                     AllLeaveDates = allLeaveDates;
 
@@ -145,7 +145,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                     // The first row of each review group becomes that review's display item. Its
                     // ReviewIndex and CountOfDate are written onto the shared LeaveItem object.
-                    Dictionary<int?, List<LeaveItem>> allLeaveReview = list1.GroupBy(x => x.HXLeaveReview_LvReviewId)
+                    Dictionary<int?, List<LeaveItem>> allLeaveReview = historyItems.GroupBy(x => x.HXLeaveReview_LvReviewId)
                                        .ToDictionary(g => g.Key, g => g.ToList());
 
 
@@ -205,7 +205,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
                             // This counts rows whose date review id matches the review, scanning
                             // the whole list once for each review.
-                            item.CountOfDate = Convert.ToString(list1.Where(x => x.HXLeaveDates_LvReviewId == review).Count());
+                            item.CountOfDate = Convert.ToString(historyItems.Where(x => x.HXLeaveDates_LvReviewId == review).Count());
 
 
                             itemLeaveHeader.Items.Add(item);

@@ -159,13 +159,13 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                        
                         newItem.LVCLAIMCOUNT = Claim.First().LVCLAIMCOUNT;
                         newItem.Items = new List<LeaveItem>();
-                        // Reverse flips the first-seen order of review IDs, and claimIndex counts
+                        // Reverse flips the first-seen order of review IDs, and reviewNumber counts
                         // down from the total. A claim whose distinct review IDs appear as A, B, C
                         // is therefore walked C, B, A and labelled "Review #3", "#2", "#1". So the
                         // first review seen in the response gets #1 and the last seen gets the
                         // highest number.
                         var ReviewItems = Claim.Select(x => x.HXLeaveReview_LvReviewId).Distinct().Reverse();
-                        int claimIndex = ReviewItems.Count();
+                        int reviewNumber = ReviewItems.Count();
                         foreach (var review in ReviewItems)
                         {
                             // Reviews holds every review ID from this same response, so the lookup
@@ -173,8 +173,8 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                             // Reviews, so the labels, description and count below are written onto
                             // that row itself.
                             var Item = Reviews[review].First();
-                            Item.ReviewIndex = "Review #" + claimIndex.ToString();
-                            claimIndex--;
+                            Item.ReviewIndex = "Review #" + reviewNumber.ToString();
+                            reviewNumber--;
 
                             // getting detailed duration description in here
                             // let duration type 31 keep its own sub type description

@@ -149,9 +149,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             base.Start();
             // Shown once the Login screen is there (Initialize runs before it exists). Several notices
             // can be shown in one visit, in the order update, session expiry, idle sign-out.
-            if (_parameters is NavigationDataUpgradeApp NoAppUpdate)
+            if (_parameters is NavigationDataUpgradeApp notices)
             {
-                if (NoAppUpdate.IsTimeToUpGrade)
+                if (notices.IsTimeToUpGrade)
                 {
 
                     var ErrorUpdateApp = new List<KeyValuePair<string, string>>();
@@ -163,7 +163,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 }
 
                 // Session Expired
-                if (NoAppUpdate.IsSessionExpired)
+                if (notices.IsSessionExpired)
                 {
                     var ErrorSessionExpired = new List<KeyValuePair<string, string>>();
 
@@ -171,7 +171,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     toastService.DisplayErrors(ErrorSessionExpired);
                 }
 
-                if (NoAppUpdate.IsIdleTimedOut)
+                if (notices.IsIdleTimedOut)
                 {
                     toastService.DisplayMessage("Due to inactivity, you have been securely signed out.");
                 }

@@ -250,9 +250,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             // than a field error.
             if (!IsConnected)
             {
-                 List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("RegEmail", "No network available. Please check your network!"));
-                toastService.DisplayErrors(ddd);
+                 List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("RegEmail", "No network available. Please check your network!"));
+                toastService.DisplayErrors(errors);
                 Isloading = false;
                 return;
             }
@@ -260,33 +260,33 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             // message is shown per tap.
             if (String.IsNullOrEmpty(this.LastName))
             {
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("RegEmail", "Lastname is required."));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("RegEmail", "Lastname is required."));
+                toastService.DisplayErrors(errors);
                 Isloading = false;
                 return;
             }
             if (String.IsNullOrEmpty(this.EmployeeId))
             {
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("RegEmail", "Please enter the Company EE ID."));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("RegEmail", "Please enter the Company EE ID."));
+                toastService.DisplayErrors(errors);
                 Isloading = false;
                 return;
             }
             if (String.IsNullOrEmpty(this.DateOfBirth))
             {
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("RegEmail", "Please enter valid Date of birth."));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("RegEmail", "Please enter valid Date of birth."));
+                toastService.DisplayErrors(errors);
                 Isloading = false;
                 return;
             }
             if (String.IsNullOrEmpty(this.sdigits))
             {
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("RegEmail", "Please enter the Last 4 digits of your SSN."));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("RegEmail", "Please enter the Last 4 digits of your SSN."));
+                toastService.DisplayErrors(errors);
                 Isloading = false;
                 return;
             }
@@ -309,7 +309,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             // the RegisterRequest path below never runs.
             if (!String.IsNullOrEmpty(this.LastName))
             {
-                APIRegistrationRequest qq = new APIRegistrationRequest()
+                APIRegistrationRequest request = new APIRegistrationRequest()
                 {
                     LastName = this.LastName,
                     CompanyEEId = this.EmployeeId,
@@ -319,11 +319,11 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     IsReRegistration = false,
                     RegistrationCode = this.RegistrationCode
                 };
-                Task<APIRegistrationResponse> rvr = _httpService.GetRegistrationVerificationWithLastName(qq);
-                APIRegistrationResponse UserRegistrationResponse = await rvr;
+                Task<APIRegistrationResponse> verificationTask = _httpService.GetRegistrationVerificationWithLastName(request);
+                APIRegistrationResponse UserRegistrationResponse = await verificationTask;
                 // After a completed await, IsCompleted is always true, so this only guards against
                 // nothing; a faulted call throws at the await instead.
-                if (rvr.IsCompleted)
+                if (verificationTask.IsCompleted)
                 {
                     // The response is copied field by field into the session object; SingleEEXID
                     // maps to Ee_er_xrefid and MultiEEXID to EEXID, which the multiple-account
@@ -355,19 +355,19 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             }
             else
             {
-                RegisterRequest GLQ = new RegisterRequest();
-                GLQ.LastName = LastName;
-                GLQ.bReregistration = false;
-                GLQ.DateOfBirth = this.DateOfBirth;
-                GLQ.EmailAddress = this.EmailAddress;
-                GLQ.sdigits = this.sdigits;
-                GLQ.EeId = this.EmployeeId;
-                GLQ.RegistrationCode = this.RegistrationCode;
+                RegisterRequest registerRequest = new RegisterRequest();
+                registerRequest.LastName = LastName;
+                registerRequest.bReregistration = false;
+                registerRequest.DateOfBirth = this.DateOfBirth;
+                registerRequest.EmailAddress = this.EmailAddress;
+                registerRequest.sdigits = this.sdigits;
+                registerRequest.EeId = this.EmployeeId;
+                registerRequest.RegistrationCode = this.RegistrationCode;
 
-                Task<EmployeeSessionRegistration> rvr = _httpService.GetRegistrationVerification(GLQ);
-                UserRegistrationState = await rvr;
+                Task<EmployeeSessionRegistration> verificationTask = _httpService.GetRegistrationVerification(registerRequest);
+                UserRegistrationState = await verificationTask;
 
-                if (rvr.IsCompleted)
+                if (verificationTask.IsCompleted)
                 {
                     isResponded = true;
                 }
@@ -381,9 +381,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 if (!String.IsNullOrEmpty(UserRegistrationState.EEXID) &&  UserRegistrationState.EEXID.Split(',').Length > 1)
                 {
                     Isloading = false;
-                    List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                    ddd.Add(new KeyValuePair<string, string>("RegEmail", "Multiple employee accounts exist.\nPlease visit https://portal.example/myleave to continue the registration."));
-                    toastService.DisplayErrors(ddd);
+                    List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                    errors.Add(new KeyValuePair<string, string>("RegEmail", "Multiple employee accounts exist.\nPlease visit https://portal.example/myleave to continue the registration."));
+                    toastService.DisplayErrors(errors);
                     return;
                 }
                 // The session is stored before navigation because step two reads clientId, Erid,
@@ -399,9 +399,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 if (!UserRegistrationState.IsValidUser)
                 {
                     Isloading = false;
-                    List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                    ddd.Add(new KeyValuePair<string, string>("RegEmail", UserRegistrationState.Msg));
-                    toastService.DisplayErrors(ddd);
+                    List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                    errors.Add(new KeyValuePair<string, string>("RegEmail", UserRegistrationState.Msg));
+                    toastService.DisplayErrors(errors);
                     return;
                 }
                 // Reached only for valid users; a valid, already-registered user gets this toast
@@ -409,9 +409,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 if (UserRegistrationState.IsAlreadyRegistered)
                 {
                     Isloading = false;
-                    List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                    ddd.Add(new KeyValuePair<string, string>("RegEmail", "User already registered"));
-                    toastService.DisplayErrors(ddd);
+                    List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                    errors.Add(new KeyValuePair<string, string>("RegEmail", "User already registered"));
+                    toastService.DisplayErrors(errors);
                 }
             }
 

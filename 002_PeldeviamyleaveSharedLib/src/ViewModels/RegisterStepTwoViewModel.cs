@@ -102,11 +102,11 @@ namespace Peldevia.myleave.SharedLib.ViewModels
         public override async Task Initialize()
         {
             await base.Initialize();
-            var paramss = (NavigationDataString)_parameters;
-            if (paramss.text != "")
+            var navigationData = (NavigationDataString)_parameters;
+            if (navigationData.text != "")
             {
-                WorkEMail = paramss.text;
-                WorkEMailReadOnly = paramss.text;
+                WorkEMail = navigationData.text;
+                WorkEMailReadOnly = navigationData.text;
             }
         }
         public override void Start()
@@ -325,19 +325,19 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             string empEeXId = Settings.RegistrationSession.Ee_er_xrefid;
             int clientId = Settings.RegistrationSession.clientId;
             int erid = Settings.RegistrationSession.Erid;
-            Task<PasswordPolicies> pp = _httpService.GetSecurityPolicy(clientId, erid);
-            PasswordPolicies s1 = await pp;
-            if (pp.IsCompleted)
+            Task<PasswordPolicies> policiesTask = _httpService.GetSecurityPolicy(clientId, erid);
+            PasswordPolicies policies = await policiesTask;
+            if (policiesTask.IsCompleted)
             {
                 CheckSessionExpiration();
-                string sr = "";
+                string message = "";
                 // Each policy becomes its own line prefixed with "- ", e.g. ["8 chars", "1 digit"]
                 // yields "\n- 8 chars\n- 1 digit"; an empty list shows an empty message.
-                foreach (string s in s1.PwdPolicies)
+                foreach (string policy in policies.PwdPolicies)
                 {
-                    sr = sr + Environment.NewLine + "- " + s;
+                    message = message + Environment.NewLine + "- " + policy;
                 }
-                toastService.DisplayMessage(sr);
+                toastService.DisplayMessage(message);
                 GetSecurityQuestion();
             }
         }
@@ -353,33 +353,33 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             if (!Functions.functions.IsValidEmail(this.WorkEMail))
             {
                 Isloading = false;
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("Login ID", "Please enter a valid email address for login ID."));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("Login ID", "Please enter a valid email address for login ID."));
+                toastService.DisplayErrors(errors);
                 return;
             }
             if (!String.IsNullOrEmpty(this.SecondaryEmail) && !Functions.functions.IsValidEmail(this.SecondaryEmail))
             {
                 Isloading = false;
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("Secondary Email", "Please enter a valid email address for secondary email."));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("Secondary Email", "Please enter a valid email address for secondary email."));
+                toastService.DisplayErrors(errors);
                 return;
             }
             if (String.IsNullOrEmpty(SecurityAnswer) || String.IsNullOrEmpty(Password) || String.IsNullOrEmpty(RePassword))
             {
                 Isloading = false;
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("RegPassword", "Please check required fields."));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("RegPassword", "Please check required fields."));
+                toastService.DisplayErrors(errors);
                 return;
             }
             if (!Password.Equals(RePassword))
             {
                 Isloading = false;
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("RegPassword", "Password does not match"));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("RegPassword", "Password does not match"));
+                toastService.DisplayErrors(errors);
                 return;
             }
             // Only a minimum of 8 characters is enforced locally; other policy rules are left to
@@ -387,9 +387,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             if (Password.Length < 8)
             {
                 Isloading = false;
-                List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                ddd.Add(new KeyValuePair<string, string>("RegPassword", "Your Password must reach a minimum of characters"));
-                toastService.DisplayErrors(ddd);
+                List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                errors.Add(new KeyValuePair<string, string>("RegPassword", "Your Password must reach a minimum of characters"));
+                toastService.DisplayErrors(errors);
                 return;
             }
             IErrorCollection items = this.validator.Validate(this, null);
@@ -399,36 +399,36 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 Isloading = false;
                 return;
             }
-            SecureUser secures = new SecureUser();
-            secures.EmailAddress = this.WorkEMail.Trim();
-            secures.SecondaryEmailAddress = string.IsNullOrEmpty(this.SecondaryEmail) ? "" : this.SecondaryEmail.Trim();
+            SecureUser secureUser = new SecureUser();
+            secureUser.EmailAddress = this.WorkEMail.Trim();
+            secureUser.SecondaryEmailAddress = string.IsNullOrEmpty(this.SecondaryEmail) ? "" : this.SecondaryEmail.Trim();
             // Looks up the question id by its text; the Required check above means one is chosen.
-            secures.SecurityQId = DictionaryOfQuestion.Where(x => x.Value == SecurityQuestionSelected).FirstOrDefault().Key;
-            secures.SecurityAnswer = SecurityAnswer.Trim();
+            secureUser.SecurityQId = DictionaryOfQuestion.Where(x => x.Value == SecurityQuestionSelected).FirstOrDefault().Key;
+            secureUser.SecurityAnswer = SecurityAnswer.Trim();
             // The password is sent untrimmed, and the biometric copy below is kept the same way.
-            secures.PWD = Password;
-            secures.EeId = Settings.RegistrationSession.EmployeeId;
-            secures.EeErXrefId = Settings.RegistrationSession.Ee_er_xrefid;
-            secures.CfgClientId = Settings.RegistrationSession.clientId;
-            secures.ErId = Settings.RegistrationSession.Erid;
+            secureUser.PWD = Password;
+            secureUser.EeId = Settings.RegistrationSession.EmployeeId;
+            secureUser.EeErXrefId = Settings.RegistrationSession.Ee_er_xrefid;
+            secureUser.CfgClientId = Settings.RegistrationSession.clientId;
+            secureUser.ErId = Settings.RegistrationSession.Erid;
             if (!IsNetWorkAvailable())
             {
                 Isloading = false;
                 return;
             }
-            Task<appSession> sus = _httpService.SaveUser(secures);
-            appSession oSes = await sus;
-            if (sus.IsCompleted)
+            Task<appSession> saveTask = _httpService.SaveUser(secureUser);
+            appSession session = await saveTask;
+            if (saveTask.IsCompleted)
             {
                 // The response is stored in Settings before checking it, so a failed login still
                 // replaces the previous session.
-                Settings.oSession = oSes;
+                Settings.oSession = session;
                 if (!Settings.oSession.bValidLogin)
                 {
                     Isloading = false;
-                    List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                    ddd.Add(new KeyValuePair<string, string>("RegPassword", Settings.oSession.sErrMsg));
-                    toastService.DisplayErrors(ddd);
+                    List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                    errors.Add(new KeyValuePair<string, string>("RegPassword", Settings.oSession.sErrMsg));
+                    toastService.DisplayErrors(errors);
                     return;
                 }
                 // A valid login that maps to multiple employees is rejected with the server
@@ -436,9 +436,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 if (Settings.oSession.bValidLogin && Settings.oSession.bMultiEE)
                 {
                     Isloading = false;
-                    List<KeyValuePair<string, string>> ddd = new List<KeyValuePair<string, string>>();
-                    ddd.Add(new KeyValuePair<string, string>("RegPassword", Settings.oSession.sErrMsg));
-                    toastService.DisplayErrors(ddd);
+                    List<KeyValuePair<string, string>> errors = new List<KeyValuePair<string, string>>();
+                    errors.Add(new KeyValuePair<string, string>("RegPassword", Settings.oSession.sErrMsg));
+                    toastService.DisplayErrors(errors);
                     return;
                 }
                 if (Settings.oSession.bValidLogin && !Settings.oSession.bMultiEE)
@@ -534,19 +534,19 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 return;
             }
             Isloading = true;
-            Task<Dictionary<int, string>> GSP = _httpService.GetSecurityQuestion();
-            Dictionary<int, string> SPs = await GSP;
-            if (GSP.IsCompleted)
+            Task<Dictionary<int, string>> questionsTask = _httpService.GetSecurityQuestion();
+            Dictionary<int, string> questions = await questionsTask;
+            if (questionsTask.IsCompleted)
             {
                 Isloading = false;
                 CheckSessionExpiration();
 
                 // An empty response keeps the previous dictionary and list, so a failed load
                 // leaves the picker empty from construction.
-                if (SPs.Count > 0)
+                if (questions.Count > 0)
                 {
-                    DictionaryOfQuestion = SPs;
-                    ListOfQuestions = SPs.Values.ToArray();
+                    DictionaryOfQuestion = questions;
+                    ListOfQuestions = questions.Values.ToArray();
                     RaisePropertyChanged("ListOfQuestions");
                 }
                 Isloading = false;
@@ -567,20 +567,20 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 Isloading = false;
                 return;
             }
-            GetUserNameAvailabilityRequest uan = new GetUserNameAvailabilityRequest();
-            uan.UID = WorkEMail;
+            GetUserNameAvailabilityRequest request = new GetUserNameAvailabilityRequest();
+            request.UID = WorkEMail;
             if (!IsNetWorkAvailable())
             {
                 Isloading = false;
                 return;
             }
-            Task<ActionresponseStates> laa = _httpService.GetUserNameAvailability(uan);
-            ActionresponseStates uname = await laa;
-            if (laa.IsCompleted)
+            Task<ActionresponseStates> availabilityTask = _httpService.GetUserNameAvailability(request);
+            ActionresponseStates availability = await availabilityTask;
+            if (availabilityTask.IsCompleted)
             {
                 Isloading = false;
                 CheckSessionExpiration();
-                IsValidUID = uname.IsSuccessful;
+                IsValidUID = availability.IsSuccessful;
             }
         }
 

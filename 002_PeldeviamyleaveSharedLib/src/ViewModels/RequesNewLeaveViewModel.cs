@@ -75,7 +75,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             IsExtended = _MyParameters.IsExtended == 1;
             isResume = _MyParameters.IsReloaded == 1;
 
-            StoredSavedValue();
+            LoadSavedValue();
         }
 
         // The policies load once the screen exists, so what their answer opens (Login, when the
@@ -91,14 +91,14 @@ namespace Peldevia.myleave.SharedLib.ViewModels
 
 
 
-        async void StoredSavedValue()
+        async void LoadSavedValue()
         {
             try
             {
                 // The cache key is per authenticated user, so each user sees only their own saved
                 // draft. If the read fails, for example because no draft is stored, getData is
                 // called with null and returns without changing the form.
-                BlobCache.LocalMachine.GetObject<LeaveRequestItem>(Settings.oSession.Session.AuthenticationID + "_LeaveRequest").Subscribe(x => getData(x), Exception => getData(null));
+                BlobCache.LocalMachine.GetObject<LeaveRequestItem>(Settings.oSession.Session.AuthenticationID + "_LeaveRequest").Subscribe(x => getData(x), ex => getData(null));
             }
             catch (KeyNotFoundException)
             {
@@ -118,17 +118,17 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             Settings.CurrentLeaveRequest = Items;
 
 
-            int _r = -1;
-            int _rr = -1;
+            int reasonId = -1;
+            int relationId = -1;
 
             if (isReloaded)
             {
                 Isloading = true;
                 if (!string.IsNullOrEmpty(Settings.CurrentLeaveRequest.SelectedPolicy))
                 {
-                    // _r and _rr are filled by TranslateReasonRelation but are not read again in
-                    // this method. The form is restored from the stored fields below.
-                    TranslateReasonRelation(Settings.CurrentLeaveRequest.SelectedPolicy, ref _r, ref _rr);
+                    // reasonId and relationId are filled by TranslateReasonRelation but are not read
+                    // again in this method. The form is restored from the stored fields below.
+                    TranslateReasonRelation(Settings.CurrentLeaveRequest.SelectedPolicy, ref reasonId, ref relationId);
 
                 }
                
@@ -189,9 +189,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     var _ItemCheck = MainReasonRelation.Where(x => x.Description.ToString() == LeaveIsFor).FirstOrDefault();
                     if (_ItemCheck == null)
                     {
-                        var _ReasonDic = new List<KeyValuePair<string, string>>();
-                        _ReasonDic.Add(new KeyValuePair<string, string>("Policy Required", "Please select a leave Policy."));
-                        toastService.DisplayErrors(_ReasonDic);
+                        var errors = new List<KeyValuePair<string, string>>();
+                        errors.Add(new KeyValuePair<string, string>("Policy Required", "Please select a leave Policy."));
+                        toastService.DisplayErrors(errors);
                         return;
                     }
                     Settings.CurrentLeaveRequest.CertReasonId = _ItemCheck.ReasonId;
@@ -213,9 +213,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     }
                     else
                     {
-                        var _ReasonDic = new List<KeyValuePair<string, string>>();
-                        _ReasonDic.Add(new KeyValuePair<string, string>("Reason Required", "Please select reason for leave."));
-                        toastService.DisplayErrors(_ReasonDic);
+                        var errors = new List<KeyValuePair<string, string>>();
+                        errors.Add(new KeyValuePair<string, string>("Reason Required", "Please select reason for leave."));
+                        toastService.DisplayErrors(errors);
                         return;
                     }
 
@@ -225,9 +225,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     }
                     else
                     {
-                        var _ReasonDic = new List<KeyValuePair<string, string>>();
-                        _ReasonDic.Add(new KeyValuePair<string, string>("Relation Required", "Please select relation for leave."));
-                        toastService.DisplayErrors(_ReasonDic);
+                        var errors = new List<KeyValuePair<string, string>>();
+                        errors.Add(new KeyValuePair<string, string>("Relation Required", "Please select relation for leave."));
+                        toastService.DisplayErrors(errors);
                         return;
                     }
                     // Every "Other" request gets account type 31. This matches the AccountTypeId
@@ -254,9 +254,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 else
                 {
                     // Non-numeric text or a value outside the int range is not a reference ID.
-                    var _ReasonDic = new List<KeyValuePair<string, string>>();
-                    _ReasonDic.Add(new KeyValuePair<string, string>("Reference Required", "Please enter a valid Leave Reference ID."));
-                    toastService.DisplayErrors(_ReasonDic);
+                    var errors = new List<KeyValuePair<string, string>>();
+                    errors.Add(new KeyValuePair<string, string>("Reference Required", "Please enter a valid Leave Reference ID."));
+                    toastService.DisplayErrors(errors);
                     return;
                 }
                 Settings.CurrentLeaveRequest.IsDisability = CheckDisability == "DISABILITY";
@@ -267,7 +267,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 // that value when the draft is reloaded.
                 Settings.CurrentLeaveRequest.EDCDate = string.IsNullOrEmpty(EDCDate) ? new DateTime() : DateTime.Parse(EDCDate);
                 Settings.CurrentLeaveRequest.Comment = !string.IsNullOrEmpty(g_WIR_EE_Comment) ? g_WIR_EE_Comment : "";
-                // The draft is saved under the same per-user key that StoredSavedValue reads and
+                // The draft is saved under the same per-user key that LoadSavedValue reads and
                 // Cancel invalidates. The save is awaited before navigating, so step two can read
                 // it back.
                 await BlobCache.LocalMachine.InsertObject(Settings.oSession.Session.AuthenticationID + "_LeaveRequest", Settings.CurrentLeaveRequest);
@@ -438,10 +438,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 {
                     MainLeaveIsFor = _List;
                     ListOfLeaveRelation = new string[_List.Count];
-                    var _Temp = _List.Select(x => x.Description).ToArray();
+                    var descriptions = _List.Select(x => x.Description).ToArray();
                     for (int i = 0; i < ListOfLeaveRelation.Length; i++)
                     {
-                        ListOfLeaveRelation[i] = _Temp[i];
+                        ListOfLeaveRelation[i] = descriptions[i];
                     }
                     // When reloading, the saved relation id is turned back into its description,
                     // which selects it in the picker.
@@ -516,7 +516,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 if (_List.Count > 0)
                 {
                     MainReasonRelation = _List;
-                    string[] Reason = _List.Select(x => x.Description).ToArray();
+                    string[] descriptions = _List.Select(x => x.Description).ToArray();
 
                     // The array has one extra slot so "Other" is always the last entry, after the
                     // server's policies. Next treats that exact text as the switch to the separate
@@ -524,7 +524,7 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     ListOfReasonRelation = new string[_List.Count + 1];
                     for (int i = 0; i < ListOfReasonRelation.Length - 1; i++)
                     {
-                        ListOfReasonRelation[i] = Reason[i];
+                        ListOfReasonRelation[i] = descriptions[i];
                     }
 
                     // _Other is used only for its Description. It is not added to

@@ -234,11 +234,11 @@ namespace Peldevia.myleave.SharedLib.ViewModels
             this.IsExtended = navData.IsExtended == 1;
             this.isResume = navData.IsReloaded == 1;
 
-            StoreSavedValue();
+            LoadSavedValue();
 
         }
 
-        private async void StoreSavedValue()
+        private async void LoadSavedValue()
         {
             try
             {
@@ -704,9 +704,9 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 await result;
                 if (result.IsCompleted)
                 {
-                    ActionresponseStates Idata = result.Result;
+                    ActionresponseStates response = result.Result;
 
-                    if (Idata.IsSuccessful)
+                    if (response.IsSuccessful)
                     {
                         CheckSessionExpiration();
                         Settings.IsStepOneCompleted = false;
@@ -725,10 +725,10 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     else
                     {
                         this.Isloading = false;
-                        toastService.DisplayError(Idata.Msg);
+                        toastService.DisplayError(response.Msg);
                     }
 
-                    return Idata.IsSuccessful;
+                    return response.IsSuccessful;
                 }
                 else
                 {

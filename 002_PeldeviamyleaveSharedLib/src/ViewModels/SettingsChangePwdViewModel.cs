@@ -206,17 +206,17 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                 return;
             }
 
-            UpdatePasswordRequest r = new UpdatePasswordRequest();
-            r.NewPassword = TxtPassword;
-            r.OldPassword = OldTxtPassword;
-            r.UserId = Settings.oSession.Session.UsersId;
+            UpdatePasswordRequest request = new UpdatePasswordRequest();
+            request.NewPassword = TxtPassword;
+            request.OldPassword = OldTxtPassword;
+            request.UserId = Settings.oSession.Session.UsersId;
             // A second network check, separate from IsConnected, right before the request.
             if (!IsNetWorkAvailable())
             {
                 Isloading = false;
                 return;
             }
-            var result = httpService.UpdatePassword(r);
+            var result = httpService.UpdatePassword(request);
             ActionresponseStates results;
             try
             {

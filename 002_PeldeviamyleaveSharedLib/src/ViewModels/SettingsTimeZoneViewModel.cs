@@ -171,19 +171,19 @@ namespace Peldevia.myleave.SharedLib.ViewModels
                     return;
                 }
 
-                var TaskrequestPayloadNotification = _httpService.UpdateTimeZoneOffset(request);
+                var updateTask = _httpService.UpdateTimeZoneOffset(request);
 
                 // After the await the task is already complete, so this check always passes when
                 // the await returns.
-                var httpMsgNotification = await TaskrequestPayloadNotification;
+                var response = await updateTask;
 
-                if (TaskrequestPayloadNotification.IsCompleted)
+                if (updateTask.IsCompleted)
                 {
                     // Session expiry is checked after every completed call, whether or not it
                     // succeeded.
                     CheckSessionExpiration();
                     Isloading = false;
-                    if (httpMsgNotification.IsSuccessful)
+                    if (response.IsSuccessful)
                     {
                         // The local session offset changes only after the server reports success,
                         // so a failed save keeps the old value.
